@@ -1,0 +1,61 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+using Fenvevo.Core.Extension;
+using Fenvevo.Core.Workbench;
+using ICSharpCode.Core;
+
+namespace Fenvevo
+{
+    /// <summary>
+    /// Starts the workbench: loads the add-in file, runs the add-ins' activators and shows the
+    /// main window; stops the activators at exit.
+    /// </summary>
+    public static class Program
+    {
+        public const string ActivatorsPath = "/Fenvevo/Activators";
+
+        static readonly Dictionary<string, string[]> activatorArgs = new Dictionary<string, string[]>();
+        static List<IActivator> activators = new List<IActivator>();
+
+        [STAThread]
+        static void Main(string[] args)
+        {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            WorkbenchForm form = Start(Path.Combine(Application.StartupPath, "Fenvevo.addin"));
+            Application.Run(form);
+            Stop();
+        }
+
+        public static List<IActivator> Activators
+        {
+            get { return activators; }
+        }
+
+        public static WorkbenchForm Start(string addInFile)
+        {
+            AddInTree.Load(addInFile);
+            WorkbenchForm form = new WorkbenchForm();
+            activators = AddInTree.BuildItems<IActivator>(ActivatorsPath, form);
+            foreach (IActivator activator in activators)
+            {
+                activator.Owner = form;
+                activator.Initialize(activatorArgs);
+            }
+            // the workspace is opened here
+            Core.Workspace.WorkspaceManager.Instance.Open();
+            foreach (IActivator activator in activators)
+                activator.Start(activatorArgs);
+            form.BuildMenus();
+            return form;
+        }
+
+        public static void Stop()
+        {
+            foreach (IActivator activator in activators)
+                activator.Stop(activatorArgs);
+        }
+    }
+}
