@@ -46,10 +46,13 @@ namespace ICSharpCode.Core
     {
         static readonly Dictionary<string, List<Codon>> paths = new Dictionary<string, List<Codon>>();
         static readonly List<Assembly> assemblies = new List<Assembly>();
+        static readonly HashSet<string> loadedFiles = new HashSet<string>();
 
-        /// <summary>Reads an add-in file into the tree and registers its condition evaluators.</summary>
+        /// <summary>Reads an add-in file into the tree, once, and registers its condition evaluators.</summary>
         public static void Load(string fileName)
         {
+            if (!loadedFiles.Add(Path.GetFullPath(fileName)))
+                return;
             XmlDocument document = new XmlDocument();
             document.Load(fileName);
             string directory = Path.GetDirectoryName(Path.GetFullPath(fileName));
@@ -96,11 +99,6 @@ namespace ICSharpCode.Core
             if (!paths.TryGetValue(path, out codons))
                 paths[path] = codons = new List<Codon>();
             return codons;
-        }
-
-        public static bool ExistsTreeNode(string path)
-        {
-            return paths.ContainsKey(path);
         }
 
         /// <summary>The codons at path, an empty list where the path is not in the tree.</summary>

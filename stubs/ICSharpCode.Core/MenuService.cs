@@ -113,14 +113,4 @@ namespace ICSharpCode.Core
             }
         }
     }
-
-    public static class ToolbarService
-    {
-        public static ToolStrip CreateToolStrip(object owner, string addInTreePath)
-        {
-            ToolStrip toolStrip = new ToolStrip();
-            MenuService.AddItemsToMenu(toolStrip.Items, owner, addInTreePath);
-            return toolStrip;
-        }
-    }
 }

@@ -50,10 +50,5 @@ namespace ICSharpCode.Core
         {
             return properties.Get(key, defaultValue);
         }
-
-        public static void Set<T>(string key, T value)
-        {
-            properties.Set(key, value);
-        }
     }
 }

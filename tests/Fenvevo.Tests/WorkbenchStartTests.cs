@@ -2,7 +2,9 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Fenvevo.Core.Services.Configuration;
 using Fenvevo.Core.Workbench;
+using FirebirdSql.Data.FirebirdClient;
 using ICSharpCode.Core;
 using Xunit;
 
@@ -13,6 +15,9 @@ namespace Fenvevo.Tests
         [Fact]
         public void StartBuildsTheMenusFromTheAddInFileAndHandsTheActivatorsTheWindow()
         {
+            string workspace = Configuration.WorkspaceDirectory;
+            string folder = Path.Combine(Path.GetTempPath(), "workspace-" + Guid.NewGuid().ToString("N"));
+            Configuration.WorkspaceDirectory = folder;
             WorkbenchForm form = Program.Start(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Fenvevo.addin"));
             try
             {
@@ -26,6 +31,9 @@ namespace Fenvevo.Tests
             {
                 Program.Stop();
                 form.Dispose();
+                Configuration.WorkspaceDirectory = workspace;
+                FbConnection.ClearAllPools();
+                Directory.Delete(folder, true);
             }
         }
     }

@@ -1,0 +1,102 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Runtime.InteropServices;
+using FirebirdSql.Data.FirebirdClient;
+using Fenvevo.Core.Services.DbController;
+using Fenvevo.Core.Workbench;
+using Fenvevo.Core.Workspace.ExtensionPoints;
+using ICSharpCode.Core;
+
+namespace Fenvevo.Core.Workspace
+{
+    /// <summary>
+    /// The workspace: a folder (Configuration.WorkspaceDirectory) holding its database and the
+    /// version of that database. The features' migrations and clear-outs are registered in the
+    /// add-in tree.
+    /// </summary>
+    public sealed class WorkspaceManager
+    {
+        /// <summary>
+        /// The version a workspace has once every migration ran; the migrations leave it as it is.
+        /// </summary>
+        public const string CurrentVersion = "1.5";
+
+        /// <summary>
+        /// The oldest version the migrations know; a new database starts from it and so gets every
+        /// table.
+        /// </summary>
+        public const string OldestVersion = "1.0";
+
+        public const string DatabaseFileName = "Workspace.fdb";
+
+        public const string VersionFileName = "Workspace.version";
+
+        const string MigrationsPath = "/Fenvevo/Workspace/Migrations";
+
+        const string ClearOutsPath = "/Fenvevo/Workspace/ClearOuts";
+
+        private static readonly WorkspaceManager instance = new WorkspaceManager();
+
+        private WorkspaceManager()
+        {
+        }
+
+        public static WorkspaceManager Instance
+        {
+            get { return instance; }
+        }
+
+        public string ApplicationName
+        {
+            get { return WorkbenchForm.Instance.ApplicationName; }
+        }
+
+        /// <summary>
+        /// Opens the workspace the settings name: a folder without a database gets a new one, and
+        /// a database older than the current version is migrated.
+        /// </summary>
+        public void Open()
+        {
+            string folder = Services.Configuration.Configuration.WorkspaceDirectory;
+            string versionFile = Path.Combine(folder, VersionFileName);
+            if (!File.Exists(Path.Combine(folder, DatabaseFileName)))
+            {
+                Directory.CreateDirectory(folder);
+                // The database server writes the file under its own user.
+                if (Path.DirectorySeparatorChar == '/')
+                {
+                    chmod(folder, 0x1FF); // rwxrwxrwx
+                }
+                FbConnection.CreateDatabase(FbDbController.ConnectionString);
+                File.WriteAllText(versionFile, OldestVersion);
+            }
+            string version = File.ReadAllText(versionFile).Trim();
+            if (version != CurrentVersion)
+            {
+                List<IWSMigration> migrations = AddInTree.BuildItems<IWSMigration>(MigrationsPath, this);
+                BackgroundWorker progress = new BackgroundWorker();
+                progress.WorkerReportsProgress = true;
+                for (int i = 0; i < migrations.Count; i++)
+                {
+                    migrations[i].MigrateWSData(version, progress, i * 100 / migrations.Count, (i + 1) * 100 / migrations.Count);
+                }
+                File.WriteAllText(versionFile, CurrentVersion);
+            }
+        }
+
+        /// <summary>
+        /// Empties the workspace's data; its tables stay.
+        /// </summary>
+        public void ClearOut()
+        {
+            foreach (IWSClearOut clearOut in AddInTree.BuildItems<IWSClearOut>(ClearOutsPath, this))
+            {
+                clearOut.ClearOutWSData();
+            }
+        }
+
+        [DllImport("libc", SetLastError = true)]
+        private static extern int chmod(string path, int mode);
+    }
+}
