@@ -22,6 +22,7 @@ namespace VRSUI
 		{
 			//Create an instance of the form
 			c_Form = new VRSUIForm();
+			c_Form.Initialize(new CONDORCENTRALLib.CondorAll());
 			//Show the form
 			c_Form.ShowForm();
 		}
