@@ -42,7 +42,7 @@ namespace KAdminView
 					new RegisterDlg().ShowDialog();
 				}
 			}
-			else if (KAdminServices.GetEnterpriseStationLevel() > EnterpriseStationLevel.ESL_NONE)
+			else if (KAdminServices.GetEnterpriseStationLevel() > EnterpriseStationLicense.Inactive)
 			{
 				MessageBox.Show(null, StringResourceManager.getString("Info.Register.RegisteredEnterpriseLicense"), StringResourceManager.getString("Info.Register.RegisterNoteCaption"));
 			}

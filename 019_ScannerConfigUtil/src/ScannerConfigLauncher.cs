@@ -89,7 +89,7 @@ namespace ScannerConfigUtil
 				
                     int warnDriverNotInstalled = 0;
                     int icDefault = 1;
-                    int err = ScannerConfig_ConfigScanner(scannerConfigString, "", warnDriverNotInstalled, icDefault);
+                    int err = ScannerConfig_ConfigScanner(scannerConfigString, "", icDefault, warnDriverNotInstalled);
                     if (err != 0)
                     {
                         // The format string for this message must take the error code as its first
