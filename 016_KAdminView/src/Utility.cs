@@ -75,6 +75,9 @@ public static class Utility
 	/// </summary>
 	public class Win32Window : IWin32Window
 	{
+		// Mono's message boxes take only this program's windows as owners: there a window of
+		// another program is stood for by one of no form, and the box shows unowned.
+		static Control s_unowned;
 		readonly IntPtr m_handle;
 
 		public Win32Window (IntPtr handle)
@@ -84,7 +87,14 @@ public static class Utility
 
 		public IntPtr Handle
 		{
-			get { return m_handle; }
+			get
+			{
+				if (Type.GetType ("Mono.Runtime") == null || Control.FromHandle (m_handle) != null)
+					return m_handle;
+				if (s_unowned == null)
+					s_unowned = new Control ();
+				return s_unowned.Handle;
+			}
 		}
 	}
 }
