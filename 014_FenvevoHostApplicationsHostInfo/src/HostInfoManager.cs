@@ -70,6 +70,11 @@ namespace Fenvevo.Host.Applications.HostInfo
             hostLoginTable = new Hashtable();
             exportHost = new ExportHost();
             Application.ApplicationExit += new EventHandler(OnApplicationExit);
+            IEventManager events = EventManagerFactory.GetEventManager();
+            events.AddHandler("HOST_POLLING_RESPONSE", HandlePollingResponse);
+            events.AddHandler(HostDataManager.EVENT_HOST_UPDATE_HOST, HandleUpdateHost);
+            events.AddHandler(HostDataManager.EVENT_HOST_UPDATE_DRIVER, HandleUpdateDriver);
+            events.AddHandler(HostDataManager.EVENT_HOST_UPDATE_QUEUE, HandleUpdateQueue);
         }
 
        public HostManagerView HostView

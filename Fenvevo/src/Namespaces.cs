@@ -5,3 +5,11 @@ namespace Fenvevo.Core.Common { }
 namespace Fenvevo.Host.Common.PluginPoints { }
 
 namespace Fenvevo.Host.Feature { }
+
+namespace Fenvevo.Core.Services { }
+
+namespace Fenvevo.Core.Services.Exceptions { }
+
+namespace Fenvevo.Core.Services.Util { }
+
+namespace Fenvevo.Core.Common.Gui { }

@@ -48,6 +48,7 @@ namespace Fenvevo
             Core.Workspace.WorkspaceManager.Instance.Open();
             foreach (IActivator activator in activators)
                 activator.Start(activatorArgs);
+            form.BuildViews(Core.Services.Configuration.Configuration.WorkspaceDirectory);
             form.BuildMenus();
             return form;
         }

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Resources;
 using System.Xml;
 
 namespace ICSharpCode.Core
@@ -62,6 +63,10 @@ namespace ICSharpCode.Core
                 Assembly assembly = Assembly.LoadFrom(assemblyFile);
                 if (!assemblies.Contains(assembly))
                     assemblies.Add(assembly);
+                foreach (XmlElement strings in import.SelectNodes("StringResources"))
+                    ResourceService.RegisterNeutralStrings(new ResourceManager(strings.GetAttribute("name"), assembly));
+                foreach (XmlElement images in import.SelectNodes("BitmapResources"))
+                    ResourceService.RegisterNeutralImages(new ResourceManager(images.GetAttribute("name"), assembly));
                 foreach (XmlElement evaluator in import.SelectNodes("ConditionEvaluator"))
                     Condition.Evaluators[evaluator.GetAttribute("name")] = (IConditionEvaluator)CreateObject(evaluator.GetAttribute("class"));
             }

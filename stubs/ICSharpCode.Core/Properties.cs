@@ -20,6 +20,11 @@ namespace ICSharpCode.Core
             set { values[key] = value; }
         }
 
+        public IEnumerable<string> Keys
+        {
+            get { return values.Keys; }
+        }
+
         public bool Contains(string key)
         {
             return values.ContainsKey(key);

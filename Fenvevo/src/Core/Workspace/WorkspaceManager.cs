@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Runtime.InteropServices;
+using System.Xml;
 using FirebirdSql.Data.FirebirdClient;
 using Fenvevo.Core.Services.DbController;
 using Fenvevo.Core.Workbench;
@@ -36,6 +37,11 @@ namespace Fenvevo.Core.Workspace
 
         const string ClearOutsPath = "/Fenvevo/Workspace/ClearOuts";
 
+        const string ImportExportPath = "/Fenvevo/Workspace/ImportExport";
+
+        /// <summary>The list of the add-ins' export data in an exported workspace's folder.</summary>
+        public const string ExportListFileName = "Workspace.xml";
+
         private static readonly WorkspaceManager instance = new WorkspaceManager();
 
         private WorkspaceManager()
@@ -46,6 +52,8 @@ namespace Fenvevo.Core.Workspace
         {
             get { return instance; }
         }
+
+        public bool IsOpen { get; private set; }
 
         public string ApplicationName
         {
@@ -82,6 +90,43 @@ namespace Fenvevo.Core.Workspace
                     migrations[i].MigrateWSData(version, progress, i * 100 / migrations.Count, (i + 1) * 100 / migrations.Count);
                 }
                 File.WriteAllText(versionFile, CurrentVersion);
+            }
+            IsOpen = true;
+        }
+
+        /// <summary>
+        /// Writes each add-in's workspace data into the folder, with the list of what each wrote.
+        /// </summary>
+        public void Export(string folder)
+        {
+            XmlDocument document = new XmlDocument();
+            document.AppendChild(document.CreateElement("Workspace"));
+            foreach (Codon codon in AddInTree.GetCodonsAt(ImportExportPath))
+            {
+                Properties data = ((IWSImportExport)codon.CreateObject()).GetExportData(folder);
+                XmlElement addIn = document.CreateElement("AddIn");
+                addIn.SetAttribute("id", codon.Id);
+                foreach (string key in data.Keys)
+                    addIn.SetAttribute(key, data[key]);
+                document.DocumentElement.AppendChild(addIn);
+            }
+            document.Save(Path.Combine(folder, ExportListFileName));
+        }
+
+        /// <summary>Hands each add-in its data from an exported workspace's folder.</summary>
+        public void Import(string folder)
+        {
+            XmlDocument document = new XmlDocument();
+            document.Load(Path.Combine(folder, ExportListFileName));
+            foreach (Codon codon in AddInTree.GetCodonsAt(ImportExportPath))
+            {
+                XmlElement addIn = (XmlElement)document.SelectSingleNode("/Workspace/AddIn[@id='" + codon.Id + "']");
+                if (addIn == null)
+                    continue;
+                Properties data = new Properties();
+                foreach (XmlAttribute attribute in addIn.Attributes)
+                    data[attribute.Name] = attribute.Value;
+                ((IWSImportExport)codon.CreateObject()).ProcessImportData(data, folder);
             }
         }
 

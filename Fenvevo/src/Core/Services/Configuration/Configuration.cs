@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 
@@ -19,6 +20,18 @@ namespace Fenvevo.Core.Services.Configuration
         /// </summary>
         public static string WorkspaceDirectory { get; set; } =
             Path.Combine(AppDomain.CurrentDomain.BaseDirectory, settings["WorkspaceDirectory"].Value);
+
+        /// <summary>The product's name, the caption of its message boxes.</summary>
+        public static string ProductLabel
+        {
+            get { return settings["ProductLabel"].Value; }
+        }
+
+        /// <summary>The features installed (the setting lists them, ';'-separated).</summary>
+        public static List<string> FeaturesInstalled
+        {
+            get { return new List<string>(settings["FeaturesInstalled"].Value.Split(';')); }
+        }
 
         public static string DatabaseHost
         {

@@ -1,0 +1,115 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using ICSharpCode.Core;
+using Fenvevo.Core.Workbench;
+using Fenvevo.Host.Applications.HostInfo.Gui;
+
+namespace Fenvevo.Host.Applications.HostInfo
+{
+    /// <summary>
+    /// Base of the host module's manager views: the workbench shows its content control in a tab
+    /// and asks it for the selection; a manual quick view of it keeps the items' ids.
+    /// </summary>
+    public abstract class DefaultHostManagerView : IManagerView
+    {
+        internal BaseViewControl control;
+        string viewId;
+
+        protected DefaultHostManagerView()
+        {
+            CreateContentView();
+        }
+
+        protected abstract void CreateContentView();
+
+        public string ViewId
+        {
+            get { return viewId; }
+            set
+            {
+                viewId = value;
+                control.ViewId = value;
+            }
+        }
+
+        public Control Control
+        {
+            get { return control; }
+        }
+
+        public int DisplayItemTotalCount
+        {
+            get { return control.TotalCount; }
+        }
+
+        public int SelectedItemCount
+        {
+            get { return control.SelectedCount; }
+        }
+
+        public List<string> SelectedItemIds
+        {
+            get { return control.GetSelectedItemIds(); }
+        }
+
+        public abstract Image ManualViewImage { get; }
+
+        public abstract Image DynamicViewImage { get; }
+
+        public abstract Image DefaultViewImage { get; }
+
+        /// <summary>Filters the view by the quick filter; views with a search of their own override it.</summary>
+        public virtual void Search(string searchCriteria)
+        {
+            control.QuickSearchText = searchCriteria;
+            WorkbenchForm.Instance.SetQuickViewChanged(true);
+        }
+
+        public virtual string SearchCriteria
+        {
+            get { return control.QuickSearchText; }
+        }
+
+        /// <summary>
+        /// Clears the quick filter; a view whose search is the quick filter gets its dynamic quick
+        /// view's criteria back in it.
+        /// </summary>
+        public virtual void Select(Properties quickViewProperties)
+        {
+            bool quickFilterSearch = GetType().GetMethod("Search").DeclaringType == typeof(DefaultHostManagerView);
+            control.QuickSearchText = quickViewProperties != null && quickFilterSearch
+                ? quickViewProperties[QuickView.Criteria] : string.Empty;
+        }
+
+        public virtual bool IsRemoveFromViewEnabled
+        {
+            get { return false; }
+        }
+
+        /// <summary>Takes the selected items out of the shown manual quick view.</summary>
+        public void RemoveFromView()
+        {
+            QuickView quickView = WorkbenchForm.Instance.SelectedQuickView;
+            if (quickView == null || !IsRemoveFromViewEnabled)
+                return;
+            List<string> ids = new List<string>(quickView.Properties[ViewId].Split(';'));
+            foreach (string id in SelectedItemIds)
+                ids.Remove(id);
+            quickView.Properties[ViewId] = string.Join(";", ids.ToArray());
+            WorkbenchForm.Instance.SaveQuickViews();
+            Select(quickView.Properties);
+        }
+
+        public void SetSelectedItems(List<string> ids)
+        {
+            control.SetSelectedItems(ids);
+        }
+
+        public void ShowSelectionString()
+        {
+            control.ShowSelectionString();
+        }
+    }
+}
