@@ -144,6 +144,9 @@ namespace Fenvevo.Host.Data.HostInfoData
                     row["MAC_ADDRESS"] = mac_address.Replace(":", "-");
                 }
             }
+            // The rewrite is for display: left pending, it would make DeleteHost's update of the
+            // host table fail, as DeleteHost binds no update command.
+            hostDataSet.HostTable.AcceptChanges();
 
             DataSet hostData = hostDataSet.HostDataSet;
             helper = new DataSetHelper(ref hostData);

@@ -45,7 +45,7 @@ namespace Fenvevo.Tests
 
         static void SetHost(HostDataManager manager, string hostName, string ip, string os, params string[] queues)
         {
-            HostValue host = new HostValue { HostName = hostName, IpAddress = ip, OsInfo = os, BitType = "64", MacAddress = "00-1A", Status = "Connected", Memory = 4096 };
+            HostValue host = new HostValue { HostName = hostName, IpAddress = ip, OsInfo = os, BitType = "64", MacAddress = "00:1A", Status = "Connected", Memory = 4096 };
             List<DriverValue> drivers = new List<DriverValue>();
             if (queues.Length > 0)
                 drivers.Add(new DriverValue { HostName = hostName, DriverName = "KX", DriverVersion = "1.0", Category = 10 });
@@ -83,8 +83,10 @@ namespace Fenvevo.Tests
             SetHost(manager, "h1", "10.0.0.2", "Windows 10", "q1");
             SetHost(manager, "h2", "10.0.0.3", "Windows 7", "q2");
 
-            manager.DeleteHost(manager.GetHostById("h1"));
-            SetHost(manager, "h1", "10.0.0.2", "Windows 10", "q1");
+            // A manager loaded after the writes shows the MAC addresses with dashes.
+            HostDataManager reopened = new HostDataManager();
+            reopened.DeleteHost(reopened.GetHostById("h1"));
+            SetHost(reopened, "h1", "10.0.0.2", "Windows 10", "q1");
 
             HostDataManager reloaded = new HostDataManager();
             Assert.Equal(new[] { "h2" }, reloaded.GetAllHosts().Select(h => h.HostName));
