@@ -4,6 +4,7 @@ using System.Data.Common;
 using System.Linq;
 
 using Fenvevo.Core.Services.DbController;
+using Fenvevo.Core.Services.Messaging;
 
 namespace Fenvevo.Host.Data.HostInfoData
 {
@@ -215,6 +216,9 @@ namespace Fenvevo.Host.Data.HostInfoData
                     con.Close();
                 }
             }
+            // the views show what was imported
+            foreach (string eventType in new string[] { HostDataManager.EVENT_HOST_UPDATE_HOST, HostDataManager.EVENT_HOST_UPDATE_DRIVER, HostDataManager.EVENT_HOST_UPDATE_QUEUE })
+                EventManagerFactory.GetEventManager().FireAsynchronizedEvent(eventType, this, new GlobalEventArgs(eventType));
         }
     }
 }
