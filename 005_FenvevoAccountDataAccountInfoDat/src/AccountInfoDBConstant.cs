@@ -2,7 +2,7 @@ using Core.CoreServices;
 
 namespace Fenvevo.Account.Data.AccountInfoData
 {
-    public class AccountInfoDBConstant
+    public partial class AccountInfoDBConstant
     {
         /// <summary>
         /// Event notification constant

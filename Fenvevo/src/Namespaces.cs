@@ -5,3 +5,7 @@ namespace Fenvevo.Core.Common { }
 namespace Fenvevo.Host.Common.PluginPoints { }
 
 namespace Fenvevo.Host.Feature { }
+
+namespace Core.CoreServices.Exception { }
+
+namespace Fenvevo.Account.Data.AccountInfoData.Fields { }
