@@ -13,3 +13,6 @@ namespace Fenvevo.Core.Services.Exceptions { }
 namespace Fenvevo.Core.Services.Util { }
 
 namespace Fenvevo.Core.Common.Gui { }
+namespace Core.CoreServices.Exception { }
+
+namespace Fenvevo.Account.Data.AccountInfoData.Fields { }
