@@ -5,6 +5,13 @@ set -e
 cd "$(dirname "$0")/.."
 dotnet build Fenvevo.sln -nologo -v q
 if [ -f Fenvevo/start-firebird.sh ]; then bash Fenvevo/start-firebird.sh; fi
+# The device stand-in, on a fresh copy of the tests' state file.
+export DEVICESERVICE_STATE="$(mktemp)"
+cp tests/Fenvevo.Tests/DeviceServiceState.xml "$DEVICESERVICE_STATE"
+mono stubs/DeviceService/bin/Debug/net48/DeviceService.exe > /dev/null &
+devices=$!
+trap 'kill $devices 2>/dev/null; rm -f "$DEVICESERVICE_STATE"' EXIT
+for i in $(seq 40); do (exec 3<>/dev/tcp/127.0.0.1/9201) 2>/dev/null && break; sleep 0.25; done
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 export MONO_IOMAP=all
 passed=0; failed=0

@@ -5,3 +5,7 @@ namespace Fenvevo.Core.Common { }
 namespace Fenvevo.Host.Common.PluginPoints { }
 
 namespace Fenvevo.Host.Feature { }
+
+namespace Fenvevo.Core.Modules.Loggers { }
+
+namespace Fenvevo.Account.Controllers.AccountController.OidHandling { }
