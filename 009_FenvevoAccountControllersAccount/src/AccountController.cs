@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Net;
-using System.Web.Services.Protocols;
 using Fenvevo.Account.Controllers.AccountController.Exceptions;
 using Fenvevo.Account.Controllers.AccountController.KMWSDL.ValueObjects;
 using Fenvevo.Account.Controllers.AccountController.ModelHandling;
@@ -204,7 +202,7 @@ namespace Fenvevo.Account.Controllers.AccountController
             {
                 return call();
             }
-            catch (Exception e) when (e is WebException || e is SoapException || e is InvalidOperationException)
+            catch (Exception e)
             {
                 Log.ErrorFormat("AccountController: device {0} at {1}: {2}", deviceId, service.Url, e.Message);
                 throw new AccountControllerException(e.Message, e);
