@@ -16,3 +16,6 @@ namespace Fenvevo.Core.Common.Gui { }
 namespace Core.CoreServices.Exception { }
 
 namespace Fenvevo.Account.Data.AccountInfoData.Fields { }
+namespace Fenvevo.Core.Modules.Loggers { }
+
+namespace Fenvevo.Account.Controllers.AccountController.OidHandling { }
