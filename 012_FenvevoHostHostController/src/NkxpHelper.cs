@@ -1150,6 +1150,8 @@ namespace Fenvevo.Host.HostController
 					w.WriteAttributeString("id", element.ID);
 					w.WriteAttributeString("name", element.Name);
 					w.WriteAttributeString("value", element.Value);
+					w.WriteAttributeString("confliction", Convert.ToString(element.Confliction));
+					w.WriteAttributeString("requirement", Convert.ToString(element.Requirement));
 					w.WriteEndElement();
 				}
 
