@@ -22,7 +22,11 @@ namespace VRSUI
 		{
 			//Create an instance of the form
 			c_Form = new VRSUIForm();
-			c_Form.Initialize(new CONDORCENTRALLib.CondorAll());
+			VRSUIForm form = c_Form;
+			CONDORCENTRALLib.CondorAll engine = new CONDORCENTRALLib.CondorAll();
+			// As the hosting application does: after each rescan, Update on the form's UI thread.
+			engine.Rescanned += delegate(int status) { form.BeginInvoke(new MethodInvoker(delegate { if (form.FormShowing) form.Update(status); })); };
+			c_Form.Initialize(engine);
 			//Show the form
 			c_Form.ShowForm();
 		}

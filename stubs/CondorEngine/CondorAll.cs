@@ -1,8 +1,11 @@
-// Stand-in for the scanning engine (the COM class behind CONDORCENTRALLib.ICondorAll): it holds
-// the settings in memory, starts at the demo licence level (neither licence flag set), and on
-// Apply processes its one test page again, deciding whether the page counts as blank.
+// Stand-in for the scanning engine (the COM class behind CONDORCENTRALLib.ICondorAll): it keeps
+// the settings in its store file (setting CONDORENGINE_STORE, default $HOME/.CondorEngine), read at
+// start and written on each change, starts at the demo licence level (neither licence flag set),
+// and on Apply processes its one test page again, deciding whether the page counts as blank, and
+// tells the host through Rescanned.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using KfxConfigIOcls;
 using TRAPSETTINGSLib;
 
@@ -15,6 +18,11 @@ namespace CONDORCENTRALLib
         private const int c_TestPageContent = 40;
 
         private readonly Dictionary<long, int> m_Settings = new Dictionary<long, int>();
+        private readonly string m_Store = Environment.GetEnvironmentVariable("CONDORENGINE_STORE") ??
+            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".CondorEngine");
+
+        // Raised with the status of each rescan (the stand-in's always succeeds: 0).
+        public event Action<int> Rescanned;
 
         public CondorAll()
         {
@@ -43,6 +51,15 @@ namespace CONDORCENTRALLib
             Set(eCondor_SettingID.CSI_OUT_AUTOBRIGHTNESS_TRAPACTION, 2, 15);
             Set(eCondor_SettingID.CSI_OUT_AUTOCONTRAST_TRAPACTION, 2, 15);
             Set((eCondor_SettingID)eCONDORSettingID.SID_CONDOR_DISCARD_BLANKS_SENSITIVITY, 0, 128);
+            if (File.Exists(m_Store))
+            {
+                foreach (string line in File.ReadAllLines(m_Store))
+                {
+                    string[] pair = line.Split(' ');
+                    m_Settings[long.Parse(pair[0])] = int.Parse(pair[1]);
+                }
+            }
+            Apply();
         }
 
         public object GetSetting(eCondor_SettingID id, int type, int selector)
@@ -54,6 +71,10 @@ namespace CONDORCENTRALLib
         public object SetSetting(eCondor_SettingID id, ref object value, int type, int selector)
         {
             Set(id, selector, Convert.ToInt32(value));
+            List<string> lines = new List<string>();
+            foreach (KeyValuePair<long, int> setting in m_Settings)
+                lines.Add(setting.Key + " " + setting.Value);
+            File.WriteAllLines(m_Store, lines);
             return null;
         }
 
@@ -62,6 +83,8 @@ namespace CONDORCENTRALLib
             bool discard = (int)GetSetting((eCondor_SettingID)eCONDORSettingID.SID_CONDOR_DISCARD_BLANKS, 0, 0) == 1;
             int sensitivity = (int)GetSetting((eCondor_SettingID)eCONDORSettingID.SID_CONDOR_DISCARD_BLANKS_SENSITIVITY, 0, 0);
             Set((eCondor_SettingID)eTRAPSettingID.SID_RESULTS_DOC_BLANK, 0, (discard && sensitivity < c_TestPageContent) ? 1 : 0);
+            if (Rescanned != null)
+                Rescanned(0);
         }
 
         private void Set(eCondor_SettingID id, int selector, int value)

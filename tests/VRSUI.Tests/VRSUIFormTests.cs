@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using CONDORCENTRALLib;
@@ -10,11 +11,38 @@ using Xunit;
 namespace VRSUI.Tests
 {
     // The settings window as Main starts it (Initialize on an engine, then ShowForm), driven from a
-    // timer inside its message loop.
+    // timer inside its message loop; through Main itself where the host's updates or the engine's
+    // store take part.
     public class VRSUIFormTests
     {
         private static readonly eCondor_SettingID Gamma = eCondor_SettingID.CSI_KLUT_GAMMA_;
         private static readonly eCondor_SettingID Sensitivity = (eCondor_SettingID)eCONDORSettingID.SID_CONDOR_DISCARD_BLANKS_SENSITIVITY;
+
+        // Each test has its own engine store.
+        public VRSUIFormTests()
+        {
+            Environment.SetEnvironmentVariable("CONDORENGINE_STORE", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")));
+        }
+
+        // The program as it starts (Main), with the steps run from a timer inside its message loop.
+        private static void RunMain(Action<VRSUIForm> steps)
+        {
+            VRSUIForm form = null;
+            Exception failure = null;
+            Timer timer = new Timer { Interval = 200 };
+            timer.Tick += delegate
+            {
+                timer.Stop();
+                form = (VRSUIForm)typeof(VRSUIForm).GetField("c_Form", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                try { steps(form); }
+                catch (Exception ex) { failure = ex; Application.ExitThread(); }
+            };
+            timer.Start();
+            typeof(VRSUIForm).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            form.Terminate();
+            if (failure != null)
+                throw new Exception("step failed", failure);
+        }
 
         private static void RunForm(CondorAll engine, Action<VRSUIForm> steps)
         {
@@ -121,27 +149,70 @@ namespace VRSUI.Tests
         }
 
         [Fact]
-        public void BlankPageScalesSensitivityAndShowsTheEnginesVerdict()
+        public void BlankPageTickEnablesSensitivityAndEachRescanShowsTheEnginesVerdict()
         {
-            CondorAll engine = new CondorAll();
-            RunForm(engine, form =>
+            RunMain(form =>
             {
+                ICondorAll engine = Field<ICondorAll>(form, "m_CondorSettings");
                 BlankPage blankPage = Field<BlankPage>(form, "m_BlankPage");
                 NumericUpDown counter = Field<NumericUpDown>(blankPage, "ContentSensitivityCounter");
+                Label verdict = Field<Label>(blankPage, "lblBlankPageDetermination");
                 Assert.Equal(50m, counter.Value);   // engine 128 of 255
+                Assert.False(counter.Enabled);
 
                 Field<CheckBox>(blankPage, "chkEnableDeletion").Checked = true;
                 Pump(300);
+                Assert.True(counter.Enabled);
                 counter.Value = 10;
                 Pump(800);
-                Assert.Equal(26, Get(engine, Sensitivity));
-
-                // The host calls Update when the engine has processed the page again.
-                form.Update(0);
-                Assert.Equal(StringResourceManager.getString("Info.BlankPage.PageIsBlank"),
-                    Field<Label>(blankPage, "lblBlankPageDetermination").Text);
+                Assert.Equal(26, (int)engine.GetSetting(Sensitivity, 0, 0));
+                Assert.Equal(StringResourceManager.getString("Info.BlankPage.PageIsBlank"), verdict.Text);
                 Assert.True(Field<Label>(Field<ViewerControl>(form, "m_ViewerCtl"), "lblBlankPageNotification").Visible);
+
+                counter.Value = 50;
+                Pump(800);
+                Assert.Equal(StringResourceManager.getString("Info.BlankPage.PageIsNotBlank"), verdict.Text);
                 Field<Button>(form, "m_OK").PerformClick();
+            });
+        }
+
+        [Fact]
+        public void AdvancedThresholdingTickEnablesItsPerformanceControls()
+        {
+            RunMain(form =>
+            {
+                Clarity clarity = Field<Clarity>(form, "m_Clarity");
+                TrackBar performance = Field<TrackBar>(clarity, "AdvThreshSlider");
+                Assert.False(performance.Enabled);
+                Field<CheckBox>(clarity, "chkAdvThresh").Checked = true;
+                Pump(300);
+                Assert.True(performance.Enabled);
+                Assert.True(Field<NumericUpDown>(clarity, "AdvThreshCounter").Enabled);
+                Field<Button>(form, "m_OK").PerformClick();
+            });
+        }
+
+        [Fact]
+        public void GammaAcceptedWithOkIsShownAtTheNextStartAndACancelledOneIsNot()
+        {
+            RunMain(form =>
+            {
+                Field<TrackBar>(Field<Clarity>(form, "m_Clarity"), "GammaSlider").Value = 40;
+                Pump(800);
+                Field<Button>(form, "m_OK").PerformClick();
+            });
+            RunMain(form =>
+            {
+                TrackBar gamma = Field<TrackBar>(Field<Clarity>(form, "m_Clarity"), "GammaSlider");
+                Assert.Equal(40, gamma.Value);
+                gamma.Value = -30;
+                Pump(800);
+                Field<Button>(form, "m_Cancel").PerformClick();
+            });
+            RunMain(form =>
+            {
+                Assert.Equal(40, Field<TrackBar>(Field<Clarity>(form, "m_Clarity"), "GammaSlider").Value);
+                Field<Button>(form, "m_Cancel").PerformClick();
             });
         }
     }
