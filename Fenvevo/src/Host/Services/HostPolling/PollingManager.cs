@@ -1,6 +1,10 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Threading;
+using Fenvevo.Core.Services.Messaging;
+using Fenvevo.Host.Data.HostInfoData;
+using Fenvevo.Host.HostController;
 using log4net;
 
 namespace Fenvevo.Host.Services.HostPolling
@@ -12,6 +16,11 @@ namespace Fenvevo.Host.Services.HostPolling
     public class PollingManager
     {
         public const string EVENT_HOST_POLLING_RESPONSE = "HOST_POLLING_RESPONSE";
+        /// <summary>The STATUS values of a polled host.</summary>
+        public const string STATUS_CONNECTED = "Connected";
+        public const string STATUS_NOT_ON_NETWORK = "NotOnNetwork";
+        public const string STATUS_ACCESS_DENIED = "AccessDenied";
+        const int ERROR_ACCESS_DENIED = 5;
 
         static readonly PollingManager instance = new PollingManager();
         static readonly ILog logger = LogManager.GetLogger("fenvevo.log");
@@ -82,8 +91,82 @@ namespace Fenvevo.Host.Services.HostPolling
             }
         }
 
+        /// <summary>
+        /// Asks the host, through the installer helper, for its system, drivers and queues. A
+        /// host that doesn't answer, or refuses the login, keeps what the workspace knows of it
+        /// with that status; discovery (HOST_INFO) hands on only the hosts that answer.
+        /// </summary>
         void Poll(PollingParam param)
         {
+            string target = param.HostNameOrIP;
+            HostControllerPool.Instance.StartCore(param.UserName, param.Password, param.Domain);
+            ApiKmInst api = HostControllerPool.Instance.GetCore(param.UserName, param.Password, param.Domain);
+            ApiKmInst.Result rpc = api == null ? null : api.IsServerSupportRPC(target);
+            if (rpc == null || rpc.nResult <= 0)
+            {
+                HostValue stored = HostDataManager.Instance.GetHostById(target);
+                if (param.PollingType == PollingType.HOST_INFO || stored == null)
+                    return;
+                stored.Status = rpc != null && rpc.nErrorCode == ERROR_ACCESS_DENIED ? STATUS_ACCESS_DENIED : STATUS_NOT_ON_NETWORK;
+                FireResponse(stored, HostDataManager.Instance.GetDriversByHost(stored.HostName), HostDataManager.Instance.GetQueuesByHost(stored.HostName));
+                return;
+            }
+
+            string[] os = api.GetOSVersion(target).sAddiInfo.Split('\t');
+            HostValue host = new HostValue();
+            host.HostName = os[0];
+            host.BitType = os[1];
+            host.OsInfo = (os[2] + " " + os[3]).Trim();
+            host.IpAddress = os[4];
+            host.MacAddress = os[5];
+            host.Memory = int.Parse(os[8]);
+            host.Status = STATUS_CONNECTED;
+
+            ArrayList entries = new ArrayList();
+            api.EnumDrivers(target, "", ref entries);
+            DriverList driverObjects = new DriverList();
+            List<DriverValue> drivers = new List<DriverValue>();
+            foreach (string entry in entries)
+            {
+                string[] f = entry.Split('\t');
+                DriverObject driver = driverObjects[driverObjects.Add(f[0], f[1], f[2], f[3], int.Parse(f[4]), f[5], f[6])];
+                // a driver installed for both environments is one driver of the host
+                if (drivers.Exists(d => d.DriverName == driver.DriverName))
+                    continue;
+                DriverValue value = new DriverValue();
+                value.HostName = host.HostName;
+                value.DriverName = driver.DriverName;
+                value.DriverVersion = driver.Version;
+                value.Category = (int)driver.DriverCategory;
+                drivers.Add(value);
+            }
+
+            entries = new ArrayList();
+            api.EnumPrinters(target, "", ref entries);
+            List<QueueValue> queues = new List<QueueValue>();
+            foreach (string entry in entries)
+            {
+                string[] f = entry.Split('\t');
+                QueueValue queue = new QueueValue();
+                queue.HostName = host.HostName;
+                queue.QueueName = f[0];
+                queue.DriverName = f[1];
+                queue.PortName = f[8];
+                queue.ShareName = f[9];
+                queue.Comments = f[10];
+                queue.Plugin = f[14].Length > 0 ? 1 : 0;
+                queues.Add(queue);
+            }
+            FireResponse(host, drivers, queues);
+        }
+
+        static void FireResponse(HostValue host, List<DriverValue> drivers, List<QueueValue> queues)
+        {
+            GlobalEventArgs args = new GlobalEventArgs(EVENT_HOST_POLLING_RESPONSE);
+            args["host"] = host;
+            args["driver-list"] = drivers;
+            args["queue-list"] = queues;
+            EventManagerFactory.GetEventManager().FireEvent(EVENT_HOST_POLLING_RESPONSE, instance, args);
         }
     }
 }
