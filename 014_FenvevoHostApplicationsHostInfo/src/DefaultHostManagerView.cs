@@ -60,26 +60,30 @@ namespace Fenvevo.Host.Applications.HostInfo
 
         public abstract Image DefaultViewImage { get; }
 
-        /// <summary>Filters the view by the quick filter; views with a search of their own override it.</summary>
+        /// <summary>
+        /// Filters the view's rows by the criteria (a filter expression of its columns, as
+        /// "OS_INFO like '*Windows 7*'"); views that search their data themselves override it.
+        /// </summary>
         public virtual void Search(string searchCriteria)
         {
-            control.QuickSearchText = searchCriteria;
+            control.SearchCriteria = searchCriteria;
             WorkbenchForm.Instance.SetQuickViewChanged(true);
         }
 
         public virtual string SearchCriteria
         {
-            get { return control.QuickSearchText; }
+            get { return control.SearchCriteria; }
         }
 
         /// <summary>
-        /// Clears the quick filter; a view whose search is the quick filter gets its dynamic quick
-        /// view's criteria back in it.
+        /// Clears the quick filter; a view whose search is the row filter gets its dynamic quick
+        /// view's criteria back.
         /// </summary>
         public virtual void Select(Properties quickViewProperties)
         {
-            bool quickFilterSearch = GetType().GetMethod("Search").DeclaringType == typeof(DefaultHostManagerView);
-            control.QuickSearchText = quickViewProperties != null && quickFilterSearch
+            bool filterSearch = GetType().GetMethod("Search").DeclaringType == typeof(DefaultHostManagerView);
+            control.QuickSearchText = string.Empty;
+            control.SearchCriteria = quickViewProperties != null && filterSearch
                 ? quickViewProperties[QuickView.Criteria] : string.Empty;
         }
 

@@ -24,6 +24,7 @@ namespace Fenvevo.Host.Applications.HostInfo.Gui
         readonly StatusStrip statusStrip = new StatusStrip();
         readonly ToolStripStatusLabel lblSelection = new ToolStripStatusLabel();
         string viewCriteria = string.Empty;
+        string searchCriteria = string.Empty;
         readonly Dictionary<string, DataGridViewColumn> removedColumns = new Dictionary<string, DataGridViewColumn>();
 
         public BaseViewControl()
@@ -71,6 +72,17 @@ namespace Fenvevo.Host.Applications.HostInfo.Gui
         {
             get { return txbQuickSearch.Text; }
             set { txbQuickSearch.Text = value; }
+        }
+
+        /// <summary>A filter expression of the rows (the search of a view that doesn't search its data itself).</summary>
+        public string SearchCriteria
+        {
+            get { return searchCriteria; }
+            set
+            {
+                searchCriteria = value ?? string.Empty;
+                ApplyFilter();
+            }
         }
 
         protected override void OnLoad(EventArgs e)
@@ -133,11 +145,11 @@ namespace Fenvevo.Host.Applications.HostInfo.Gui
             DataTable table = dgvListView.DataSource as DataTable;
             if (table == null)
                 return;
-            string quick = GenerateQuickSearchCriteria(txbQuickSearch.Text);
-            if (viewCriteria.Length > 0 && quick.Length > 0)
-                table.DefaultView.RowFilter = "(" + viewCriteria + ") AND (" + quick + ")";
-            else
-                table.DefaultView.RowFilter = viewCriteria + quick;
+            List<string> filters = new List<string>();
+            foreach (string filter in new string[] { viewCriteria, searchCriteria, GenerateQuickSearchCriteria(txbQuickSearch.Text) })
+                if (filter.Length > 0)
+                    filters.Add("(" + filter + ")");
+            table.DefaultView.RowFilter = string.Join(" AND ", filters.ToArray());
             ShowSelectionString();
         }
 

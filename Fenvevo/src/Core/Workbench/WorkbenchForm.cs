@@ -53,6 +53,7 @@ namespace Fenvevo.Core.Workbench
             split.Panel1.Controls.Add(viewTree);
             split.Panel2.Controls.Add(viewTabs);
             searchBox.Name = "Search";
+            searchBox.ToolTipText = "Search: a filter expression of the view's columns, e.g. HOST_NAME like '*PC*'";
             searchBox.AutoSize = false;
             searchBox.Width = 200;
             searchBox.KeyDown += (s, e) => { if (e.KeyCode == Keys.Enter) Search(); };
@@ -155,11 +156,14 @@ namespace Fenvevo.Core.Workbench
         /// <summary>Saves the shown view as a new quick view: 1 dynamic, 2 manual.</summary>
         public void AddQuickView(int type)
         {
-            IManagerView view = ActiveManagerView;
-            string name = view == null ? null : AskName();
-            if (string.IsNullOrEmpty(name))
-                return;
-            QuickView quickView = new QuickView(Guid.NewGuid().ToString(), name, type, view);
+            string name = ActiveManagerView == null ? null : AskName();
+            if (!string.IsNullOrEmpty(name))
+                AddQuickView(type, name);
+        }
+
+        public void AddQuickView(int type, string name)
+        {
+            QuickView quickView = new QuickView(Guid.NewGuid().ToString(), name, type, ActiveManagerView);
             quickView.TakeFromView();
             quickViews.Add(quickView);
             SaveQuickViews();
@@ -233,8 +237,15 @@ namespace Fenvevo.Core.Workbench
 
         void Search()
         {
-            if (ActiveManagerView != null)
-                ActiveManagerView.Search(searchBox.Text);
+            try
+            {
+                if (ActiveManagerView != null)
+                    ActiveManagerView.Search(searchBox.Text);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, ex.Message, ApplicationName);
+            }
         }
 
         static string AskName()
