@@ -18,35 +18,8 @@ namespace Fenvevo.Tests
     /// Part 005's account data (AccountInfoMemoryDB and its workspace export and import) on a new
     /// workspace in a temporary folder of the Firebird server started by tests/run.sh.
     /// </summary>
-    public class AccountDataTests : IDisposable
+    public class AccountDataTests : NewWorkspaceTests
     {
-        readonly string workbenchFolder = Configuration.WorkspaceDirectory;
-        readonly List<string> folders = new List<string>();
-
-        public AccountDataTests()
-        {
-            if (AddInTree.GetCodonsAt("/Fenvevo/Workspace/Migrations").Count == 0)
-                AddInTree.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Fenvevo.addin"));
-            OpenNewWorkspace();
-        }
-
-        public void Dispose()
-        {
-            Configuration.WorkspaceDirectory = workbenchFolder;
-            FbConnection.ClearAllPools();
-            foreach (string folder in folders)
-                Directory.Delete(folder, true);
-        }
-
-        string OpenNewWorkspace()
-        {
-            string folder = Path.Combine(Path.GetTempPath(), "workspace-" + Guid.NewGuid().ToString("N"));
-            folders.Add(folder);
-            Configuration.WorkspaceDirectory = folder;
-            WorkspaceManager.Instance.Open();
-            return folder;
-        }
-
         static ObjectE Device(string deviceId, params ObjectE[] accounts)
         {
             ObjectE device = new ObjectE(deviceId) { TableName = "ACC_DEVICE" };

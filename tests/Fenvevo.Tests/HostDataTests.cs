@@ -16,33 +16,8 @@ namespace Fenvevo.Tests
     /// Part 011's host store on new workspaces of the Firebird server started by tests/run.sh. Each
     /// HostDataManager made here loads the open workspace, as the workbench's instance does.
     /// </summary>
-    public class HostDataTests : IDisposable
+    public class HostDataTests : NewWorkspaceTests
     {
-        readonly string workbenchFolder = Configuration.WorkspaceDirectory;
-        readonly List<string> folders = new List<string>();
-
-        public HostDataTests()
-        {
-            if (AddInTree.GetCodonsAt("/Fenvevo/Workspace/Migrations").Count == 0)
-                AddInTree.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Fenvevo.addin"));
-            OpenNewWorkspace();
-        }
-
-        public void Dispose()
-        {
-            Configuration.WorkspaceDirectory = workbenchFolder;
-            FbConnection.ClearAllPools();
-            foreach (string folder in folders)
-                Directory.Delete(folder, true);
-        }
-
-        void OpenNewWorkspace()
-        {
-            folders.Add(Path.Combine(Path.GetTempPath(), "workspace-" + Guid.NewGuid().ToString("N")));
-            Configuration.WorkspaceDirectory = folders[folders.Count - 1];
-            WorkspaceManager.Instance.Open();
-        }
-
         static void SetHost(HostDataManager manager, string hostName, string ip, string os, params string[] queues)
         {
             HostValue host = new HostValue { HostName = hostName, IpAddress = ip, OsInfo = os, BitType = "64", MacAddress = "00:1A", Status = "Connected", Memory = 4096 };
