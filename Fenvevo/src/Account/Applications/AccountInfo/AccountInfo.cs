@@ -180,8 +180,8 @@ namespace Fenvevo.Account.Applications.AccountInfo
         }
 
         /// <summary>
-        /// Manages the devices (a device the account data lacks is added to it) and refreshes
-        /// them, or stops managing them, which drops their accounts.
+        /// Manages the devices (a device the account data lacks is added to it), or stops
+        /// managing them, which drops their accounts.
         /// </summary>
         public void SetManaged(List<string> deviceIds, bool manage)
         {
@@ -195,8 +195,6 @@ namespace Fenvevo.Account.Applications.AccountInfo
                 }
                 AccountInfoMemoryDB.ChangeManage(deviceId, manage);
             }
-            if (manage)
-                RefreshDevices(deviceIds, "caption_Refresh_Accounting_Devices", "Loading");
         }
     }
 

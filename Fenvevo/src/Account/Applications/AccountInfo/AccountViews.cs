@@ -1,4 +1,4 @@
-using System.Data;
+using System.Collections.Generic;
 using Fenvevo.Account.Data.AccountInfoData;
 using Fenvevo.Core.Workbench;
 using Fenvevo.Device.Applications.DeviceInfo;
@@ -54,14 +54,18 @@ namespace Fenvevo.Account.Applications.AccountInfo
         }
     }
 
+    /// <summary>Manages the selected devices and reads their accounts.</summary>
     public class ManageDevicesCommand : AbstractKMToolCommand
     {
         public override void Run()
         {
-            AccountInfo.Instance.SetManaged(AccountInfo.Instance.SelectedIds, true);
+            List<string> deviceIds = AccountInfo.Instance.SelectedIds;
+            AccountInfo.Instance.SetManaged(deviceIds, true);
+            AccountInfo.Instance.RefreshDevices(deviceIds, "caption_Refresh_Accounting_Devices", "Loading");
         }
     }
 
+    /// <summary>Stops managing the selected devices.</summary>
     public class UnmanageDevicesCommand : AbstractKMToolCommand
     {
         public override void Run()

@@ -152,9 +152,16 @@ namespace Fenvevo.Device.Applications.DeviceInfo
     {
         static readonly Image blank = new Bitmap(16, 16);
 
-        internal TableViewControl TableControl
+        /// <summary>The rows the view shows (before its filter).</summary>
+        public DataTable Table
         {
-            get { return (TableViewControl)control; }
+            get { return ((TableViewControl)control).Table; }
+        }
+
+        /// <summary>Reads the rows again.</summary>
+        public void Reload()
+        {
+            ((TableViewControl)control).Reload();
         }
 
         public override Image ManualViewImage
