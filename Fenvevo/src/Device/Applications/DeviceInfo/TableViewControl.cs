@@ -41,15 +41,14 @@ namespace Fenvevo.Device.Applications.DeviceInfo
             this.statusGroup = statusGroup;
             DataTable table = read().Copy();
             table.DefaultView.Sort = columns[0];
-            dgvListView.DataSource = table;
-            dgvListView.ContextMenuStrip = MenuService.CreateContextMenu(this, contextMenuPath);
-            foreach (DataGridViewColumn column in dgvListView.Columns)
-                column.HeaderText = Header(column.Name);
-            DataGridViewImageColumn image = new DataGridViewImageColumn { Name = StatusImage, HeaderText = "", Width = 25 };
-            dgvListView.Columns.Add(image);
+            dgvListView.AutoGenerateColumns = false;
+            dgvListView.Columns.Add(new DataGridViewImageColumn { Name = StatusImage, HeaderText = "", Width = 25 });
+            foreach (string name in columns)
+                dgvListView.Columns.Add(new DataGridViewTextBoxColumn { Name = name, DataPropertyName = name, HeaderText = Header(name), Width = 110 });
             foreach (DataGridViewColumn column in dgvListView.Columns)
                 column.HeaderCell.ContextMenuStrip = cmsHeader;
-            RestoreDefaultColumns();
+            dgvListView.DataSource = table;
+            dgvListView.ContextMenuStrip = MenuService.CreateContextMenu(this, contextMenuPath);
             VisibleChanged += delegate { if (Visible) Reload(); };
             foreach (string name in events)
                 EventManagerFactory.GetEventManager().AddHandler(name, delegate
@@ -78,16 +77,6 @@ namespace Fenvevo.Device.Applications.DeviceInfo
         string Header(string column)
         {
             return headers.GetString(column.ToLower()) ?? column;
-        }
-
-        protected override string[] GetDefaultVisibleColumns()
-        {
-            return columns;
-        }
-
-        protected override int[] GetDefaultVisibleColumnSizes()
-        {
-            return columns.Select(c => c == StatusImage ? 25 : 110).ToArray();
         }
 
         protected override bool IsColumnHideable(string name)
@@ -127,18 +116,23 @@ namespace Fenvevo.Device.Applications.DeviceInfo
 
         public override List<string> GetSelectedItemIds()
         {
-            return dgvListView.SelectedRows.Cast<DataGridViewRow>().Select(r => r.Cells[keyColumn].Value.ToString()).ToList();
+            return dgvListView.SelectedRows.Cast<DataGridViewRow>().Select(Key).ToList();
         }
 
         public override void SetSelectedItems(List<string> ids)
         {
             foreach (DataGridViewRow row in dgvListView.Rows)
-                row.Selected = ids.Contains(row.Cells[keyColumn].Value.ToString());
+                row.Selected = ids.Contains(Key(row));
         }
 
         public override List<string> GetAllItemIds()
         {
-            return dgvListView.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[keyColumn].Value.ToString()).ToList();
+            return dgvListView.Rows.Cast<DataGridViewRow>().Select(Key).ToList();
+        }
+
+        string Key(DataGridViewRow row)
+        {
+            return ((DataRowView)row.DataBoundItem).Row[keyColumn].ToString();
         }
 
         protected override string GetSelectionString(int selectionCount, int totalCount)
@@ -179,8 +173,10 @@ namespace Fenvevo.Device.Applications.DeviceInfo
             get { return blank; }
         }
 
+        /// <summary>Reads the rows again and shows those of the quick view.</summary>
         public override void Select(Properties quickViewProperties)
         {
+            Reload();
             base.Select(quickViewProperties);
             control.ShowView(quickViewProperties);
         }
