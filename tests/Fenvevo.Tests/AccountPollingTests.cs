@@ -171,7 +171,7 @@ namespace Fenvevo.Tests
         public void ADeviceIsPolledWhenItsOwnScheduleComesDueAndNotBefore()
         {
             string deviceId = Managed(9201);
-            DateTime now = DateTime.Now;
+            DateTime now = DateTime.Today.AddMinutes((int)DateTime.Now.TimeOfDay.TotalMinutes);
             AccountPollingRecord record = PollingManager.Instance.GetAccountPollingRecord(deviceId);
             record.Time = now.AddMinutes(1);
             PollingManager.Instance.SetAccountPollingRecord(record);
