@@ -21,7 +21,8 @@ namespace Fenvevo.Account.Services.AccountInfoPolling
     /// limits) and accounting settings, and stores them with AccountInfoMemoryDB: new and changed
     /// accounts are written, vanished ones deleted, each account's status computed from its
     /// counters, its limits and the default record's warning level. Each step is fired as
-    /// ACCOUNT_POLLING_RESULT; a device that does not answer is set Disconnected in the device table.
+    /// ACCOUNT_POLLING_RESULT; a device that does not answer (or is not in the device list) is set
+    /// Disconnected in the device table, one that refuses the login Error.
     /// </summary>
     public static class AccountPolling
     {
@@ -109,9 +110,10 @@ namespace Fenvevo.Account.Services.AccountInfoPolling
                     AccountInfoMemoryDB.DeleteAccounts(deviceId, vanished);
                 result = new AccountPollingResult(deviceId, true, null, 100);
             }
-            catch (AccountControllerException e)
+            catch (Exception e)
             {
-                bool refused = e.Message == "AUTHENTICATION_ERROR";
+                // AccountControllerException: no answer or a refused login; else e.g. a device missing from the device list
+                bool refused = e is AccountControllerException && e.Message == "AUTHENTICATION_ERROR";
                 status = refused ? DbUtility.DevicesDBFields.STATUS_ERROR : DbUtility.DevicesDBFields.STATUS_DISCONNECTED;
                 result = new AccountPollingResult(deviceId, false, refused ? LoginRefused : NotResponding, 100);
             }

@@ -32,9 +32,23 @@ namespace Fenvevo.Account.Services.AccountInfoPolling
             lastCheck = DateTime.Now;
             timer = new Timer(delegate
             {
+                // a tick still polling makes the next one skip; the one after covers its time too
+                if (!Monitor.TryEnter(timer))
+                    return;
                 DateTime now = DateTime.Now;
-                PollDueDevices(lastCheck, now);
-                lastCheck = now;
+                try
+                {
+                    PollDueDevices(lastCheck, now);
+                }
+                catch (Exception e)
+                {
+                    log4net.LogManager.GetLogger("fenvevo.log").Error("PollingManager: scheduled polling failed", e);
+                }
+                finally
+                {
+                    lastCheck = now;
+                    Monitor.Exit(timer);
+                }
             }, null, interval, interval);
         }
 

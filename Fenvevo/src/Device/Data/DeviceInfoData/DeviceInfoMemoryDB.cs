@@ -11,7 +11,8 @@ namespace Fenvevo.Device.Data.DeviceInfoData
     /// <summary>
     /// The device module's table of the devices the workbench knows. There is no discovery: the
     /// workbench's settings list them (key "Device.&lt;id&gt;", value "address=..; port=..; user=..;
-    /// password=..; displayName=..; hostName=..; model=.."); their state comes from talking to them.
+    /// password=..; displayName=..; hostName=..; model=..; colorMono=Color|Mono; supportFax=yes|no");
+    /// their state comes from talking to them.
     /// </summary>
     public static class DeviceInfoMemoryDB
     {
@@ -29,7 +30,7 @@ namespace Fenvevo.Device.Data.DeviceInfoData
             foreach (string column in new[] { DbUtility.DevicesDBFields.DEVICE_ID, DbUtility.DevicesDBFields.DISPLAY_NAME,
                 DbUtility.DevicesDBFields.IP_ADDRESS, DbUtility.DevicesDBFields.IP_ADDRESS_FOR_SORTING, DbUtility.DevicesDBFields.HOST_NAME,
                 DbUtility.DevicesDBFields.MODEL_NAME, DbUtility.DevicesDBFields.BASE_MODEL_NAME, DbUtility.DevicesDBFields.DEVICE_STATUS,
-                PORT, USER_NAME, PASSWORD })
+                DbUtility.DevicesDBFields.COLOR_MONO, DbUtility.DevicesDBFields.SUPPORT_FAX, PORT, USER_NAME, PASSWORD })
                 devices.Columns.Add(column);
             devices.PrimaryKey = new[] { devices.Columns[0] };
             KeyValueConfigurationCollection settings = ConfigurationManager.OpenExeConfiguration(typeof(DeviceInfoMemoryDB).Assembly.Location).AppSettings.Settings;
@@ -46,7 +47,7 @@ namespace Fenvevo.Device.Data.DeviceInfoData
             lock (devices)
                 devices.LoadDataRow(new[] { deviceId, value("displayName"), address,
                     string.Join(".", address.Split('.').Select(part => part.PadLeft(3, '0'))), value("hostName"),
-                    value("model"), value("model"), DbUtility.DevicesDBFields.STATUS_UNKNOWN, value("port"), value("user"), value("password") }, true);
+                    value("model"), value("model"), DbUtility.DevicesDBFields.STATUS_UNKNOWN, value("colorMono"), value("supportFax"), value("port"), value("user"), value("password") }, true);
         }
 
         /// <summary>A copy of the device table.</summary>
@@ -100,6 +101,8 @@ namespace Fenvevo.Device.Data.DeviceInfoData
             public const string MODEL_NAME = "MODEL_NAME";
             public const string BASE_MODEL_NAME = "BASE_MODEL_NAME";
             public const string DEVICE_STATUS = "DEVICE_STATUS";
+            public const string COLOR_MONO = "COLOR_MONO";
+            public const string SUPPORT_FAX = "SUPPORT_FAX";
 
             public const string STATUS_UNKNOWN = "Unknown";
             public const string STATUS_READY = "Ready";
