@@ -27,6 +27,7 @@ namespace Fenvevo.Tests
 
         public HostViewsTests(WorkbenchFixture workbench)
         {
+            workbench.Show(manager.HostView);
             Directory.CreateDirectory(folder);
             // an exported workspace holding two hosts, a driver and a queue
             File.WriteAllText(Path.Combine(folder, WorkspaceManager.ExportListFileName),
@@ -82,7 +83,6 @@ namespace Fenvevo.Tests
         public void SelectionDrivesTheCommandsConditions()
         {
             Condition condition = new Condition("HostSelected", new Properties());
-            WorkbenchFixture.PumpUntil(() => WorkbenchForm.Instance.ActiveManagerView == manager.HostView);
             Assert.False(new HostSelectedConditionEvaluator().IsValid(null, condition));
 
             manager.HostView.SetSelectedItems(new List<string> { prefix + "-B" });

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Fenvevo.Core.Services.Configuration;
 using Fenvevo.Core.Workbench;
@@ -35,6 +36,14 @@ namespace Fenvevo.Tests
             Configuration.WorkspaceDirectory = workbenchFolder;
             FbConnection.ClearAllPools();
             Directory.Delete(Folder, true);
+        }
+
+        /// <summary>Shows a manager view's tab, as a click on it does.</summary>
+        public void Show(IManagerView view)
+        {
+            TabControl tabs = (TabControl)Form.Controls.Find("ManagerViews", true).Single();
+            tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().Single(page => page.Tag == view);
+            Application.DoEvents();
         }
 
         /// <summary>Runs the window's messages until the condition holds (events Invoke onto it).</summary>

@@ -49,6 +49,7 @@ namespace Fenvevo.Core.Workbench
             viewTree.ContextMenuStrip = new ContextMenuStrip();
             viewTree.ContextMenuStrip.Items.Add("Delete Quick View", null, delegate { DeleteQuickView(); });
             viewTree.ContextMenuStrip.Opening += (s, e) => e.Cancel = SelectedQuickView == null;
+            viewTabs.Name = "ManagerViews";
             viewTabs.Dock = DockStyle.Fill;
             split.Panel1.Controls.Add(viewTree);
             split.Panel2.Controls.Add(viewTabs);

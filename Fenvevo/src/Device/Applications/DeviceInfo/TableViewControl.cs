@@ -7,8 +7,6 @@ using System.Resources;
 using System.Windows.Forms;
 using Fenvevo.Core.Services.Messaging;
 using Fenvevo.Core.Workbench;
-using Fenvevo.Host.Applications.HostInfo;
-using Fenvevo.Host.Applications.HostInfo.Gui;
 using ICSharpCode.Core;
 
 namespace Fenvevo.Device.Applications.DeviceInfo
@@ -19,7 +17,7 @@ namespace Fenvevo.Device.Applications.DeviceInfo
     /// a status icon (blank placeholders, one per status group) and the status texts translated.
     /// The rows are read again when one of the given events is fired, and when the view is shown.
     /// </summary>
-    internal class TableViewControl : BaseViewControl
+    internal class TableViewControl : ManagerViewControl
     {
         public const string StatusImage = "STATUS_IMAGE";
         static readonly Image[] statusImages = Enumerable.Range(0, 6).Select(i => (Image)new Bitmap(16, 16)).ToArray();
@@ -142,7 +140,7 @@ namespace Fenvevo.Device.Applications.DeviceInfo
     }
 
     /// <summary>A manager view showing a TableViewControl; its quick views keep the rows' keys.</summary>
-    public abstract class TableManagerView : DefaultHostManagerView
+    public abstract class TableManagerView : ManagerView
     {
         static readonly Image blank = new Bitmap(16, 16);
 
