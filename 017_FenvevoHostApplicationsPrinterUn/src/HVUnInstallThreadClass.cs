@@ -57,7 +57,7 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard
                     // Example: "\tHOSTA\" followed by the localized 64-bit text.
                     logContent = "\t" + parameters.HostPropertyList[hostpropertyindex].HostName;
                     //To check Bit Type of OS
-                    if (parameters.HostPropertyList[hostpropertyindex].Bit_Type == false)
+                    if (parameters.HostPropertyList[hostpropertyindex].Bit_Type == true)
                     {
                         logContent = logContent + @"\" + LocalizeManager.GetLocalized("x_thirtytwo_bit");
                     }
@@ -180,44 +180,6 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard
                                 }
                             }
 
-                            // A second pass over the same printer names of this driver runs after
-                            // the driver step. Its result nodes are added without icon indexes.
-                            for (int k = 0; k < parameters.HostPropertyList[hostpropertyindex].PrinterDriverProperties[j].PrinterNames.Count; k++)
-                            {
-                                if (rootnode[i].Text == parameters.HostPropertyList[hostpropertyindex].PrinterDriverProperties[j].DriverName)
-                                {
-                                    logContent = logContent + @"\" + parameters.HostPropertyList[hostpropertyindex].PrinterDriverProperties[j].PrinterNames[k] + @"\" + parameters.HostPropertyList[hostpropertyindex].PrinterDriverProperties[j].DriverName;
-                                    int status = huc.printerUnInstallation(parameters.HostPropertyList[hostpropertyindex].HostName, parameters.HostPropertyList[hostpropertyindex].PrinterDriverProperties[j].PrinterNames[k], false);
-                                    if (status == 0)
-                                    {
-                                        if (rootnode[i].TreeView.InvokeRequired)
-                                        {
-                                            logContent = logContent + @"\" + StringResources.un_installed_printer;
-                                            TreeNode tnode = new TreeNode(StringResources.un_installed_printer);
-                                            rootnode[i].TreeView.BeginInvoke(new InvokeDelegate(InvokeMethod), (object)(tnode), (object)(i));
-                                        }
-                                    }
-                                    else if (status == 9999)
-                                    {
-                                        if (rootnode[i].TreeView.InvokeRequired)
-                                        {
-                                            logContent = logContent + @"\" + LocalizeManager.GetLocalized("busystatus") + "\r\n";
-                                            TreeNode tnode2 = new TreeNode(LocalizeManager.GetLocalized("busystatus"));
-                                            rootnode[i].TreeView.BeginInvoke(new InvokeDelegate(InvokeMethod), (object)(tnode2), (object)(i));
-                                        }
-                                    }
-
-                                    else if((status!=0) && (status!=9999))
-                                    {
-                                        logContent = logContent + @"\" + StringResources.un_Installed_printerfailed;
-                                        if (rootnode[i].TreeView.InvokeRequired)
-                                        {
-                                            TreeNode tnode2 = new TreeNode(StringResources.un_Installed_printerfailed);
-                                            rootnode[i].TreeView.BeginInvoke(new InvokeDelegate(InvokeMethod), (object)(tnode2), (object)(i));
-                                        }
-                                    }
-                                }
-                            }
                         }
                     }
                     else

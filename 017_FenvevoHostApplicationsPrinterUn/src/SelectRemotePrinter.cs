@@ -9,9 +9,6 @@ using Fenvevo.Device.Controller;
 using Fenvevo.Host.Controller.HostInformation;
 using Fenvevo.Device.Controller.DeviceInformation;
 using Fenvevo.Core.Applications.CoreServices;
-using Fenvevo.Host.Configuration;
-using Fenvevo.Device.Configuration;
-using Fenvevo.Core.Configuration;
 using Fenvevo.Core.Workbench;
 using Fenvevo.Host.Applications.HostInfo;
 using Fenvevo.Device.Diagnostics;
@@ -72,14 +69,15 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard
 
         List<String> authcount=new List<String>();
         /// <summary>
-        /// Static, so the count is shared by every instance of this step and kept across wizard
-        /// runs.
+        /// Static, so the count is shared by every instance of this step; each new step starts it
+        /// at 0.
         /// </summary>
         public static int drivercount = 0;
         ILog logger = LogManager.GetLogger("fenvevo.log");
         public SelectRemotePrinter()
         {
             InitializeComponent();
+            drivercount = 0;
             NextClick += new EventHandler<NextClickEventArgs>(buttonNext_Click);
             BackClick += new EventHandler<EventArgs>(buttonBack_Click);
         }

@@ -19,3 +19,16 @@ namespace Fenvevo.Account.Data.AccountInfoData.Fields { }
 namespace Fenvevo.Core.Modules.Loggers { }
 
 namespace Fenvevo.Account.Controllers.AccountController.OidHandling { }
+
+// part 017
+namespace Fenvevo.Host.Controller.HostInformation { }
+namespace Fenvevo.Device.Controller.DeviceInformation { }
+namespace Fenvevo.Core.Applications.CoreServices { }
+namespace Fenvevo.Device.Diagnostics { }
+namespace Fenvevo.Host.Applications.SnmpGet { }
+namespace Fenvevo.Core.CoreServices.BaseWizard { }
+namespace Fenvevo.Core.AppImages { }
+namespace Fenvevo.Core.UI { }
+namespace Fenvevo.Host.GUI { }
+namespace Fenvevo.Core.Workbench.Debug { }
+namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard.Utility { }

@@ -14,7 +14,8 @@
 //       <port name address monitor description/>
 // "-r" names a host by name or IP; none, or 127.0.0.1, is the host with ip 127.0.0.1. A host not in
 // the file answers as unreachable (1722), a login that is neither the host's nor its domain's admin
-// gets access denied (5); a host with no user takes any login.
+// gets access denied (5); a host with no user takes any login. A host or printer with busy="1"
+// answers every change to it with ERROR_BUSY (170).
 // ADDDRV reads the INF it is given: the model from [Manufacturer] and its model sections, the
 // version from DriverVer, the data file from the model's install section. A .kxp profile file is
 // read as <kxp model="..."><profile name="..."/></kxp>.
@@ -108,6 +109,9 @@ class KmHostInst
 		changed = false;
 		string env = Env(O("-env"));
 		XElement printer = Find("printer", O("-oldp") != "" ? O("-oldp") : O("-p"));
+		if (A(printer ?? host, "busy") == "1" || A(host, "busy") == "1")
+			if (new[] { "ADD", "SET", "RMV", "ENABLE", "DISABLE" }.Any(cmd.StartsWith))
+				return Fail(170, "The requested resource is in use.");
 		switch (cmd)
 		{
 			case "GETOSVERSION2":

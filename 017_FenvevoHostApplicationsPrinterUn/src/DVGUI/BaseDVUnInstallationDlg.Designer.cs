@@ -110,7 +110,7 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard.DVGUI
 	
 				try
 				{
-					hostStep = (BaseDVUnInstallControl)Activator.CreateInstance(hostStep.NextStepType);
+					hostStep = (BaseDVUnInstallControl)System.Activator.CreateInstance(hostStep.NextStepType);
 				}
 				catch (Exception ex)
 				{
@@ -145,7 +145,7 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard.DVGUI
 				
 				Controls.Remove(hostStep);
 				
-				hostStep = (BaseDVUnInstallControl)Activator.CreateInstance(hostStep.PrevStepType);
+				hostStep = (BaseDVUnInstallControl)System.Activator.CreateInstance(hostStep.PrevStepType);
 				hostStep.Parameters = parameters;
                 hostStep.NextQuery += baseDVUnInstallationDlg_NextQuery;
                 hostStep.EnableNext += baseDVUnInstallationDlglg_EnableNext;

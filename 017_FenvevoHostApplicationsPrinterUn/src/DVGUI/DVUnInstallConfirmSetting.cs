@@ -103,8 +103,7 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard.DVGUI
         /// <summary>
         /// Runs as the loading window's process routine. UI work is marshalled through Invoke. Each
         /// selected driver adds its own HostProperties entry, so a host chosen with two drivers
-        /// appears twice in HostPropertyList. The result is set before CloseProgress on every path
-        /// except the all-unauthorized one, where the order is reversed.
+        /// appears twice in HostPropertyList. The result is set before CloseProgress on every path.
         /// </summary>
         public void HostAuthorizationProcess(IProgressSender progress)
         {
@@ -130,15 +129,15 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard.DVGUI
                     progress.CloseProgress();
                     return;
                 }
-                // This runs after each host. If every host so far is unauthorized, the result is
-                // ListOfHostUnAuthorized, for example the first host failing. Otherwise, for
-                // example host 1 is fine and host 2 fails, the result is ErrorHostIsNotAuthorised.
+                // This runs after each host. If every selected host is unauthorized, the result is
+                // ListOfHostUnAuthorized. Otherwise, for example host 1 is fine and host 2 fails,
+                // the result is ErrorHostIsNotAuthorised.
                 if (authcount.Count != 0)
                 {
-                    if (authcount.Count == parameters.HostPropertyList.Count)
+                    if (authcount.Count == driverlist.Count)
                     {
-                        progress.CloseProgress();
                         progress.Result = StatusList.ListOfHostUnAuthorized;
+                        progress.CloseProgress();
                         return;
                     }
                     else

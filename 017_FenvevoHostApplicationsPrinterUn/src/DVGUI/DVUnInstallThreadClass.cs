@@ -129,8 +129,8 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard.DVGUI
         /// <param name="state"></param>
         public object PrinterUnInstall(object state)
         {
-            // Reassigned from scratch for every printer and for the no-printer case, so only the
-            // line built for the last matched host, driver and printer reaches the log file.
+            // One line for each printer and for the no-printer case; the driver's result ends the
+            // line of its last printer.
             string log_data = "";
             try
             {
@@ -166,7 +166,7 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard.DVGUI
                                     {
                                         // Log line shape: tab, host, bitness label, driver, then
                                         // outcome, joined by backslashes.
-                                        log_data = "\t" + parameters.HostPropertyList[hostindex].HostName;
+                                        log_data += (log_data == "" ? "" : System.Environment.NewLine) + "\t" + parameters.HostPropertyList[hostindex].HostName;
                                         // Bit_Type true is labelled as 32-bit and false as 64-bit.
                                         if (parameters.HostPropertyList[hostindex].Bit_Type == true)
                                         {
@@ -196,7 +196,7 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard.DVGUI
 
                                     for (int inncount = 0; inncount < parameters.HostPropertyList[hostindex].PrinterDriverProperties[ndcount].PrinterNames.Count; inncount++)
                                     {
-                                        log_data = "\t" + parameters.HostPropertyList[hostindex].HostName;
+                                        log_data += (log_data == "" ? "" : System.Environment.NewLine) + "\t" + parameters.HostPropertyList[hostindex].HostName;
                                         if (parameters.HostPropertyList[hostindex].Bit_Type == true)
                                         {
                                             log_data = log_data + "\\" + LocalizeManager.GetLocalized("x_thirtytwo_bit");

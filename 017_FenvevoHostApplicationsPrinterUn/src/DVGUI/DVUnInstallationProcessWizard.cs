@@ -4,8 +4,6 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
 using Fenvevo.Device.Applications.CommonDeviceProperties;
-using Fenvevo.Device.View;
-using Fenvevo.Device.View.PortInfo;
 using Fenvevo.Host.Applications.HostInfo;
 using Fenvevo.Host.Applications.PrinterUnInstallationWizard.Utility;
 using Fenvevo.Host.Applications.PrinterUnInstallationWizard.Resources;
