@@ -5,6 +5,8 @@ set -e
 cd "$(dirname "$0")/.."
 dotnet build Fenvevo.sln -nologo -v q
 if [ -f Fenvevo/start-firebird.sh ]; then bash Fenvevo/start-firebird.sh; fi
+# The directory server of host discovery (slapd with the simulated domain).
+bash Fenvevo/start-directory.sh
 # The device stand-in, on a fresh copy of the tests' state file.
 export DEVICESERVICE_STATE="$(mktemp)"
 cp tests/Fenvevo.Tests/DeviceServiceState.xml "$DEVICESERVICE_STATE"

@@ -35,7 +35,7 @@ namespace Fenvevo.Host.Applications.HostDiscoveryApp
         /// The JobDataMap must hold a DiscoveryParam under "discovery-param", or the cast fails.
         /// The default login lets the job poll even when no domain login is stored.
         /// </summary>
-        public void Execute(JobExecutionContext context)
+        public async System.Threading.Tasks.Task Execute(IJobExecutionContext context)
         {
             ShowNotification(ResourceService.GetString("automatic_host_discovery_msg"), String.Empty);
             DiscoveryParam param = (DiscoveryParam)context.JobDetail.JobDataMap[DISCOVERY_PARAM];

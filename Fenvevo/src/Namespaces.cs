@@ -19,3 +19,5 @@ namespace Fenvevo.Account.Data.AccountInfoData.Fields { }
 namespace Fenvevo.Core.Modules.Loggers { }
 
 namespace Fenvevo.Account.Controllers.AccountController.OidHandling { }
+
+namespace Fenvevo.Core.Services.Log { }

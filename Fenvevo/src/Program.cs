@@ -55,6 +55,7 @@ namespace Fenvevo
 
         public static void Stop()
         {
+            Core.Workspace.WorkspaceManager.Instance.Close();
             foreach (IActivator activator in activators)
                 activator.Stop(activatorArgs);
         }

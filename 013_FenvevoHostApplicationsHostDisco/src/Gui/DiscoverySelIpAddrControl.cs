@@ -32,7 +32,7 @@ namespace Fenvevo.Host.Applications.HostDiscoveryApp.Gui
 				"Adresse IP", "Indirizzo IP", "IP アドレス", "Endereço IP", "عنوان IP", "IP Address",
 				"IP 位址", "IP adresa", "IP-adresse", "IP-Adresse", "Διεύθυνση IP", "IP-osoite", "Adresse IP",
 				"כתובת IP", "IP-cím", "Indirizzo IP", "IPアドレス", "IP 주소", "IP-adres", "Adres IP",
-				"Endereço IP", "Adresă IP", "IP-aдрес", "IP-adress", "IP Adresi", "IP 地址", "Dirección IP" };
+				"Endereço IP", "Adresă IP", "IP-адрес", "IP-adress", "IP Adresi", "IP 地址", "Dirección IP" };
 		
 		/// <summary>
 		/// Same idea for the host name column. If several header cells match, the rightmost one

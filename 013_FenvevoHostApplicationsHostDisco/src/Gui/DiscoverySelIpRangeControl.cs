@@ -202,22 +202,18 @@ namespace Fenvevo.Host.Applications.HostDiscoveryApp.Gui
             }
         }
 		
+        double diff = 0;
         for (int index = 0; index < startBytes.Length; index++)
         {
-            if (startBytes[index] != endBytes[index])
-            {
-                int pow = startBytes.Length - index - 1;
-                double diff = (endBytes[index] - startBytes[index]) * Math.Pow(256, pow);
+            diff = diff * 256 + endBytes[index] - startBytes[index];
+        }
 
-                double sec = Math.Round(diff / 5 / 3600);
+        double sec = Math.Round(diff / 5 / 3600);
 
-                if (sec >= 1)
-                {
-                    System.Windows.Forms.MessageBox.Show(this, ResourceService.GetString("range_too_big"),
-                        ParentWizard.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                    break;
-                }
-            }
+        if (sec >= 1)
+        {
+            System.Windows.Forms.MessageBox.Show(this, ResourceService.GetString("range_too_big"),
+                ParentWizard.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
         return true;

@@ -39,6 +39,10 @@ namespace Fenvevo.Core.Workspace
 
         const string ImportExportPath = "/Fenvevo/Workspace/ImportExport";
 
+        const string LoadUnloadPath = "/Fenvevo/Workspace/LoadUnload";
+
+        List<IWSLoadUnload> loadUnloads = new List<IWSLoadUnload>();
+
         /// <summary>The list of the add-ins' export data in an exported workspace's folder.</summary>
         public const string ExportListFileName = "Workspace.xml";
 
@@ -92,6 +96,18 @@ namespace Fenvevo.Core.Workspace
                 File.WriteAllText(versionFile, CurrentVersion);
             }
             IsOpen = true;
+            loadUnloads = AddInTree.BuildItems<IWSLoadUnload>(LoadUnloadPath, this);
+            foreach (IWSLoadUnload loadUnload in loadUnloads)
+                loadUnload.OnLoaded();
+        }
+
+        /// <summary>Tells the add-ins that the workspace closes.</summary>
+        public void Close()
+        {
+            foreach (IWSLoadUnload loadUnload in loadUnloads)
+                loadUnload.OnUnload();
+            loadUnloads.Clear();
+            IsOpen = false;
         }
 
         /// <summary>

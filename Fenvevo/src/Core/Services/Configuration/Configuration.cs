@@ -15,6 +15,17 @@ namespace Fenvevo.Core.Services.Configuration
             System.Configuration.ConfigurationManager.OpenExeConfiguration(typeof(Configuration).Assembly.Location).AppSettings.Settings;
 
         /// <summary>
+        /// Directory entries made without a server path (System.DirectoryServices' default, under
+        /// Mono its DefaultLdapHost and DefaultLdapPort) go to the directory server of the settings.
+        /// </summary>
+        static Configuration()
+        {
+            string[] server = DirectoryServer.Split(':');
+            AppDomain.CurrentDomain.SetData("System.DirectoryServices.DefaultLdapHost", server[0]);
+            AppDomain.CurrentDomain.SetData("System.DirectoryServices.DefaultLdapPort", server.Length > 1 ? server[1] : "389");
+        }
+
+        /// <summary>
         /// Folder of the open workspace; holds its database and its version. A relative setting
         /// is taken from the workbench's folder.
         /// </summary>
@@ -31,6 +42,12 @@ namespace Fenvevo.Core.Services.Configuration
         public static List<string> FeaturesInstalled
         {
             get { return new List<string>(settings["FeaturesInstalled"].Value.Split(';')); }
+        }
+
+        /// <summary>The directory server (host:port) holding the hosts' domain.</summary>
+        public static string DirectoryServer
+        {
+            get { return settings["DirectoryServer"].Value; }
         }
 
         public static string DatabaseHost
