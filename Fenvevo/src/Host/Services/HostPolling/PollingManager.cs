@@ -108,7 +108,7 @@ namespace Fenvevo.Host.Services.HostPolling
                 if (param.PollingType == PollingType.HOST_INFO || stored == null)
                     return;
                 stored.Status = rpc != null && rpc.nErrorCode == ERROR_ACCESS_DENIED ? STATUS_ACCESS_DENIED : STATUS_NOT_ON_NETWORK;
-                FireResponse(stored, HostDataManager.Instance.GetDriversByHost(stored.HostName), HostDataManager.Instance.GetQueuesByHost(stored.HostName));
+                FireResponse(stored, HostDataManager.Instance.GetDriversByHost(stored.HostName), HostDataManager.Instance.GetQueuesByHost(stored.HostName), param.Session);
                 return;
             }
 
@@ -157,12 +157,13 @@ namespace Fenvevo.Host.Services.HostPolling
                 queue.Plugin = f[14].Length > 0 ? 1 : 0;
                 queues.Add(queue);
             }
-            FireResponse(host, drivers, queues);
+            FireResponse(host, drivers, queues, param.Session);
         }
 
-        static void FireResponse(HostValue host, List<DriverValue> drivers, List<QueueValue> queues)
+        static void FireResponse(HostValue host, List<DriverValue> drivers, List<QueueValue> queues, string session)
         {
             GlobalEventArgs args = new GlobalEventArgs(EVENT_HOST_POLLING_RESPONSE);
+            args["session"] = session;
             args["host"] = host;
             args["driver-list"] = drivers;
             args["queue-list"] = queues;
