@@ -199,24 +199,24 @@ namespace Fenvevo.Host.Applications.HostDiscoveryApp.Gui
 
         private void ButtonFinishClick(object sender, EventArgs e)
         {
-            // The result of GetData is ignored. param is still held after Dispose and is passed
+            // The result of GetData is ignored. param is still held after Close and is passed
             // on.
             this.currentStep.GetData(param);
-            this.Dispose();
+            this.Close();
 
             DiscoveryController.Instance.StartDiscovery(param);
         }
 
         private void ButtonCancelClick(object sender, EventArgs e)
         {
-            this.Dispose();
+            this.Close();
         }
 
         private void ButtonApplyChangesClick(object sender, EventArgs e)
         {
             // Only the schedule step is read in edit mode.
             scheduleControl.GetData(param);
-            this.Dispose();
+            this.Close();
 
             DiscoveryController.Instance.RestartScheduledJob(param);
         }

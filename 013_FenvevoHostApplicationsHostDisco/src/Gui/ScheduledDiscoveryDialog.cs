@@ -248,9 +248,8 @@ namespace Fenvevo.Host.Applications.HostDiscoveryApp.Gui
 
         private void btnClose_Click(object sender, EventArgs e)
         {
-            // Dispose closes the dialog and releases its controls; it cannot be shown again after
-            // this.
-            this.Dispose();
+            // Close ends the modal dialog; disposing it here left its owner disabled under Mono.
+            this.Close();
         }
 
         private void btnExcludedHost_Click(object sender, EventArgs e)
