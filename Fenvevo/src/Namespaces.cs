@@ -32,3 +32,4 @@ namespace Fenvevo.Core.UI { }
 namespace Fenvevo.Host.GUI { }
 namespace Fenvevo.Core.Workbench.Debug { }
 namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard.Utility { }
+namespace Fenvevo.Core.Services.Log { }
