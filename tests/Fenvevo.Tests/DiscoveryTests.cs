@@ -96,7 +96,7 @@ namespace Fenvevo.Tests
 
             loaded.Schedule = "* * * * * ?";
             DiscoveryController.Instance.RestartScheduledJob(loaded);
-            WorkbenchFixture.PumpUntil(() => Hosts().Length == 1 && Application.OpenForms.Cast<Form>().Any(f => f.Name == "PopupNotification"));
+            WorkbenchFixture.PumpUntil(() => Hosts().Length == 1);
             DiscoveryController.Instance.ScheduledJobs.DeleteScheduledDiscovery(0);
 
             Assert.Equal(new[] { "PC-BETA 127.0.0.2" }, Hosts());

@@ -2,11 +2,13 @@ namespace Fenvevo.Core.Services.Scheduler
 {
     /// <summary>
     /// A cron expression of a job run at a time of day: every day, on a day of the week ("1" =
-    /// Sunday .. "7") or on a day of the month ("1".."31", "L" = the last). Quartz's form: seconds,
-    /// minutes, hours, day of month, month, day of week; the unused day field is "?".
+    /// Sunday .. "7") or on a day of the month ("1".."31", "L" = the last). Quartz's form: seconds
+    /// (0, or as the parsed text has them), minutes, hours, day of month, month, day of week; the
+    /// unused day field is "?".
     /// </summary>
     public class CronSchedule
     {
+        private string second = "0";
         private string minute = "0";
         private string hour = "0";
         private string dayOfMonth = "*";
@@ -19,6 +21,7 @@ namespace Fenvevo.Core.Services.Scheduler
         public CronSchedule(string cron)
         {
             string[] fields = cron.Split(new char[] { ' ' }, System.StringSplitOptions.RemoveEmptyEntries);
+            second = fields[0];
             minute = fields[1];
             hour = fields[2];
             dayOfMonth = fields[3];
@@ -69,7 +72,7 @@ namespace Fenvevo.Core.Services.Scheduler
 
         public override string ToString()
         {
-            return "0 " + minute + " " + hour + " " + dayOfMonth + " * " + dayOfWeek;
+            return second + " " + minute + " " + hour + " " + dayOfMonth + " * " + dayOfWeek;
         }
     }
 }
