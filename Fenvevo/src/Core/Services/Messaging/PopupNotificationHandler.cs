@@ -27,7 +27,7 @@ namespace Fenvevo.Core.Services.Messaging
     /// </summary>
     public class PopupNotificationHandler
     {
-        public const int ShowMilliseconds = 8000;
+        const int ShowMilliseconds = 8000;
 
         public void Handle(NotificationDetail detail)
         {
