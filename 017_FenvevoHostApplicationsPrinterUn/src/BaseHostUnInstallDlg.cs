@@ -69,7 +69,6 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard
                 return;
             if (hostStep.NextStepType == null)
             {
-                DialogResult = DialogResult.OK;
                 UnInstallationProcessWizard process = new UnInstallationProcessWizard(parameters);
                 Hide();
                 process.ShowDialog(Owner);
