@@ -7,6 +7,8 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Fenvevo.Core.Workbench;
+using Fenvevo.Device.Applications.DeviceInfo;
+using Fenvevo.Device.Data.DeviceInfoData;
 using Fenvevo.Host.Applications.HostInfo;
 using Fenvevo.Host.Applications.PrinterUnInstallationWizard;
 using Fenvevo.Host.Data.HostInfoData;
@@ -257,6 +259,38 @@ namespace Fenvevo.Tests
             Drive(() => new DriverUnInstallPrinterCommand().Run(),
                 Answer("OK", text => Assert.Contains("Access is denied on all of the selected hosts.", text)));
             Assert.Equal(new[] { "Office PCL6/x86" }, Drivers("UN-C"));
+        }
+
+        [Fact]
+        public void DevicesViewJobRemovesTheQueuesPrintingToTheSelectedDevice()
+        {
+            DeviceInfoMemoryDB.AddDevice("un-device", "address=10.0.0.5; displayName=UN printer; hostName=un-printer");
+            TableManagerView devices = WorkbenchForm.Instance.ManagerViews.OfType<DevicesManagerView>().Single();
+            devices.Reload();
+            TabControl tabs = All<TabControl>(WorkbenchForm.Instance).Single();
+            tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().Single(page => page.Tag == devices);
+            Select(devices, "un-device");
+            Drive(() => new UnInstallPrinterFromDeviceViewCommand().Run(),
+                When(() => Ready("BaseDeviceUnInstallDlg", "HostList"), delegate
+                {
+                    ListView hosts = All<ListView>(Open("BaseDeviceUnInstallDlg")).Single();
+                    Assert.Equal("UN-A|Sales, Front|True", string.Join("|", hosts.Items.Cast<ListViewItem>().Select(i => i.Text + "|" + i.SubItems[1].Text + "|" + i.Checked)));
+                    ((Button)Open("BaseDeviceUnInstallDlg").Controls["buttonNext"]).PerformClick();
+                }),
+                When(() => Ready("BaseDeviceUnInstallDlg", "SelectRemotePrinter"), delegate
+                {
+                    TreeView tree = All<TreeView>(Open("BaseDeviceUnInstallDlg")).Single();
+                    Assert.True(Node(tree, "UN-A", "Office PCL6", "Sales").Checked && Node(tree, "UN-A", "Office PCL6", "Front").Checked);
+                    Assert.False(Node(tree, "UN-A", "Office PCL6").Checked || Node(tree, "UN-A", "Label KX", "Labels").Checked);
+                    ((Button)Open("BaseDeviceUnInstallDlg").Controls["buttonNext"]).PerformClick();
+                }),
+                When(() => Ready("BaseDeviceUnInstallDlg", "UnInstallConfirmSettings"),
+                    () => ((Button)Open("BaseDeviceUnInstallDlg").Controls["buttonNext"]).PerformClick()),
+                Finished("UnInstallationProcessWizard", (form, log) =>
+                    Assert.Equal(new[] { "\tUN-A\\64-bit\\Sales\\Office PCL6\\Printer uninstalled\\Front\\Office PCL6\\Printer uninstalled" }, log)));
+
+            Assert.Equal(new[] { "Labels" }, Printers("UN-A"));
+            Assert.Equal(new[] { "Label KX/x64", "Office PCL6/x64", "Office PCL6/x86" }, Drivers("UN-A"));
         }
 
         [Fact]
