@@ -49,6 +49,13 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard
             ShowStep(firstStep);
         }
 
+        /// <summary>Closes the wizard, also while it is disabled (Mono ignores Close on a disabled window).</summary>
+        public new void Close()
+        {
+            Enabled = true;
+            base.Close();
+        }
+
         void ShowStep(BaseHostUnInstallControl step)
         {
             if (hostStep != null)

@@ -148,6 +148,7 @@ namespace Fenvevo.Tests
         static void Drive(Action job, params Tuple<Func<bool>, Action>[] steps)
         {
             int step = 0;
+            bool timedOut = false;
             Exception error = null;
             Stopwatch watch = Stopwatch.StartNew();
             Timer timer = new Timer { Interval = 100 };
@@ -155,6 +156,7 @@ namespace Fenvevo.Tests
             {
                 if (error != null || watch.Elapsed.TotalSeconds > 60)
                 {
+                    timedOut = error == null;
                     timer.Stop();
                     foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).Reverse().ToList())
                         form.Dispose();
@@ -174,6 +176,7 @@ namespace Fenvevo.Tests
             timer.Dispose();
             if (error != null)
                 throw new Exception("step " + step + " failed", error);
+            Assert.False(timedOut, "the job's dialogs were still open");
             Assert.Equal(steps.Length, step);
         }
 
@@ -226,8 +229,9 @@ namespace Fenvevo.Tests
         }
 
         [Fact]
-        public void DriversViewJobRemovesTheDriversWithTheirPrintersAndReportsABusyHost()
+        public void DriversViewJobRemovesTheDriversWithTheirPrintersAndReportsABusyHostOrPrinter()
         {
+            File.WriteAllText(state, File.ReadAllText(state).Replace("name=\"Front\"", "name=\"Front\" busy=\"1\""));
             Select(manager.DriverView, "Office PCL6,UN-A", "Office PCL6,UN-B");
             Drive(() => new DriverUnInstallPrinterToolCommand().Run(),
                 When(() => Ready("BaseDVUnInstallationDlg", "DVUnInstallConfirmSetting"), delegate
@@ -239,17 +243,17 @@ namespace Fenvevo.Tests
                 Finished("DVUnInstallationProcessWizard", (form, log) =>
                 {
                     TreeView progress = All<TreeView>(form).Single();
-                    Assert.Equal(new[] { "Printer uninstalled - Sales", "Printer uninstalled - Front", "Driver uninstalled", "Additional driver uninstalled" },
+                    Assert.Equal(new[] { "Printer uninstalled - Sales", "The host is busy - Front", "The driver is in use", "Additional driver uninstalled" },
                         Node(progress, "Office PCL6", "UN-A").Nodes.Cast<TreeNode>().Select(n => n.Text));
                     Assert.Equal(new[] { "The host is busy - Desk", "The host is busy" }, Node(progress, "Office PCL6", "UN-B").Nodes.Cast<TreeNode>().Select(n => n.Text));
                     Assert.Contains("\tUN-B\\32-bit\\Office PCL6\\Desk\\The host is busy\\The host is busy", log);
-                    Assert.Contains("\tUN-A\\64-bit\\Office PCL6\\Front\\Printer uninstalled\\Driver uninstalled\\Additional driver uninstalled", log);
+                    Assert.Contains("\tUN-A\\64-bit\\Office PCL6\\Front\\The host is busy\\The driver is in use by a printer\\Additional driver uninstalled", log);
                 }));
 
-            Assert.Equal(new[] { "Labels" }, Printers("UN-A"));
-            Assert.Equal(new[] { "Label KX/x64" }, Drivers("UN-A"));
+            Assert.Equal(new[] { "Front", "Labels" }, Printers("UN-A"));
+            Assert.Equal(new[] { "Label KX/x64", "Office PCL6/x64" }, Drivers("UN-A"));
             Assert.Equal(new[] { "Desk" }, Printers("UN-B"));
-            WorkbenchFixture.PumpUntil(() => HostDataManager.Instance.GetDriversByHost("UN-A").Count == 1);
+            WorkbenchFixture.PumpUntil(() => HostDataManager.Instance.GetQueuesByHost("UN-A").Count == 2);
         }
 
         [Fact]

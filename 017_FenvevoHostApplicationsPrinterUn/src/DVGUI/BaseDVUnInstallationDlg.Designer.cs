@@ -135,6 +135,13 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard.DVGUI
 			}
 		}
 
+		// Closes the wizard, also while it is disabled (Mono ignores Close on a disabled window).
+		public new void Close()
+		{
+			Enabled = true;
+			base.Close();
+		}
+
 		//---------------------------------------------------------------------
 		private void buttonBack_Click(object sender, EventArgs e)
 		{
