@@ -319,9 +319,8 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard.DVGUI
                     for (int count = 0; count < parameters.HostPropertyList[hostcount].PrinterDriverProperties.Count; count++)
                     {
                         TreeNode driverNode = null;                        
-                        // This only reads nodes that were already added on the UI thread. A driver
-                        // node queued with BeginInvoke but not yet added is not seen, so the same
-                        // driver can get a duplicate top-level node.
+                        // This only reads nodes that were already added on the UI thread, so a new
+                        // driver node is added with Invoke, before the next host looks for it.
                         for (int tcount = 0; tcount < treeViewUnInstall.Nodes.Count; tcount++)
                         {
                             if (treeViewUnInstall.Nodes[tcount].Text == parameters.HostPropertyList[hostcount].PrinterDriverProperties[count].DriverName)
@@ -334,7 +333,7 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard.DVGUI
                             driverNode = new TreeNode(parameters.HostPropertyList[hostcount].PrinterDriverProperties[count].DriverName);
                             if (treeViewUnInstall.InvokeRequired)
                             {
-                                treeViewUnInstall.BeginInvoke(new AddToDriverNode(AddingToDriverNode), driverNode);
+                                treeViewUnInstall.Invoke(new AddToDriverNode(AddingToDriverNode), driverNode);
                             }
                         }
                         // The host node is queued after the driver node. Because BeginInvoke keeps
