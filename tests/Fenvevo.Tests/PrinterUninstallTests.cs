@@ -272,6 +272,7 @@ namespace Fenvevo.Tests
             TableManagerView devices = WorkbenchForm.Instance.ManagerViews.OfType<DevicesManagerView>().Single();
             devices.Reload();
             TabControl tabs = All<TabControl>(WorkbenchForm.Instance).Single();
+            TabPage shown = tabs.SelectedTab;
             tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().Single(page => page.Tag == devices);
             Select(devices, "un-device");
             Drive(() => new UnInstallPrinterFromDeviceViewCommand().Run(),
@@ -293,6 +294,7 @@ namespace Fenvevo.Tests
                 Finished("UnInstallationProcessWizard", (form, log) =>
                     Assert.Equal(new[] { "\tUN-A\\64-bit\\Sales\\Office PCL6\\Printer uninstalled\\Front\\Office PCL6\\Printer uninstalled" }, log)));
 
+            tabs.SelectedTab = shown;
             Assert.Equal(new[] { "Labels" }, Printers("UN-A"));
             Assert.Equal(new[] { "Label KX/x64", "Office PCL6/x64", "Office PCL6/x86" }, Drivers("UN-A"));
         }
