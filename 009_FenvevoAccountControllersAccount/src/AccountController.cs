@@ -105,6 +105,16 @@ namespace Fenvevo.Account.Controllers.AccountController
             });
         }
 
+        public void RemoveAccounts(string[] accountIds)
+        {
+            ForEachAccount(Array.ConvertAll(accountIds, id => new AccountsValue(id)), account => Send(() => service.delete_account(account.AccountID)));
+        }
+
+        public void ResetCounters(string[] accountIds)
+        {
+            ForEachAccount(Array.ConvertAll(accountIds, id => new AccountsValue(id)), account => Send(() => service.reset_counter(account.AccountID)));
+        }
+
         public AccountsDeviceValue GetDeviceAccountSettings()
         {
             ACCOUNTING_SETTING_ENTRY setting = Call(() => service.get_accounting_setting()).setting;

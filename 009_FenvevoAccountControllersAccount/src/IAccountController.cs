@@ -19,6 +19,12 @@ namespace Fenvevo.Account.Controllers.AccountController
         /// <summary>Deletes every account (needs UnlockSecurity); fires ACCOUNT_CONTROLLER_RESULT for each.</summary>
         void RemoveAllAccounts();
 
+        /// <summary>Deletes the accounts (needs UnlockSecurity); fires ACCOUNT_CONTROLLER_RESULT for each.</summary>
+        void RemoveAccounts(string[] accountIds);
+
+        /// <summary>Sets the accounts' counters to 0 (needs UnlockSecurity); fires ACCOUNT_CONTROLLER_RESULT for each.</summary>
+        void ResetCounters(string[] accountIds);
+
         AccountsDeviceValue GetDeviceAccountSettings();
 
         /// <summary>Writes the accounting settings (needs UnlockSecurity).</summary>

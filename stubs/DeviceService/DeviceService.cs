@@ -1,7 +1,7 @@
 // Stand-in for the network devices (printers) whose web services the account controller (part 009:
 // AccountSettingService, DeviceSettingService) calls. Each simulated device of the state file answers
 // SOAP 1.1 on 127.0.0.1 at its own port: the login (a wrong user or password is refused), accounts with
-// their counters and limits, accounting settings with media lists, the model, the security lock that
+// their counters (reset to 0 by reset_counter) and limits, accounting settings with media lists, the model, the security lock that
 // guards changes (opened with the device's password), and system settings. Every call reads the state
 // file and every change writes it back, so the add-pages command changes what the devices report.
 //   DeviceService.exe [port ...]                             serve these devices (default: all)
@@ -33,9 +33,9 @@ static class DeviceService
 		("ScanTotal", new[] { "ScanOther" }),
 	};
 	static readonly string[] Operations = { "create_user_token", "get_account_number", "get_account_list", "add_account", "delete_account",
-		"get_accounting_setting", "set_accounting_setting", "get_model_info", "unlock_security", "lock_security", "get_system_setting", "set_system_setting" };
+		"reset_counter", "get_accounting_setting", "set_accounting_setting", "get_model_info", "unlock_security", "lock_security", "get_system_setting", "set_system_setting" };
 	// The calls that need the security lock open.
-	static readonly string[] Changes = { "add_account", "delete_account", "set_accounting_setting" };
+	static readonly string[] Changes = { "add_account", "delete_account", "reset_counter", "set_accounting_setting" };
 
 	static string stateFile;
 	// User tokens given at login: the port of their device, and whether they opened its security lock.
@@ -165,6 +165,15 @@ static class DeviceService
 				else
 				{
 					account.Remove ();
+					changed = true;
+				}
+				break;
+			case "reset_counter":
+				if (account == null)
+					result = "NOT_FOUND";
+				else
+				{
+					account.Elements ("counter").Remove ();
 					changed = true;
 				}
 				break;

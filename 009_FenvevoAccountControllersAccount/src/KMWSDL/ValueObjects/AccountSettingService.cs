@@ -46,6 +46,10 @@ namespace Fenvevo.Account.Controllers.AccountController.KMWSDL.ValueObjects
       return Call("delete_account", "account_id", account_id);
     }
 
+    public account_settingResponse reset_counter(string account_id) {
+      return Call("reset_counter", "account_id", account_id);
+    }
+
     public account_settingResponse get_accounting_setting() {
       return Call("get_accounting_setting");
     }
