@@ -1507,9 +1507,8 @@ namespace Fenvevo.Account.Applications.AccountDevices.Gui
 		{
 			if (lstSelDevices == null) return;
 
-			// AllDevices leaves out the totals row, but index i counts binding-source rows, which
-			// include it. The loop therefore covers all but one of the rows.
-			for (int i = 0; i < this.AllDevices.Count; ++i)
+			// Index i counts the grid's rows, the totals row among them; its empty id is never selected.
+			for (int i = 0; i < this.dataGridViewDevices.Rows.Count; ++i)
 			{
 				try
 				{
