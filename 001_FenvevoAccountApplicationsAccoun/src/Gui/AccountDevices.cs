@@ -513,6 +513,7 @@ namespace Fenvevo.Account.Applications.AccountDevices.Gui
 			this.tSCBFilter.SelectedIndex = 0;
 
 			progress.Canceled += new EventHandler(progress_Canceled);
+			this.Shown += delegate { UpdateDisplay(); };
 
 			this.HelpRequested += new HelpEventHandler(this.tSBHelp_Click);
 
@@ -841,7 +842,7 @@ namespace Fenvevo.Account.Applications.AccountDevices.Gui
 				{
 					if (e.Value is System.DBNull)
 					{
-						e.CellStyle.NullValue = null;
+						e.CellStyle.NullValue = e.Value = null;	// Mono converts a DBNull to the column's Image type and throws
 						logger.Error("AccountDevices dataGridViewDevices_CellFormatting() DeviceInfoDBConstant.DEV_STATUS is null in dataset");
 					}
 					else
@@ -1070,7 +1071,8 @@ namespace Fenvevo.Account.Applications.AccountDevices.Gui
 			// The grid is bound only once, on the first refresh; the constructor clears the
 			// DataSource to make this happen. Later refreshes swap the binding source's table, and
 			// ResetListViewColumn therefore runs only at the first bind.
-			if (this.dataGridViewDevices.DataSource == null)
+			// Bound once shown: Mono regenerates a grid's columns, dropping their set-up, when its handle is created.
+			if (this.dataGridViewDevices.DataSource == null && this.Visible)
 			{
 				//Reset selection to avoid invalid selected row indexes from messing sync with data source
 				this.dataGridViewDevices.ClearSelection();

@@ -1,0 +1,120 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using Fenvevo.Account.Applications.AccountDevices;
+using Fenvevo.Account.Applications.AccountDevices.Gui;
+using Fenvevo.Account.Applications.AccountInfo;
+using Fenvevo.Account.Applications.AccountInfo.AddRemove;
+using Fenvevo.Account.Services.AccountInfoPolling;
+using Fenvevo.Device.Data.DeviceInfoData;
+using Xunit;
+
+namespace Fenvevo.Tests
+{
+    /// <summary>
+    /// The account devices dialog (part 001) and the new account dialog (part 002) as the Accounts
+    /// view's commands open them, on the devices 9216 and 9217 (SF) of the device stand-in that
+    /// tests/run.sh starts (its state file DEVICESERVICE_STATE); the dialogs are answered from a
+    /// timer, as a user would.
+    /// </summary>
+    [Collection("Workbench")]
+    public class AccountDevicesTests
+    {
+        const string Mfp = "acc-9216", Sf = "acc-9217";
+        readonly WorkbenchFixture workbench;
+        readonly AccountsManagerView accounts;
+
+        public AccountDevicesTests(WorkbenchFixture workbench)
+        {
+            this.workbench = workbench;
+            accounts = workbench.Form.ManagerViews.OfType<AccountsManagerView>().Single();
+            if (DeviceInfoMemoryDB.GetPropertyByColumnName(Mfp, "IP_ADDRESS") == null)
+            {
+                DeviceInfoMemoryDB.AddDevice(Mfp, "address=127.0.0.1; port=9216; user=Admin; password=Admin; displayName=Front MFP; hostName=front; model=Sim MFP C300; supportFax=yes");
+                DeviceInfoMemoryDB.AddDevice(Sf, "address=127.0.0.1; port=9217; user=Admin; password=Secret; displayName=Back Printer; hostName=back; model=Sim Printer P100; supportFax=no");
+                AccountInfo.Instance.SetManaged(new List<string> { Mfp, Sf }, true);
+                AccountPolling.RefreshDevices(new List<string> { Mfp, Sf }, AccountPolling.AccountPollingProperties.All);
+            }
+            workbench.Show(accounts);
+        }
+
+        static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        /// <summary>Once a form of the type shows (a modal one included), runs the action on it from the window's messages.</summary>
+        static void When<T>(Action<T> action, Func<T, bool> which = null) where T : Form
+        {
+            Timer timer = new Timer { Interval = 200 };
+            timer.Tick += delegate
+            {
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && (which == null || which(f)));
+                if (form == null)
+                    return;
+                timer.Dispose();
+                action(form);
+            };
+            timer.Start();
+        }
+
+        /// <summary>Clicks the button of the next message box.</summary>
+        static void Answer(string button)
+        {
+            When<Form>(box => box.Controls.OfType<Button>().Single(b => b.Text.Replace("&", "") == button).PerformClick(), f => f.GetType().Name == "MessageBoxForm");
+        }
+
+        /// <summary>Opens the account devices dialog of the account, as its command does from the Accounts view, and runs the steps in it.</summary>
+        void InAccountDevices(string accountId, Action<AccountDevices, DataGridView> steps)
+        {
+            accounts.SetSelectedItems(new List<string> { accountId });
+            Exception failure = null;
+            When<AccountDevices>(dialog =>
+            {
+                try
+                {
+                    steps(dialog, Field<DataGridView>(dialog, "dataGridViewDevices"));
+                }
+                catch (Exception e)
+                {
+                    failure = e;
+                }
+                dialog.Close();
+            });
+            new AccountDevicesCommand().Run();
+            if (failure != null)
+                throw new Exception("in the dialog", failure);
+        }
+
+        static string[] Rows(DataGridView grid, string column)
+        {
+            return grid.Rows.Cast<DataGridViewRow>().Select(row => Convert.ToString(row.Cells[column].Value)).ToArray();
+        }
+
+        [Fact]
+        public void TheDialogListsTheAccountsDevicesUnderATotalRowAndItsFilterKeepsTheSelection()
+        {
+            InAccountDevices("6001", (dialog, grid) =>
+            {
+                Assert.Equal(new[] { "Total", "Front MFP", "Back Printer" }, Rows(grid, "DISPLAY_NAME"));
+                Assert.Equal(new[] { "150", "100", "50" }, Rows(grid, "PRINT_TOTAL"));
+                grid.Rows[1].Selected = grid.Rows[2].Selected = true;
+
+                Field<ToolStripComboBox>(dialog, "tSCBFilter").SelectedIndex = 3;
+                Assert.Equal(new[] { false, true, true }, grid.Rows.Cast<DataGridViewRow>().Select(row => row.Selected));
+                Field<ToolStripTextBox>(dialog, "tSTBFilterValue").Text = "back";
+
+                Assert.Equal(new[] { "Total", "Back Printer" }, Rows(grid, "DISPLAY_NAME"));
+                Assert.Equal(new[] { "50", "50" }, Rows(grid, "PRINT_TOTAL"));
+                Assert.Equal("1 of 1 devices selected", Field<Label>(dialog, "lblAccountsAllowed").Text);
+                Field<ToolStripComboBox>(dialog, "tSCBFilter").SelectedIndex = 4;
+                Assert.Empty(Rows(grid, "DISPLAY_NAME"));
+            });
+        }
+    }
+}
