@@ -10,6 +10,7 @@ using Fenvevo.Account.Applications.AccountDevices;
 using Fenvevo.Account.Applications.AccountDevices.Gui;
 using Fenvevo.Account.Applications.AccountInfo;
 using Fenvevo.Account.Applications.AccountInfo.AddRemove;
+using Fenvevo.Account.Applications.AccountInfoExport;
 using Fenvevo.Account.Services.AccountInfoPolling;
 using Fenvevo.Device.Data.DeviceInfoData;
 using Xunit;
@@ -115,6 +116,108 @@ namespace Fenvevo.Tests
                 Field<ToolStripComboBox>(dialog, "tSCBFilter").SelectedIndex = 4;
                 Assert.Empty(Rows(grid, "DISPLAY_NAME"));
             });
+        }
+
+        /// <summary>The account's element on the simulated device of the port, null where it has none.</summary>
+        static XElement OnDevice(int port, string accountId)
+        {
+            return XDocument.Load(Environment.GetEnvironmentVariable("DEVICESERVICE_STATE")).Root.Elements("device")
+                .Single(d => (string)d.Attribute("port") == port.ToString()).Elements("account").SingleOrDefault(a => (string)a.Element("account_id") == accountId);
+        }
+
+        [Fact]
+        public void AddDevicesWritesTheAccountToTheCheckedDeviceAndThePollShowsIt()
+        {
+            InAccountDevices("6003", (dialog, grid) =>
+            {
+                Assert.Equal(new[] { "Total", "Front MFP" }, Rows(grid, "DISPLAY_NAME"));
+                When<AddDevices>(add =>
+                {
+                    ListView devices = Field<ListView>(add, "listViewDevices");
+                    Assert.Equal(new[] { "Back Printer" }, devices.Items.Cast<ListViewItem>().Select(item => item.Text));
+                    devices.Items[0].Checked = true;
+                    add.AcceptButton.PerformClick();
+                });
+
+                Field<ToolStripButton>(dialog, "tSBAddDev").PerformClick();
+
+                WorkbenchFixture.PumpUntil(() => grid.Rows.Count == 3);
+                Assert.Equal(new[] { "Total", "Front MFP", "Back Printer" }, Rows(grid, "DISPLAY_NAME"));
+            });
+            Assert.Equal("Added", (string)OnDevice(9217, "6003").Element("name"));
+        }
+
+        [Fact]
+        public void RemoveTakesTheAccountOffTheSelectedDeviceAfterTheConfirmation()
+        {
+            InAccountDevices("6004", (dialog, grid) =>
+            {
+                grid.ClearSelection();
+                grid.Rows[2].Selected = true;
+                Answer("Yes");
+
+                Field<ToolStripButton>(dialog, "tSBRemDev").PerformClick();
+
+                WorkbenchFixture.PumpUntil(() => grid.Rows.Count == 2);
+                Assert.Equal(new[] { "Total", "Front MFP" }, Rows(grid, "DISPLAY_NAME"));
+            });
+            Assert.Null(OnDevice(9217, "6004"));
+            Assert.NotNull(OnDevice(9216, "6004"));
+        }
+
+        [Fact]
+        public void ResetSetsTheAccountsCountersOnTheSelectedDeviceToZero()
+        {
+            InAccountDevices("6005", (dialog, grid) =>
+            {
+                Assert.Equal(new[] { "70", "70" }, Rows(grid, "PRINT_TOTAL"));
+                grid.Rows[1].Selected = true;
+                Answer("Yes");
+
+                Field<ToolStripMenuItem>(dialog, "tSMIResCoun").PerformClick();
+
+                WorkbenchFixture.PumpUntil(() => Rows(grid, "PRINT_TOTAL").SequenceEqual(new[] { "0", "0" }));
+                Assert.Equal(new[] { "0", "0" }, Rows(grid, "SCAN_TOTAL"));
+            });
+            Assert.Empty(OnDevice(9216, "6005").Elements("counter"));
+        }
+
+        [Fact]
+        public void ExportWritesTheMergedDataEachDevicesCountersAndTheDriversAccountList()
+        {
+            string folder = Path.Combine(workbench.Folder, "export");
+            Directory.CreateDirectory(folder);
+            List<string> devices = new List<string> { Mfp, Sf };
+
+            Export.ExportAccountingInformationWithProgressBar(devices, "6001", false, Path.Combine(folder, "merged.csv"), Export.AccountingDataExportType.ExportMergedAccountingData);
+            Export.ExportAccountingInformationWithProgressBar(devices, "6001", true, Path.Combine(folder, "all.xml"), Export.AccountingDataExportType.ExportAllAccoutningDatas);
+            Export.ExportAccountIDListInKXDriverFormatWithProgressBar(new Dictionary<string, string> { { "6001", "Sales, North" } }, Path.Combine(folder, "list.csv"));
+
+            string[] merged = File.ReadAllLines(Path.Combine(folder, "merged.csv"));
+            Assert.Equal(2, merged.Length);
+            Dictionary<string, string> line = merged[0].Split(',').Zip(merged[1].Split(','), (column, value) => new { column, value }).ToDictionary(c => c.column, c => c.value);
+            Assert.Equal(new[] { "6001", "Sales", "North", "150", "20" }, new[] { "ACCOUNT_ID", "ACCOUNT_NAME", "ACCOUNT_SUBNAME", "PRINT_TOTAL", "COPY_TOTAL" }.Select(c => line[c]));
+            XElement[] rows = XDocument.Load(Path.Combine(folder, "all.xml")).Root.Elements("Row").ToArray();
+            Assert.Equal(new[] { "Front MFP:100", "Back Printer:50" }, rows.Select(r => r.Element("DISPLAY_NAME").Value + ":" + r.Element("PRINT_TOTAL").Value).OrderBy(r => r.Length));
+            Assert.Equal(new[] { "6001,\"Sales, North\"" }, File.ReadAllLines(Path.Combine(folder, "list.csv")));
+        }
+
+        [Fact]
+        public void NewAccountWritesTheAccountToTheManagedDevicesAndTheAccountsViewShowsIt()
+        {
+            When<NewAccount>(dialog =>
+            {
+                Field<TextBox>(dialog, "tbAccID").Text = "6100";
+                Field<TextBox>(dialog, "tbAccName").Text = "Newly";
+                Field<TextBox>(dialog, "tbAccSubName").Text = "Made";
+                dialog.AcceptButton.PerformClick();
+            });
+
+            new NewAccountCommand().Run();
+
+            Assert.Equal(new[] { "Newly", "Newly" }, new[] { 9216, 9217 }.Select(port => (string)OnDevice(port, "6100").Element("name")));
+            accounts.Reload();
+            Assert.Equal("Made", accounts.Table.Select("ACCOUNT_ID = '6100'").Single()["ACCOUNT_SUBNAME"]);
         }
     }
 }
