@@ -11,7 +11,11 @@ using Fenvevo.Account.Applications.AccountDevices.Gui;
 using Fenvevo.Account.Applications.AccountInfo;
 using Fenvevo.Account.Applications.AccountInfo.AddRemove;
 using Fenvevo.Account.Applications.AccountInfoExport;
+using Fenvevo.Account.Controllers.AccountController;
+using Fenvevo.Account.Controllers.AccountController.ModelHandling;
 using Fenvevo.Account.Services.AccountInfoPolling;
+using Fenvevo.Device.Applications.CommonDeviceProperties;
+using Fenvevo.Device.Applications.CommonDeviceProperties.CharSets;
 using Fenvevo.Device.Data.DeviceInfoData;
 using Xunit;
 
@@ -218,6 +222,102 @@ namespace Fenvevo.Tests
             Assert.Equal(new[] { "Newly", "Newly" }, new[] { 9216, 9217 }.Select(port => (string)OnDevice(port, "6100").Element("name")));
             accounts.Reload();
             Assert.Equal("Made", accounts.Table.Select("ACCOUNT_ID = '6100'").Single()["ACCOUNT_SUBNAME"]);
+        }
+
+        /// <summary>The alarms of the dialog's checkers beside the text box.</summary>
+        static string[] Alarms(NewAccount dialog, string textBox)
+        {
+            FieldInfo alarms = typeof(TextBoxValueChecker).GetField("alarms", BindingFlags.NonPublic | BindingFlags.Instance);
+            return Field<List<TextBoxValueChecker>>(dialog, "valCheckers").Select(checker => ((ErrorProvider)alarms.GetValue(checker)).GetError(Field<TextBox>(dialog, textBox)))
+                .Where(alarm => alarm != string.Empty).ToArray();
+        }
+
+        [Fact]
+        public void NewAccountRefusesOkUntilTheFieldsPassAndWarnsOfAnIdWithAnotherName()
+        {
+            Dictionary<string, AccountModel> devices = new Dictionary<string, AccountModel> { { Mfp, AccountController.GetDeviceModel("Sim MFP C300") }, { Sf, AccountController.GetDeviceModel("Sim Printer P100") } };
+            using (NewAccount dialog = new NewAccount(devices))
+            {
+                When<NewAccount>(shown =>
+                {
+                    shown.AcceptButton.PerformClick();
+                    Assert.Equal(new[] { "An account ID is 1 to 8 digits." }, Alarms(shown, "tbAccID"));
+                    Assert.Equal(new[] { "Enter a value." }, Alarms(shown, "tbAccName"));
+                    Assert.Equal(new[] { "Enter a value." }, Alarms(shown, "tbAccSubName"));
+                    Field<TextBox>(shown, "tbAccID").Text = "6005";
+                    Field<TextBox>(shown, "tbAccName").Text = "Design";
+                    Field<TextBox>(shown, "tbAccSubName").Text = "Other";
+                    shown.AcceptButton.PerformClick();
+                    Assert.Equal(new[] { "An account with this name exists already." }, Alarms(shown, "tbAccName"));
+                    Field<TextBox>(shown, "tbAccName").Text = "Other";
+                    Answer("No");
+                    shown.AcceptButton.PerformClick();
+                    Assert.Equal(DialogResult.None, shown.DialogResult);
+                    Answer("Yes");
+                    shown.AcceptButton.PerformClick();
+                });
+
+                Assert.Equal(DialogResult.OK, dialog.ShowDialog());
+                Assert.Empty(Alarms(dialog, "tbAccName"));
+                Assert.Equal(new[] { Sf }, dialog.Devices.Keys);
+                Assert.Equal("6005/Other/Other", dialog.AccountContent.AccountId + "/" + dialog.AccountContent.AccountName + "/" + dialog.AccountContent.AccountSubName);
+            }
+        }
+
+        [Fact]
+        public void CopyAccountWritesANewIdToTheDevicesOfTheSelectedAccount()
+        {
+            accounts.SetSelectedItems(new List<string> { "7001" });
+            When<NewAccount>(dialog =>
+            {
+                Field<TextBox>(dialog, "tbAccID").Text = "6001";
+                Field<TextBox>(dialog, "tbAccName").Text = "Copied";
+                Field<TextBox>(dialog, "tbAccSubName").Text = "Twin";
+                dialog.AcceptButton.PerformClick();
+                Assert.Equal(new[] { "This account ID exists already." }, Alarms(dialog, "tbAccID"));
+                Field<TextBox>(dialog, "tbAccID").Text = "6300";
+                dialog.AcceptButton.PerformClick();
+            });
+
+            new CopyAccountCommand().Run();
+
+            Assert.Equal("Copied", (string)OnDevice(9217, "6300").Element("name"));
+            Assert.Null(OnDevice(9216, "6300"));
+        }
+
+        [Theory]
+        [InlineData("id", "12345678", true)]
+        [InlineData("id", "", false)]
+        [InlineData("id", "123456789", false)]
+        [InlineData("id", "12a", false)]
+        [InlineData("id", "6001", false)]
+        [InlineData("empty", " ", false)]
+        [InlineData("b1", "", true)]
+        [InlineData("b1", "Name-1 (x)", true)]
+        [InlineData("b1", "Ünï", false)]
+        [InlineData("b1", "123456789012345678901234567890123", false)]
+        [InlineData("subname", "12345678901234567890123456789012", true)]
+        [InlineData("subname", "123456789012345678901234567890123", false)]
+        [InlineData("name", "Sales", false)]
+        [InlineData("name", "Sales 2", true)]
+        [InlineData("sfsubname", "North", false)]
+        [InlineData("sfsubname", "", true)]
+        [InlineData("charset", "a\tb", false)]
+        public void TheCheckersRules(string checker, string value, bool passes)
+        {
+            DataTable table = new DataTable();
+            foreach (string column in new[] { "ACCOUNT_ID", "ACCOUNT_NAME", "ACCOUNT_SUBNAME" })
+                table.Columns.Add(column);
+            table.Rows.Add("6001", "Sales", "North");
+            TextBoxValueChecker rule = checker == "id" ? new AccountIdTextBoxValueChecker(table)
+                : checker == "empty" ? new EmptyStringEditBoxChecker()
+                : checker == "b1" ? new B1Cheker(32, true, null)
+                : checker == "subname" ? new SubnameCheker()
+                : checker == "name" ? new AccountNameTextBoxValueChecker(table)
+                : checker == "sfsubname" ? new AccountSubNameTextBoxValueChecker(table)
+                : (TextBoxValueChecker)new TextBoxValueCharSetChecker(CharPatterns.Default);
+
+            Assert.Equal(passes, rule.CheckValue(value));
         }
     }
 }
