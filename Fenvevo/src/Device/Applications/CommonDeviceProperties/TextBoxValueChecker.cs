@@ -146,7 +146,7 @@ namespace Fenvevo.Device.Applications.CommonDeviceProperties
         public static bool IsSubnameAvailable { get; set; } = true;
     }
 
-    /// <summary>A tool-strip text box in which Ctrl+A selects the whole text.</summary>
+    /// <summary>A tool-strip text box in which Ctrl+A selects the whole text; it keeps its width (Mono would size an empty one to nothing).</summary>
     public class ToolStripTextBoxCtrlA : ToolStripTextBox
     {
         public ToolStripTextBoxCtrlA()
@@ -159,6 +159,11 @@ namespace Fenvevo.Device.Applications.CommonDeviceProperties
                     e.SuppressKeyPress = true;
                 }
             };
+        }
+
+        public override System.Drawing.Size GetPreferredSize(System.Drawing.Size constrainingSize)
+        {
+            return new System.Drawing.Size(Width, base.GetPreferredSize(constrainingSize).Height);
         }
     }
 }
