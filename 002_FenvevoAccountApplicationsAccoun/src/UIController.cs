@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
@@ -112,9 +113,10 @@ namespace Fenvevo.Account.Applications.AccountInfo.AddRemove
                     controller.LockSecurity();
                 }
             }
-            catch (AccountControllerException e)
+            catch (Exception e)
             {
-                return e.Message == "AUTHENTICATION_ERROR" ? AccountPolling.LoginRefused : AccountPolling.NotResponding;
+                // AccountControllerException: no answer or a refused login; else e.g. a device missing from the device list
+                return e is AccountControllerException && e.Message == "AUTHENTICATION_ERROR" ? AccountPolling.LoginRefused : AccountPolling.NotResponding;
             }
             finally
             {
