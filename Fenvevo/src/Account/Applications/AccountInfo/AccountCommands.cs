@@ -61,13 +61,14 @@ namespace Fenvevo.Account.Applications.AccountInfo
         }
     }
 
-    /// <summary>Holds when one account (or device) is selected in the shown view; the items are disabled otherwise.</summary>
+    /// <summary>Holds when one row is selected in the view of the toolbar or context menu; the items are disabled otherwise.</summary>
     public class SingleAccountSelectedConditionEvaluator : IConditionEvaluator
     {
         public bool IsValid(object caller, Condition condition)
         {
             condition.Action = ConditionFailedAction.Disable;
-            return AccountInfo.Instance.SelectedIds.Count == 1;
+            ManagerViewControl view = caller as ManagerViewControl;
+            return view != null && view.SelectedCount == 1;
         }
     }
 }
