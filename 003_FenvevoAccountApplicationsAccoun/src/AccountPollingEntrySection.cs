@@ -396,7 +396,7 @@ namespace Fenvevo.Account.Applications.AccountInfoPollingSettings
 
                 foreach (AccountPollingRecord record in records)
                 {
-                    if (record.Mode == AccountPollingRecord.AccountPollingMode.Daily)
+                    if (record.Mode == AccountPollingRecord.AccountPollingMode.Monthly)
                         daymonth = true;
                     else if (record.Mode == AccountPollingRecord.AccountPollingMode.Weekly)
                         dayWeek = true;

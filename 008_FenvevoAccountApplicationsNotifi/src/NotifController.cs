@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using log4net;
 using ICSharpCode.Core;
 using Fenvevo.Core.Services.Messaging;
-using Fenvevo.Core.Application;
 using Fenvevo.Core.Common.Localization;
 using Fenvevo.Account.Applications.AccountInfo;
 using Fenvevo.Account.Services.Api;

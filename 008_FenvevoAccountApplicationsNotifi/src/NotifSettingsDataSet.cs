@@ -127,12 +127,12 @@ namespace Fenvevo.Account.Applications.Notification
 					"WHERE DEVICE_ID = ?";
 
 			//--Sets parameters for update command
-			updateCommand.Parameters.Add(paramType);
-			updateCommand.Parameters.Add(paramEmail1);
-			updateCommand.Parameters.Add(paramEmail2);
-			updateCommand.Parameters.Add(paramEmail3);
-			updateCommand.Parameters.Add(paramMonitoredErrors);
-			updateCommand.Parameters.Add(paramDeviceId);
+			updateCommand.Parameters.Add((DbParameter)((ICloneable)paramType).Clone());
+			updateCommand.Parameters.Add((DbParameter)((ICloneable)paramEmail1).Clone());
+			updateCommand.Parameters.Add((DbParameter)((ICloneable)paramEmail2).Clone());
+			updateCommand.Parameters.Add((DbParameter)((ICloneable)paramEmail3).Clone());
+			updateCommand.Parameters.Add((DbParameter)((ICloneable)paramMonitoredErrors).Clone());
+			updateCommand.Parameters.Add((DbParameter)((ICloneable)paramDeviceId).Clone());
 
 			dAdapter.UpdateCommand = updateCommand;
 
@@ -143,7 +143,7 @@ namespace Fenvevo.Account.Applications.Notification
 					"WHERE DEVICE_ID = ?";
 
 			//--Sets parameters for delete command
-			deleteCommand.Parameters.Add(paramDeviceId);
+			deleteCommand.Parameters.Add((DbParameter)((ICloneable)paramDeviceId).Clone());
 
 			dAdapter.DeleteCommand = deleteCommand;
 		}

@@ -33,3 +33,7 @@ namespace Fenvevo.Host.GUI { }
 namespace Fenvevo.Core.Workbench.Debug { }
 namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard.Utility { }
 namespace Fenvevo.Core.Services.Log { }
+
+// parts 003 and 008
+namespace Fenvevo.Core.Data.Common { }
+namespace Fenvevo.Account.Services.Api { }

@@ -37,6 +37,8 @@ namespace Fenvevo
         public static WorkbenchForm Start(string addInFile)
         {
             AddInTree.Load(addInFile);
+            if (File.Exists(Core.Services.Configuration.Configuration.PropertyFile))
+                PropertyService.Load(Core.Services.Configuration.Configuration.PropertyFile);
             WorkbenchForm form = new WorkbenchForm();
             activators = AddInTree.BuildItems<IActivator>(ActivatorsPath, form);
             foreach (IActivator activator in activators)

@@ -2,6 +2,7 @@
 // settings store, with the members the workbench and its add-ins call.
 using System;
 using System.Collections.Generic;
+using System.Xml;
 
 namespace ICSharpCode.Core
 {
@@ -46,14 +47,38 @@ namespace ICSharpCode.Core
         }
     }
 
-    /// <summary>The program-wide settings.</summary>
+    /// <summary>
+    /// The program-wide settings, read from the program's property file: an element
+    /// &lt;Property name="..." value="..."/&gt; per value, &lt;Properties name="..."&gt; holding such
+    /// elements per nested Properties.
+    /// </summary>
     public static class PropertyService
     {
-        static readonly Properties properties = new Properties();
+        static Properties properties = new Properties();
+
+        public static void Load(string fileName)
+        {
+            XmlDocument document = new XmlDocument();
+            document.Load(fileName);
+            properties = Read(document.DocumentElement);
+        }
+
+        static Properties Read(XmlElement element)
+        {
+            Properties read = new Properties();
+            foreach (XmlElement child in element.SelectNodes("*"))
+                read.Set(child.GetAttribute("name"), child.Name == "Properties" ? (object)Read(child) : child.GetAttribute("value"));
+            return read;
+        }
 
         public static T Get<T>(string key, T defaultValue)
         {
             return properties.Get(key, defaultValue);
+        }
+
+        public static void Set<T>(string key, T value)
+        {
+            properties.Set(key, value);
         }
     }
 }

@@ -192,7 +192,7 @@ namespace Fenvevo.Account.Applications.Notification.Gui {
 			
 			// Filter out Devices with MANAGE=0
             foreach (string deviceId in WorkbenchForm.Instance.ActiveManagerView.SelectedItemIds) {
-            	DataRow row = AccountInfo.Instance.GetDataRow(deviceId);
+            	DataRow row = AccountInfo.AccountInfo.Instance.GetDataRow(deviceId);
             	
             	if (row == null)
             		continue;	// account details haven't loaded yet

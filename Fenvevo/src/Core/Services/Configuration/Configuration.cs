@@ -32,6 +32,12 @@ namespace Fenvevo.Core.Services.Configuration
         public static string WorkspaceDirectory { get; set; } =
             Path.Combine(AppDomain.CurrentDomain.BaseDirectory, settings["WorkspaceDirectory"].Value);
 
+        /// <summary>The workbench's property file (PropertyService); a relative setting is taken from the workbench's folder.</summary>
+        public static string PropertyFile
+        {
+            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, settings["PropertyFile"].Value); }
+        }
+
         /// <summary>The product's name, the caption of its message boxes.</summary>
         public static string ProductLabel
         {

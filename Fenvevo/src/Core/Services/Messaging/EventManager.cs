@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Threading;
 using log4net;
 
@@ -14,6 +15,8 @@ namespace Fenvevo.Core.Services.Messaging
         void FireEvent(string eventType, object sender, GlobalEventArgs e);
         /// <summary>Calls the handlers on a worker thread; they Invoke onto the UI themselves.</summary>
         void FireAsynchronizedEvent(string eventType, object sender, GlobalEventArgs e);
+        /// <summary>Delivers the notice as its type's bits ask: 1 popup, 2 e-mail, 4 event-log entry.</summary>
+        void FireNotification(NotificationDetail detail);
     }
 
     public static class EventManagerFactory
@@ -74,6 +77,24 @@ namespace Fenvevo.Core.Services.Messaging
         public void FireAsynchronizedEvent(string eventType, object sender, GlobalEventArgs e)
         {
             ThreadPool.QueueUserWorkItem(delegate { FireEvent(eventType, sender, e); });
+        }
+
+        public void FireNotification(NotificationDetail detail)
+        {
+            try
+            {
+                if ((detail.Type & 1) != 0)
+                    new PopupNotificationHandler().Handle(detail);
+                if ((detail.Type & 2) != 0)
+                    new EmailNotificationHandler().Handle(detail);
+                // under Mono the entry goes to the event log that MONO_EVENTLOG_TYPE names (local:<folder>)
+                if ((detail.Type & 4) != 0)
+                    EventLog.WriteEntry(Configuration.Configuration.ProductLabel, detail.EmailSubject + Environment.NewLine + detail.EmailContent, EventLogEntryType.Warning);
+            }
+            catch (Exception ex)
+            {
+                logger.Error("EventManager: a notification failed", ex);
+            }
         }
     }
 }

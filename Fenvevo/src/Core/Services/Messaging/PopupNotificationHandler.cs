@@ -5,7 +5,7 @@ using Fenvevo.Core.Workbench;
 
 namespace Fenvevo.Core.Services.Messaging
 {
-    /// <summary>A notice to the user; type 1 is a popup.</summary>
+    /// <summary>A notice to the user; its type's bits choose the deliveries: 1 popup, 2 e-mail to Target, 4 event log.</summary>
     public class NotificationDetail
     {
         public NotificationDetail(int type)
@@ -19,6 +19,16 @@ namespace Fenvevo.Core.Services.Messaging
 
         /// <summary>A second line, shown as a link.</summary>
         public string PopupLinkedMessage { get; set; }
+
+        /// <summary>Called when the popup's link is clicked.</summary>
+        public LinkLabelLinkClickedEventHandler LinkClickedEventHandler { get; set; }
+
+        /// <summary>The e-mail addresses.</summary>
+        public string[] Target { get; set; }
+
+        public string EmailSubject { get; set; }
+
+        public string EmailContent { get; set; }
     }
 
     /// <summary>
@@ -59,6 +69,8 @@ namespace Fenvevo.Core.Services.Messaging
                 LinkLabel link = new LinkLabel();
                 link.Text = detail.PopupLinkedMessage;
                 link.Dock = DockStyle.Bottom;
+                if (detail.LinkClickedEventHandler != null)
+                    link.LinkClicked += detail.LinkClickedEventHandler;
                 link.LinkClicked += delegate { workbench.Activate(); popup.Close(); };
                 popup.Controls.Add(link);
             }
