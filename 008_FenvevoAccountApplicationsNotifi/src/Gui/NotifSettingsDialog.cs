@@ -307,8 +307,9 @@ namespace Fenvevo.Account.Applications.Notification.Gui {
 			
 			NotifController.Instance().SetNotifSettings(newSettings);
 			
-			// Closes the dialog after the settings are handed to the controller.
-			Dispose();
+			// Closes the dialog after the settings are handed to the controller; disposing it here
+			// left its owner disabled under Mono.
+			Close();
 		}
 		
 		private NotifSettingsDetail FindDetail(string deviceId) {
@@ -370,7 +371,7 @@ namespace Fenvevo.Account.Applications.Notification.Gui {
 		}
 		
 		private void btnCancel_Click(object sender, EventArgs e) {
-			Dispose();
+			Close();
 		}
 		
 		/// <summary>

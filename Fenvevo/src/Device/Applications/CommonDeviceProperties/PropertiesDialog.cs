@@ -58,11 +58,11 @@ namespace Fenvevo.Device.Applications.CommonDeviceProperties
             {
                 section.Owner = this;
                 section.SetProperties(properties);
+                width = System.Math.Max(width, section.SectionPanel.Width);
+                height += section.SectionPanel.Height;
                 section.SectionPanel.Dock = DockStyle.Top;
                 content.Controls.Add(section.SectionPanel);
                 section.SectionPanel.BringToFront();
-                width = System.Math.Max(width, section.SectionPanel.Width);
-                height += section.SectionPanel.Height;
             }
             ClientSize = new Size(width + 16, System.Math.Min(height, 600) + buttons.Height);
             ok.SetBounds(ClientSize.Width - 166, 8, 75, 24);
