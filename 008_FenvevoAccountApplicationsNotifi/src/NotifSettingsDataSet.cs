@@ -235,9 +235,10 @@ namespace Fenvevo.Account.Applications.Notification
 					dAdapter.UpdateCommand.Transaction = trans;
 					dAdapter.DeleteCommand.Transaction = trans;
 			
-					// The XML rows are loaded as Added rows, so Update sends each of them as an
-					// INSERT inside the transaction.
-					settingsTable.Rows.Clear();
+					// The current rows are deleted and the XML rows loaded as Added rows, so Update
+					// sends a DELETE for each old row and an INSERT for each new one inside the
+					// transaction (clearing the rows sent no DELETE, and the table has no key).
+					foreach (DataRow row in settingsTable.Select()) row.Delete();
 					settingsDataSet.ReadXml(xmlName);
 					dAdapter.Update(settingsTable);
 					trans.Commit();
