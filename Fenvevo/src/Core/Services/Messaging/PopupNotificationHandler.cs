@@ -56,7 +56,7 @@ namespace Fenvevo.Core.Services.Messaging
             popup.ShowInTaskbar = false;
             popup.TopMost = true;
             popup.StartPosition = FormStartPosition.Manual;
-            popup.Size = new Size(300, 110);
+            popup.Size = new Size(340, 120);
             Rectangle area = Screen.FromControl(workbench).WorkingArea;
             popup.Location = new Point(area.Right - popup.Width - 8, area.Bottom - popup.Height - 8);
             Label message = new Label();
