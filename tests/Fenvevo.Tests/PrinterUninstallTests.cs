@@ -89,7 +89,7 @@ namespace Fenvevo.Tests
         }
 
         /// <summary>Selects the items once the views have shown the polled hosts (events reload them on the window's thread).</summary>
-        static void Select(DefaultHostManagerView view, params string[] ids)
+        static void Select(ManagerView view, params string[] ids)
         {
             Stopwatch settle = Stopwatch.StartNew();
             WorkbenchFixture.PumpUntil(() => settle.ElapsedMilliseconds > 1500);

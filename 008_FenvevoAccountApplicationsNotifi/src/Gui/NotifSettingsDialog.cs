@@ -192,7 +192,7 @@ namespace Fenvevo.Account.Applications.Notification.Gui {
 			
 			// Filter out Devices with MANAGE=0
             foreach (string deviceId in WorkbenchForm.Instance.ActiveManagerView.SelectedItemIds) {
-            	DataRow row = AccountInfo.Instance.GetDataRow(deviceId);
+            	DataRow row = AccountInfo.AccountInfo.Instance.GetDataRow(deviceId);
             	
             	if (row == null)
             		continue;	// account details haven't loaded yet
@@ -307,8 +307,9 @@ namespace Fenvevo.Account.Applications.Notification.Gui {
 			
 			NotifController.Instance().SetNotifSettings(newSettings);
 			
-			// Closes the dialog after the settings are handed to the controller.
-			Dispose();
+			// Closes the dialog after the settings are handed to the controller; disposing it here
+			// left its owner disabled under Mono.
+			Close();
 		}
 		
 		private NotifSettingsDetail FindDetail(string deviceId) {
@@ -370,7 +371,7 @@ namespace Fenvevo.Account.Applications.Notification.Gui {
 		}
 		
 		private void btnCancel_Click(object sender, EventArgs e) {
-			Dispose();
+			Close();
 		}
 		
 		/// <summary>
