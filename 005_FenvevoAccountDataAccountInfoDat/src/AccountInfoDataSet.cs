@@ -155,6 +155,7 @@ namespace Fenvevo.Account.Data.AccountInfoData
             public int MANAGE { get { return (int)this["MANAGE"]; } set { this["MANAGE"] = value; } }
         }
 
+        /// <summary>An account's counters on a device; its text columns read null where they are empty.</summary>
         public class ACC_COUNTERSRow : DataRow
         {
             internal ACC_COUNTERSRow(DataRowBuilder builder)
@@ -163,10 +164,10 @@ namespace Fenvevo.Account.Data.AccountInfoData
             }
 
             public string DEVICE_ID { get { return (string)this["DEVICE_ID"]; } set { this["DEVICE_ID"] = value; } }
-            public string ACCOUNT_ID { get { return (string)this["ACCOUNT_ID"]; } set { this["ACCOUNT_ID"] = value; } }
-            public string ACCOUNT_STATUS { get { return (string)this["ACCOUNT_STATUS"]; } set { this["ACCOUNT_STATUS"] = value; } }
-            public string ACCOUNT_NAME { get { return (string)this["ACCOUNT_NAME"]; } set { this["ACCOUNT_NAME"] = value; } }
-            public string ACCOUNT_SUBNAME { get { return (string)this["ACCOUNT_SUBNAME"]; } set { this["ACCOUNT_SUBNAME"] = value; } }
+            public string ACCOUNT_ID { get { return this["ACCOUNT_ID"] as string; } set { this["ACCOUNT_ID"] = value; } }
+            public string ACCOUNT_STATUS { get { return this["ACCOUNT_STATUS"] as string; } set { this["ACCOUNT_STATUS"] = value; } }
+            public string ACCOUNT_NAME { get { return this["ACCOUNT_NAME"] as string; } set { this["ACCOUNT_NAME"] = value; } }
+            public string ACCOUNT_SUBNAME { get { return this["ACCOUNT_SUBNAME"] as string; } set { this["ACCOUNT_SUBNAME"] = value; } }
             public decimal ACCOUNT_STATUS_INT { get { return (decimal)this["ACCOUNT_STATUS_INT"]; } set { this["ACCOUNT_STATUS_INT"] = value; } }
             public bool IsACCOUNT_STATUS_INTNull() { return IsNull("ACCOUNT_STATUS_INT"); }
             public decimal PRINT_TOTAL { get { return (decimal)this["PRINT_TOTAL"]; } set { this["PRINT_TOTAL"] = value; } }

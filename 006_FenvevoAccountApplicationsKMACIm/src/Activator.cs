@@ -6,13 +6,9 @@ using System.Resources;
 using System.Windows.Forms;
 
 using Fenvevo.Account.Applications.KMACImport.Resources;
-using Fenvevo.Core.Base;
 using Fenvevo.Core.Extension;
-using Fenvevo.Core.Properties;
-using Fenvevo.Core.Resources;
 
 using ICSharpCode.Core;
-using Netviewer;
 
 #endregion
 

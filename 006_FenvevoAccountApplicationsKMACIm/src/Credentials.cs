@@ -1,6 +1,3 @@
-using Fenvevo.Core.Base;
-using Fenvevo.Core.Properties;
-using Fenvevo.Core.ProviderService;
 using Fenvevo.Device.Data.DeviceInfoData;
 using Fenvevo.Account.Data.AccountInfoData;
 

@@ -37,3 +37,7 @@ namespace Fenvevo.Core.Services.Log { }
 // parts 003 and 008
 namespace Fenvevo.Core.Data.Common { }
 namespace Fenvevo.Account.Services.Api { }
+
+// parts 006 and 007
+namespace Fenvevo.Device.Services.DeviceSettings { }
+namespace Fenvevo.Device.Applications.CommonMultiSet { }

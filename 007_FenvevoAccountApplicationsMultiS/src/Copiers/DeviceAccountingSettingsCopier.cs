@@ -25,6 +25,7 @@ using System.Windows.Forms;
 using Fenvevo.Account.Controllers.AccountController.OidHandling;
 using Fenvevo.Core.Adaptors;
 using Fenvevo.Core.Services.Messaging;
+using GuiCheckLogin = Fenvevo.Device.Applications.CommonDeviceProperties.GuiCheckLogin;
 
 namespace Fenvevo.Account.Applications.MultiSet.Copiers
 {

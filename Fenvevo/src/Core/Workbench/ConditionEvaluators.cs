@@ -23,4 +23,18 @@ namespace Fenvevo.Core.Workbench
                 && WorkbenchForm.Instance.ActiveManagerView.SelectedItemCount > 0;
         }
     }
+
+    /// <summary>
+    /// Holds while a manager view is shown, and when the condition names views (activeView,
+    /// comma-separated ids) one of them.
+    /// </summary>
+    public class ActiveMVConditionEvaluator : IConditionEvaluator
+    {
+        public bool IsValid(object caller, Condition condition)
+        {
+            IManagerView view = WorkbenchForm.Instance == null ? null : WorkbenchForm.Instance.ActiveManagerView;
+            string views = condition.Properties["activeView"];
+            return view != null && (views.Length == 0 || System.Array.IndexOf(views.Split(','), view.ViewId) >= 0);
+        }
+    }
 }

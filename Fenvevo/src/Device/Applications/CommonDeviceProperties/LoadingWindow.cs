@@ -195,8 +195,11 @@ namespace Fenvevo.Device.Applications.CommonDeviceProperties
 
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
-            if (!finished)
+            if (!finished && !canceled)
+            {
                 canceled = true;
+                FireCanceled();
+            }
             base.OnFormClosing(e);
         }
 
@@ -232,13 +235,27 @@ namespace Fenvevo.Device.Applications.CommonDeviceProperties
                 ThreadFinished();
         }
 
+        /// <summary>Closes the window from any thread.</summary>
+        public new void Close()
+        {
+            Ui(delegate { base.Close(); });
+        }
+
         void CancelClick(object sender, EventArgs e)
         {
             canceled = true;
+            FireCanceled();
             if (finished || closeOnCancel)
                 Close();
             else
                 cancelButton.Enabled = false;
+        }
+
+        /// <summary>Tells the workers listening for LOADING_WINDOW_CANCELED that the user cancelled.</summary>
+        void FireCanceled()
+        {
+            Fenvevo.Core.Services.Messaging.EventManagerFactory.GetEventManager().FireAsynchronizedEvent("LOADING_WINDOW_CANCELED", this,
+                new Fenvevo.Core.Services.Messaging.GlobalEventArgs("LOADING_WINDOW_CANCELED"));
         }
 
         void ShowDetails(bool show)

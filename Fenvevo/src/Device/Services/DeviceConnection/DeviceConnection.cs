@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
+using Fenvevo.Device.Controllers.DeviceController;
 using Fenvevo.Device.Data.DeviceInfoData;
 using Fenvevo.Device.Services.DeviceConnection.ValueObjects;
 
@@ -65,7 +66,7 @@ namespace Fenvevo.Device.Services.DeviceConnection
                 if (!locks.TryGetValue(deviceId, out deviceLock))
                     locks[deviceId] = deviceLock = new SemaphoreSlim(1);
             if (!deviceLock.Wait(timeout > 0 ? timeout : Timeout.Infinite))
-                throw new TimeoutException("The device " + deviceId + " is busy");
+                throw new DeviceControllerTimeoutException("The device " + deviceId + " is busy");
             return new AccessHandle(deviceId, level);
         }
 
@@ -79,7 +80,7 @@ namespace Fenvevo.Device.Services.DeviceConnection
         public ConnectionInfo GetPrimaryConnection(string deviceId)
         {
             if (DeviceInfoMemoryDB.GetPropertyByColumnName(deviceId, DbUtility.DevicesDBFields.IP_ADDRESS) == null)
-                throw new ArgumentException("No device " + deviceId + " in the device list");
+                throw new ConnectException("No device " + deviceId + " in the device list");
             return new ConnectionInfo(deviceId);
         }
     }
