@@ -58,7 +58,7 @@ namespace Fenvevo.Account.Applications.AccContManager
                     counters.Properties.Add(AccountInfoDBConstant.ACC_ACCOUNTSUBNAME, account.GetAttribute("subName"));
                     foreach (string counter in AccountInfoDataSet.Counters)
                         if (account.HasAttribute(counter))
-                            counters.Properties.Add(counter, decimal.Parse(account.GetAttribute(counter)));
+                            counters.Properties.Add(counter, int.Parse(account.GetAttribute(counter)));
                     counters.Properties.Add(AccountInfoDBConstant.ACCOUNT_STATUS_INT, 0);
                     counters.Properties.Add(AccountInfoDBConstant.ACCOUNT_STATUS, AccountInfoDBConstant.GetAccountStatusByInt(0));
                     counters.Properties.Add(AccountInfoDBConstant.ACC_UPDATED, DateTime.Now);
