@@ -10,6 +10,7 @@ using System.Windows.Forms;
 using System.Xml.Linq;
 using Fenvevo.Account.Applications.AccountInfo;
 using Fenvevo.Account.Applications.DeviceAccountingSettings.Gui;
+using Fenvevo.Account.Applications.DeviceAccounts.Gui;
 using Fenvevo.Account.Applications.MultiSet;
 using Fenvevo.Account.Applications.MultiSet.Copiers;
 using Fenvevo.Account.Data.AccountInfoData;
@@ -151,9 +152,15 @@ namespace Fenvevo.Tests
             fromXml.SetDestinationType("Sim MFP C300");
             fromXml.SetDestinationDevices(new[] { "ms-replace" });
             fromXml.DeletePreviousSettings = true;
+            On<DeviceAccounts>(d => true, d =>
+            {
+                Dialogs.Find<DataGridView>(d, "grid").Rows.Add("8003", "Visitors", "Lobby");
+                Dialogs.Find<Button>(d, "ok").PerformClick();
+            });
+            fromXml.ViewAndEdit();
             CloseWhenFinished(new List<string>());
             fromXml.Copy();
-            Assert.Equal(new[] { "8001", "8002" }, AccountIds(9232));
+            Assert.Equal(new[] { "8001", "8002", "8003" }, AccountIds(9232));
             XElement sales = Device(9232).Elements("account").First();
             Assert.Equal("North", (string)sales.Element("sub_name"));
             Assert.Equal("300", (string)sales.Elements("limit").Single(l => (string)l.Attribute("item") == "PrinterTotal" && (string)l.Attribute("mode") == "1"));

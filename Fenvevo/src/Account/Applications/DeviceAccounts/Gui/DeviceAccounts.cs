@@ -1,5 +1,6 @@
+using System;
 using System.Collections.Generic;
-using System.Data;
+using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 using Fenvevo.Account.Applications.AccountInfo.AddRemove;
@@ -10,7 +11,8 @@ namespace Fenvevo.Account.Applications.DeviceAccounts.Gui
 {
     /// <summary>
     /// A device's account list (ID, name, sub-name) as a copier holds it: rows are edited, added
-    /// and deleted in place; Cancel takes the changes back.
+    /// and deleted; OK writes them back into the copier's table (a row without ID, or whose ID
+    /// came before, is left out), Cancel leaves it.
     /// </summary>
     public class DeviceAccounts : Form
     {
@@ -27,41 +29,39 @@ namespace Fenvevo.Account.Applications.DeviceAccounts.Gui
             ClientSize = new Size(520, 360);
             Label header = new Label { Text = title, Dock = DockStyle.Top, Height = 24, Name = "header" };
             Panel buttons = new Panel { Dock = DockStyle.Bottom, Height = 40 };
-            Button ok = new Button { Text = LocalizeManager.GetLocalized("OK"), DialogResult = DialogResult.OK, Bounds = new Rectangle(352, 8, 75, 25), Anchor = AnchorStyles.Right | AnchorStyles.Top };
-            Button cancel = new Button { Text = LocalizeManager.GetLocalized("Cancel"), DialogResult = DialogResult.Cancel, Bounds = new Rectangle(433, 8, 75, 25), Anchor = AnchorStyles.Right | AnchorStyles.Top };
+            Button ok = new Button { Name = "ok", Text = LocalizeManager.GetLocalized("OK"), DialogResult = DialogResult.OK, Bounds = new Rectangle(352, 8, 75, 25) };
+            Button cancel = new Button { Text = LocalizeManager.GetLocalized("Cancel"), DialogResult = DialogResult.Cancel, Bounds = new Rectangle(433, 8, 75, 25) };
             buttons.Controls.AddRange(new Control[] { ok, cancel });
             CancelButton = cancel;
             grid.Dock = DockStyle.Fill;
             grid.Name = "grid";
-            grid.AllowUserToAddRows = grid.AllowUserToDeleteRows = true;
-            grid.DataError += delegate(object sender, DataGridViewDataErrorEventArgs e) { e.ThrowException = false; };
-            grid.DataBindingComplete += delegate
-            {
-                foreach (DataGridViewColumn column in grid.Columns)
-                {
-                    column.Visible = System.Array.IndexOf(columns, column.DataPropertyName) >= 0;
-                    column.HeaderText = LocalizeManager.GetLocalized(column.DataPropertyName.ToLower());
-                }
-            };
+            foreach (string column in columns)
+                grid.Columns.Add(column, LocalizeManager.GetLocalized(column.ToLower()));
+            foreach (AccountInfoDataSet.ACC_COUNTERSRow row in counters.Rows)
+                grid.Rows.Add(row.ACCOUNT_ID, row.ACCOUNT_NAME, row.ACCOUNT_SUBNAME);
             Controls.AddRange(new Control[] { grid, header, buttons });
-            counters.Columns["DEVICE_ID"].DefaultValue = "DeviceID";
-            counters.AcceptChanges();
-        }
-
-        protected override void OnShown(System.EventArgs e)
-        {
-            base.OnShown(e);
-            grid.DataSource = counters;
         }
 
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
-            grid.EndEdit();
-            grid.DataSource = null;
             if (DialogResult == DialogResult.OK)
-                counters.AcceptChanges();
-            else
-                counters.RejectChanges();
+            {
+                grid.EndEdit();
+                Dictionary<string, string> deviceIds = counters.Rows.Cast<AccountInfoDataSet.ACC_COUNTERSRow>().ToDictionary(r => r.ACCOUNT_ID, r => r.DEVICE_ID);
+                counters.Rows.Clear();
+                foreach (DataGridViewRow edited in grid.Rows)
+                {
+                    string id = Convert.ToString(edited.Cells[0].Value).Trim();
+                    if (edited.IsNewRow || id.Length == 0 || counters.Rows.Find(new object[] { deviceIds.ContainsKey(id) ? deviceIds[id] : "DeviceID", id }) != null)
+                        continue;
+                    AccountInfoDataSet.ACC_COUNTERSRow row = (AccountInfoDataSet.ACC_COUNTERSRow)counters.NewRow();
+                    row.DEVICE_ID = deviceIds.ContainsKey(id) ? deviceIds[id] : "DeviceID";
+                    row.ACCOUNT_ID = id;
+                    row.ACCOUNT_NAME = Convert.ToString(edited.Cells[1].Value);
+                    row.ACCOUNT_SUBNAME = Convert.ToString(edited.Cells[2].Value);
+                    counters.Rows.Add(row);
+                }
+            }
             base.OnFormClosed(e);
         }
     }
