@@ -42,7 +42,12 @@ namespace Fenvevo.Host.HostController
             /// <summary>
             /// Others Driver Category
             /// </summary>
-            eOTHER = 10
+            eOTHER = 10,
+            // Kinds the upgrade wizard (018) tells apart; the category read here is none of them.
+            eDriverCategoryNotSupported = -1,
+            eDriverCategoryCustom = 7,
+            eDriverCategoryMicrosoft = 8,
+            eDriverCategoryOS = 9
         };
         #region Constructor
         private string _sDriverName = "";

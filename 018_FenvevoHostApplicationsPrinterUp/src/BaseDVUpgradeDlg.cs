@@ -93,7 +93,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
                 {
                     // NextStepType must name a PrinterUpgradeControl subclass with a parameterless
                     // constructor.
-                    hostStep = (PrinterUpgradeControl)Activator.CreateInstance(hostStep.NextStepType);
+                    hostStep = (PrinterUpgradeControl)System.Activator.CreateInstance(hostStep.NextStepType);
                 }
                 catch (System.Exception)
                 {
@@ -136,7 +136,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
                 // before hostStep is replaced, so the order matters.
                 hostStep.buttonBack_click(sender, e);
                 this.Controls.Remove(hostStep);
-                hostStep = (PrinterUpgradeControl)Activator.CreateInstance(hostStep.PrevStepType);
+                hostStep = (PrinterUpgradeControl)System.Activator.CreateInstance(hostStep.PrevStepType);
                 // The shared parameters are only copied back from a step on an accepted Next, so
                 // changes made on the page being left through Back are not carried over.
                 hostStep.Parameters = parameters;

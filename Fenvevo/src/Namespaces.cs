@@ -19,3 +19,19 @@ namespace Fenvevo.Account.Data.AccountInfoData.Fields { }
 namespace Fenvevo.Core.Modules.Loggers { }
 
 namespace Fenvevo.Account.Controllers.AccountController.OidHandling { }
+
+// imported by part 018
+namespace Fenvevo.Core.CoreServices { }
+namespace Fenvevo.Core.Base { }
+namespace Fenvevo.Core.WinForms { }
+namespace Fenvevo.Device.Applications.DevicePolling { }
+namespace Fenvevo.Device.Applications.CoreServices { }
+namespace Fenvevo.Device.Applications.Commonctrl { }
+namespace Fenvevo.Device.Applications.Device { }
+namespace Fenvevo.Device.Applications.DeviceInfo.DeviceQueueList { }
+namespace Fenvevo.Host.Applications.HostPolling { }
+namespace Fenvevo.Host.Applications.HostInfo.Dialogs { }
+namespace Fenvevo.Host.Applications.Services.HostPolling { }
+namespace Fenvevo.Host.Controller { }
+namespace Fenvevo.Host.Controls { }
+namespace Fenvevo.Host.RemoteInstallSetting { }

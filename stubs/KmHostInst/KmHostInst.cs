@@ -16,7 +16,9 @@
 // the file answers as unreachable (1722), a login that is neither the host's nor its domain's admin
 // gets access denied (5); a host with no user takes any login.
 // ADDDRV reads the INF it is given: the model from [Manufacturer] and its model sections, the
-// version from DriverVer, the data file from the model's install section. A .kxp profile file is
+// version from DriverVer, the data file from the model's install section; a CatalogFile or a
+// [SourceDisksFiles] file missing beside the INF fails it (2 unsigned, 18 no more files), and so
+// does a host marked busy="1" (9999). A .kxp profile file is
 // read as <kxp model="..."><profile name="..."/></kxp>.
 using System;
 using System.Collections.Generic;
@@ -135,6 +137,8 @@ class KmHostInst
 				XElement installed = host.Elements("driver").FirstOrDefault(d => Eq(A(d, "name"), O("-d")) && (env == "" || A(d, "environment") == env));
 				return installed != null ? Ok(A(installed, "version")) : Fail(1797, "The printer driver is unknown.");
 			case "ADDDRV":
+				if (A(host, "busy") == "1")
+					return Fail(9999, "The host is busy with another installation.");
 				return AddDriver(O("-i"), O("-d"), env == "" ? HostEnv() : env, out changed);
 			case "RMVDRV":
 				List<XElement> drivers = host.Elements("driver").Where(d => Eq(A(d, "name"), O("-d")) && (env == "" || A(d, "environment") == env)).ToList();
@@ -269,6 +273,13 @@ class KmHostInst
 		if (!File.Exists(inf))
 			return Fail(2, "The INF file was not found.");
 		Dictionary<string, List<string[]>> sections = ReadInf(inf);
+		string folder = Path.GetDirectoryName(Path.GetFullPath(inf));
+		string[] catalog = Section(sections, "Version").FirstOrDefault(k => Eq(k[0], "CatalogFile"));
+		if (catalog != null && !File.Exists(Path.Combine(folder, catalog[1])))
+			return Fail(2, "The driver package is not signed: " + catalog[1] + " was not found.");
+		string[] missing = Section(sections, "SourceDisksFiles").FirstOrDefault(f => !File.Exists(Path.Combine(folder, f[0])));
+		if (missing != null)
+			return Fail(18, "There are no more files: " + missing[0] + " was not found.");
 		foreach (string[] mfg in Section(sections, "Manufacturer"))
 		{
 			string[] models = mfg[1].Split(',');

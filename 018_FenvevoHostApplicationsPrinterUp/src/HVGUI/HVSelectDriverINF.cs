@@ -8,7 +8,7 @@ using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
 using Fenvevo.Core.Workbench;
-using Fenvevo.Host.HostController.HostController;
+using static Fenvevo.Host.HostController.HostController;
 using  Fenvevo.Host.Applications.PrinterUpgradeWizard.StringResource;
 using log4net;
 using Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI.FromDeviceView;

@@ -12,7 +12,6 @@ using Fenvevo.Device.Applications.DevicePolling;
 using Fenvevo.Device.Applications.CoreServices;
 using Fenvevo.Device.Applications.CommonDeviceProperties;
 using Fenvevo.Host.Applications.PrinterUpgradeWizard;
-using Fenvevo.Host.Applications.HostController;
 using Fenvevo.Host.HostController;
 using Fenvevo.Host.Data.HostInfoData;
 using Fenvevo.Core.Workbench;
@@ -470,7 +469,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
 								checkBoxRes = true;
 								dP.Driver_Version = PrinterDriver[drvName].DisplayVersion;
 								dP.INF_Driver_Version32bit = PrinterDriver[drvName].Version;
-								dP.DriverCategory = PrinterDriver[drvName].DriverCategory;
+								dP.DriverCategory = (Fenvevo.Host.HostController.HostController.EDriverCategory)PrinterDriver[drvName].DriverCategory;
 
 								if (PrinterDriver[drvName].DriverCategory == Fenvevo.Host.HostController.DriverObject.EDriverCategory.eDriverCategoryNotSupported)
 								{

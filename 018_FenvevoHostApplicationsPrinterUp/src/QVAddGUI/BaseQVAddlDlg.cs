@@ -120,7 +120,7 @@ internal class BaseQVAddlDlg : Form
 			{
 				// If this fails, hostStep keeps the current step, which has already been removed
 				// from Controls, and it is set up again and added back below.
-				hostStep = (PrinterUpgradeControl)Activator.CreateInstance(hostStep.NextStepType);
+				hostStep = (PrinterUpgradeControl)System.Activator.CreateInstance(hostStep.NextStepType);
 			}
 			catch (Exception)
 			{
@@ -168,7 +168,7 @@ internal class BaseQVAddlDlg : Form
 			hostStep.buttonBack_click(sender, e);
 			Controls.Remove(hostStep);
 			// The previous step is a new instance, so any state it had lives only in parameters.
-			hostStep = (PrinterUpgradeControl)Activator.CreateInstance(hostStep.PrevStepType);
+			hostStep = (PrinterUpgradeControl)System.Activator.CreateInstance(hostStep.PrevStepType);
 			hostStep.Parameters = parameters;
 			hostStep.NextQuery += baseQueueViewAddlDlg_NextQuery;
 			hostStep.EnableNext += baseQueueViewAddlDlg_EnableNext;

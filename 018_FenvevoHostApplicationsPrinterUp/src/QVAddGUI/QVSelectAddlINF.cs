@@ -13,7 +13,6 @@ using Fenvevo.Host.Applications.PrinterUpgradeWizard.StringResource;
 using Fenvevo.Host.Controls;
 using Fenvevo.Host.Data.HostInfoData;
 using Fenvevo.Host.HostController;
-using Fenvevo.Host.Core.Services;
 using Fenvevo.Core.Workbench;
 
 namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVAddGUI
@@ -589,7 +588,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVAddGUI
                                 // DriverCategory. A match in the 64-bit list also overrides one
                                 // from the 32-bit list.
                                 parameters.HostPropertyList[i].Printer_DriverParam[j].Is32BitDriverPresent = true;
-                                parameters.HostPropertyList[i].Printer_DriverParam[j].DriverCategory = P_32bit[k].DriverCategory;
+                                parameters.HostPropertyList[i].Printer_DriverParam[j].DriverCategory = (Fenvevo.Host.HostController.HostController.EDriverCategory)P_32bit[k].DriverCategory;
                             }
                         }
                         for (int k = 0; k < P_64bit.Count; k++)
@@ -597,7 +596,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVAddGUI
                             if (P_64bit[k].DriverName == parameters.HostPropertyList[i].Printer_DriverParam[j].DriverName)
                             {
                                 parameters.HostPropertyList[i].Printer_DriverParam[j].Is64BitDriverPresent = true;
-                                parameters.HostPropertyList[i].Printer_DriverParam[j].DriverCategory = P_64bit[k].DriverCategory;
+                                parameters.HostPropertyList[i].Printer_DriverParam[j].DriverCategory = (Fenvevo.Host.HostController.HostController.EDriverCategory)P_64bit[k].DriverCategory;
                             }
                         }
 

@@ -109,7 +109,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVGUI
                 this.Controls.Remove(hostStep);
                 try
                 {
-                    hostStep = (PrinterUpgradeControl)Activator.CreateInstance(hostStep.NextStepType);
+                    hostStep = (PrinterUpgradeControl)System.Activator.CreateInstance(hostStep.NextStepType);
                 }
                 catch (Exception ex)
                 {
@@ -166,7 +166,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVGUI
 
 
                 // PrevStepType is read from the outgoing step before hostStep is replaced.
-                hostStep = (PrinterUpgradeControl)Activator.CreateInstance(hostStep.PrevStepType);
+                hostStep = (PrinterUpgradeControl)System.Activator.CreateInstance(hostStep.PrevStepType);
                 hostStep.Parameters = parameters;
                 hostStep.NextQuery += new EventHandler<EventArgs>(baseQueueViewUpgradeDlg_NextQuery);
                 hostStep.EnableNext += new EventHandler<BoolEventArgs>(baseQueueViewUpgradeDlg_EnableNext);

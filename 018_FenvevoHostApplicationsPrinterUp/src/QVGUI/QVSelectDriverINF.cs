@@ -522,7 +522,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVGUI
                                 {
                                    
                                     parameters.HostPropertyList[k].Printer_DriverParam[count].Driver_Version = list[i].DisplayVersion;
-                                    parameters.HostPropertyList[k].Printer_DriverParam[count].DriverCategory = list[i].DriverCategory;
+                                    parameters.HostPropertyList[k].Printer_DriverParam[count].DriverCategory = (Fenvevo.Host.HostController.HostController.EDriverCategory)list[i].DriverCategory;
                                 }
                                 // On a 64-bit host, drivers in these universal categories and
                                 // WE_DRIVER_32 do not count as 32-bit present, so no 32-bit INF is
@@ -551,7 +551,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVGUI
                                 if (parameters.HostPropertyList[k].Printer_DriverParam[count].Driver_Version == "" || parameters.HostPropertyList[k].Printer_DriverParam[count].Driver_Version == null)
                                 {
                                     parameters.HostPropertyList[k].Printer_DriverParam[count].Driver_Version = list1[i].DisplayVersion;
-                                    parameters.HostPropertyList[k].Printer_DriverParam[count].DriverCategory = list1[i].DriverCategory;
+                                    parameters.HostPropertyList[k].Printer_DriverParam[count].DriverCategory = (Fenvevo.Host.HostController.HostController.EDriverCategory)list1[i].DriverCategory;
                                 }
                                 // On a 32-bit host, only the listed universal categories and
                                 // WE_DRIVER_64 count as 64-bit present.

@@ -14,6 +14,7 @@ using Fenvevo.Core.Workspace;
 using Fenvevo.Core.Workbench;
 using System.Runtime.InteropServices;
 using System.Threading;
+using Fenvevo.Host.Applications.PrinterUnInstallationWizard.HVGUI.FromDeviceView;
 namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI.FromDeviceView
 {
     /// <summary>
