@@ -116,6 +116,13 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
             MessageBox.Show(ParentForm, text, WorkbenchForm.Instance != null ? WorkbenchForm.Instance.ApplicationName : "", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
+        /// <summary>Enables a disabled wizard that is being closed (WM_CLOSE), which Mono would ignore.</summary>
+        public static void EnableToClose(Form form, Message m)
+        {
+            if (m.Msg == 0x0010 && !form.Enabled)
+                form.Enabled = true;
+        }
+
         [DllImport("user32.dll", EntryPoint = "GetSystemMenu")]
         static extern IntPtr NativeGetSystemMenu(IntPtr hWnd, bool bRevert);
 

@@ -53,6 +53,12 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
             ShowStep(firstStep);
         }
 
+        protected override void WndProc(ref Message m)
+        {
+            PrinterUpgradeControl.EnableToClose(this, m);
+            base.WndProc(ref m);
+        }
+
         void ShowStep(Type stepType)
         {
             if (hostStep != null)

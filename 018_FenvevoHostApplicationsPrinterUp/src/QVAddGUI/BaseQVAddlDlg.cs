@@ -17,7 +17,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVAddGUI;
 /// Wizard frame that swaps PrinterUpgradeControl steps in place and opens the progress dialog after
 /// the last step.
 /// </summary>
-internal class BaseQVAddlDlg : Form
+internal partial class BaseQVAddlDlg : Form
 {
 	private Button buttonBack;
 

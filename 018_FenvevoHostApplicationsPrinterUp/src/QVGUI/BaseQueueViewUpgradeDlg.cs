@@ -18,7 +18,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVGUI
     /// Wizard host form. It shows one PrinterUpgradeControl step at a time, swaps it on Next and
     /// Back, and shares one PrinterUpgradeParam across the steps.
     /// </summary>
-    internal class BaseQueueViewUpgradeDlg : Form
+    internal partial class BaseQueueViewUpgradeDlg : Form
     {
         /// <summary>
         /// These are public delegate fields, not events, so step controls can invoke
