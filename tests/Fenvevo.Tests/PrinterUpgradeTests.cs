@@ -329,5 +329,25 @@ namespace Fenvevo.Tests
 
             Assert.Equal(taken, chosen);
         }
+    
+        [Fact]
+        public void DevicesViewUpgradesTheDriverOfTheDevicesModelOnTheChosenHost()
+        {
+            Func<Form, bool> host = top =>
+            {
+                ListViewItem item = Find<ListView>(top).SelectMany(l => l.Items.Cast<ListViewItem>()).FirstOrDefault(i => i.Text == "PRN-SRV64");
+                if (item == null)
+                    return false;
+                item.Checked = true;
+                top.BeginInvoke((MethodInvoker)((Button)Named(top, "buttonNext")).PerformClick);
+                return true;
+            };
+            // the workbench's device "mfp-sales" is a Sim MFP C300
+            List<string> tree = Upgrade("devices", "UpgradePrinter", new[] { "mfp-sales" }, "sim-c300-x64.inf", host, Tick("Galtarix Sim MFP C300 KX"));
+
+            Assert.Empty(messages);
+            Assert.Equal("3.1.0.0", Version("PRN-SRV64", "Galtarix Sim MFP C300 KX", "x64"));
+            Assert.Contains(tree, line => line.StartsWith("log: PRN-SRV64") && line.Contains("Galtarix Sim MFP C300 KX"));
+        }
     }
 }
