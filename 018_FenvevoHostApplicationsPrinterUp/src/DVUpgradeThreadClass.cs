@@ -184,9 +184,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
 										else if (retVal == 9999)
 										{
 											message = message + "\\" + StringResources.driver_upgrade_failed + " " + StringResources.x_sixtyfour_bit + "\r\n";
-											// This 64-bit busy leaf uses image index 0, while the
-											// 32-bit busy leaf uses 1.
-											TreeNode tLeaf = new TreeNode(LocalizeManager.GetLocalized("busystatus") + " " + StringResources.x_sixtyfour_bit, 0, 0);
+											TreeNode tLeaf = new TreeNode(LocalizeManager.GetLocalized("busystatus") + " " + StringResources.x_sixtyfour_bit, 1, 1);
 											if (rootnode[i].TreeView.InvokeRequired)
 											{
 												AddToTreeNode del = new AddToTreeNode(AddSubChildNode);

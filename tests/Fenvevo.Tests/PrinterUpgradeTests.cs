@@ -274,6 +274,7 @@ namespace Fenvevo.Tests
 
             Assert.Empty(messages);
             Assert.Equal("2.1.0.0", Version("PRN-SRV64", "Galtarix Color 5000 GX", "x64"));
+            Assert.Contains(tree, line => line.Trim() == "Driver upgraded x64 (2.0.0.0->2.1.0.0)");
             Assert.Contains(tree, line => line.StartsWith("log: PRN-SRV64") && line.Contains("Galtarix Color 5000 GX"));
         }
 

@@ -224,7 +224,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVGUI
 								}
 								if (upgradeError64 == 0)
 								{
-									TreeNode tnode = new TreeNode(StringResources.driver_upgraded + " " + StringResources.x_sixtyfour_bit + " (" + parameters.HostPropertyList[hostpropertyindex].Printer_DriverParam[i].Driver_Version + "->" + HostController.HostController.Instance.GetInfDisplayVersion(parameters.HostPropertyList[hostpropertyindex].Printer_DriverParam[i].Inf_Filepath) + ")", 0, 0);
+									TreeNode tnode = new TreeNode(StringResources.driver_upgraded + " " + StringResources.x_sixtyfour_bit + " (" + parameters.HostPropertyList[hostpropertyindex].Printer_DriverParam[i].Driver_Version + "->" + HostController.HostController.Instance.GetInfDisplayVersion(parameters.HostPropertyList[hostpropertyindex].Printer_DriverParam[i].Inf_Filepath64) + ")", 0, 0);
 									if (rootnode[driverIndex].TreeView.InvokeRequired)
 									{
 										rootnode[driverIndex].TreeView.BeginInvoke(new AddToTreeNode(AddSubChildNode), new object[] { tnode, driverIndex, driverNode, hostNode });
