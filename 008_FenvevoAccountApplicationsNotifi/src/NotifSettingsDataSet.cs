@@ -127,12 +127,12 @@ namespace Fenvevo.Account.Applications.Notification
 					"WHERE DEVICE_ID = ?";
 
 			//--Sets parameters for update command
-			updateCommand.Parameters.Add(paramType);
-			updateCommand.Parameters.Add(paramEmail1);
-			updateCommand.Parameters.Add(paramEmail2);
-			updateCommand.Parameters.Add(paramEmail3);
-			updateCommand.Parameters.Add(paramMonitoredErrors);
-			updateCommand.Parameters.Add(paramDeviceId);
+			updateCommand.Parameters.Add((DbParameter)((ICloneable)paramType).Clone());
+			updateCommand.Parameters.Add((DbParameter)((ICloneable)paramEmail1).Clone());
+			updateCommand.Parameters.Add((DbParameter)((ICloneable)paramEmail2).Clone());
+			updateCommand.Parameters.Add((DbParameter)((ICloneable)paramEmail3).Clone());
+			updateCommand.Parameters.Add((DbParameter)((ICloneable)paramMonitoredErrors).Clone());
+			updateCommand.Parameters.Add((DbParameter)((ICloneable)paramDeviceId).Clone());
 
 			dAdapter.UpdateCommand = updateCommand;
 
@@ -143,7 +143,7 @@ namespace Fenvevo.Account.Applications.Notification
 					"WHERE DEVICE_ID = ?";
 
 			//--Sets parameters for delete command
-			deleteCommand.Parameters.Add(paramDeviceId);
+			deleteCommand.Parameters.Add((DbParameter)((ICloneable)paramDeviceId).Clone());
 
 			dAdapter.DeleteCommand = deleteCommand;
 		}
@@ -235,9 +235,10 @@ namespace Fenvevo.Account.Applications.Notification
 					dAdapter.UpdateCommand.Transaction = trans;
 					dAdapter.DeleteCommand.Transaction = trans;
 			
-					// The XML rows are loaded as Added rows, so Update sends each of them as an
-					// INSERT inside the transaction.
-					settingsTable.Rows.Clear();
+					// The current rows are deleted and the XML rows loaded as Added rows, so Update
+					// sends a DELETE for each old row and an INSERT for each new one inside the
+					// transaction (clearing the rows sent no DELETE, and the table has no key).
+					foreach (DataRow row in settingsTable.Select()) row.Delete();
 					settingsDataSet.ReadXml(xmlName);
 					dAdapter.Update(settingsTable);
 					trans.Commit();

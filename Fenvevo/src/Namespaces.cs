@@ -35,3 +35,20 @@ namespace Fenvevo.Host.Applications.Services.HostPolling { }
 namespace Fenvevo.Host.Controller { }
 namespace Fenvevo.Host.Controls { }
 namespace Fenvevo.Host.RemoteInstallSetting { }
+// part 017
+namespace Fenvevo.Host.Controller.HostInformation { }
+namespace Fenvevo.Device.Controller.DeviceInformation { }
+namespace Fenvevo.Core.Applications.CoreServices { }
+namespace Fenvevo.Device.Diagnostics { }
+namespace Fenvevo.Host.Applications.SnmpGet { }
+namespace Fenvevo.Core.CoreServices.BaseWizard { }
+namespace Fenvevo.Core.AppImages { }
+namespace Fenvevo.Core.UI { }
+namespace Fenvevo.Host.GUI { }
+namespace Fenvevo.Core.Workbench.Debug { }
+namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard.Utility { }
+namespace Fenvevo.Core.Services.Log { }
+
+// parts 003 and 008
+namespace Fenvevo.Core.Data.Common { }
+namespace Fenvevo.Account.Services.Api { }

@@ -110,7 +110,7 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard.DVGUI
 	
 				try
 				{
-					hostStep = (BaseDVUnInstallControl)Activator.CreateInstance(hostStep.NextStepType);
+					hostStep = (BaseDVUnInstallControl)System.Activator.CreateInstance(hostStep.NextStepType);
 				}
 				catch (Exception ex)
 				{
@@ -135,6 +135,13 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard.DVGUI
 			}
 		}
 
+		// Closes the wizard, also while it is disabled (Mono ignores Close on a disabled window).
+		public new void Close()
+		{
+			Enabled = true;
+			base.Close();
+		}
+
 		//---------------------------------------------------------------------
 		private void buttonBack_Click(object sender, EventArgs e)
 		{
@@ -145,7 +152,7 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard.DVGUI
 				
 				Controls.Remove(hostStep);
 				
-				hostStep = (BaseDVUnInstallControl)Activator.CreateInstance(hostStep.PrevStepType);
+				hostStep = (BaseDVUnInstallControl)System.Activator.CreateInstance(hostStep.PrevStepType);
 				hostStep.Parameters = parameters;
                 hostStep.NextQuery += baseDVUnInstallationDlg_NextQuery;
                 hostStep.EnableNext += baseDVUnInstallationDlglg_EnableNext;

@@ -15,11 +15,28 @@ namespace Fenvevo.Core.Services.Configuration
             System.Configuration.ConfigurationManager.OpenExeConfiguration(typeof(Configuration).Assembly.Location).AppSettings.Settings;
 
         /// <summary>
+        /// Directory entries made without a server path (System.DirectoryServices' default, under
+        /// Mono its DefaultLdapHost and DefaultLdapPort) go to the directory server of the settings.
+        /// </summary>
+        static Configuration()
+        {
+            string[] server = DirectoryServer.Split(':');
+            AppDomain.CurrentDomain.SetData("System.DirectoryServices.DefaultLdapHost", server[0]);
+            AppDomain.CurrentDomain.SetData("System.DirectoryServices.DefaultLdapPort", server.Length > 1 ? server[1] : "389");
+        }
+
+        /// <summary>
         /// Folder of the open workspace; holds its database and its version. A relative setting
         /// is taken from the workbench's folder.
         /// </summary>
         public static string WorkspaceDirectory { get; set; } =
             Path.Combine(AppDomain.CurrentDomain.BaseDirectory, settings["WorkspaceDirectory"].Value);
+
+        /// <summary>The workbench's property file (PropertyService); a relative setting is taken from the workbench's folder.</summary>
+        public static string PropertyFile
+        {
+            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, settings["PropertyFile"].Value); }
+        }
 
         /// <summary>The product's name, the caption of its message boxes.</summary>
         public static string ProductLabel
@@ -31,6 +48,12 @@ namespace Fenvevo.Core.Services.Configuration
         public static List<string> FeaturesInstalled
         {
             get { return new List<string>(settings["FeaturesInstalled"].Value.Split(';')); }
+        }
+
+        /// <summary>The directory server (host:port) holding the hosts' domain.</summary>
+        public static string DirectoryServer
+        {
+            get { return settings["DirectoryServer"].Value; }
         }
 
         public static string DatabaseHost
