@@ -13,12 +13,13 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
     /// <summary>
     /// The wizards' way to the hosts: checks, driver lists and installs go through part 012's
     /// ApiKmInst, in the session of the host's login (HostInfoManager); INF files are read here.
-    /// Install results: 0 done, else the helper's error code (2 file or signature missing, 18 or
-    /// 578 driver files missing, 9999 host busy).
+    /// Install results: 0 done, 9999 the host is busy (ERROR_BUSY), else the helper's error code (2
+    /// file or signature missing, 18 or 578 driver files missing).
     /// </summary>
     internal class PrinterUpgradeController
     {
         const int ERROR_ACCESS_DENIED = 5;
+        const int ERROR_BUSY = 170;
         private string hostName;
 
         public PrinterUpgradeController()
@@ -113,7 +114,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
             ApiKmInst api = Api(host);
             ApiKmInst.Result rst = api.InstallDriverByApi(IntPtr.Zero, false, host, infPath, driverName, Environment(Parse(bitType)), 3);
             if (rst.nResult <= 0)
-                return rst.nErrorCode != 0 ? rst.nErrorCode : 9999;
+                return rst.nErrorCode == ERROR_BUSY ? 9999 : rst.nErrorCode != 0 ? rst.nErrorCode : -1;
             if (bUpgrade)
             {
                 ArrayList printers = new ArrayList();

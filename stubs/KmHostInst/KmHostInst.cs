@@ -18,9 +18,8 @@
 // answers every change to it with ERROR_BUSY (170).
 // ADDDRV reads the INF it is given: the model from [Manufacturer] and its model sections, the
 // version from DriverVer, the data file from the model's install section; a CatalogFile or a
-// [SourceDisksFiles] file missing beside the INF fails it (2 unsigned, 18 no more files), and so
-// does a host marked busy="1" (9999). A .kxp profile file is
-// read as <kxp model="..."><profile name="..."/></kxp>.
+// [SourceDisksFiles] file missing beside the INF fails it (2 unsigned, 18 no more files). A .kxp
+// profile file is read as <kxp model="..."><profile name="..."/></kxp>.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -141,8 +140,6 @@ class KmHostInst
 				XElement installed = host.Elements("driver").FirstOrDefault(d => Eq(A(d, "name"), O("-d")) && (env == "" || A(d, "environment") == env));
 				return installed != null ? Ok(A(installed, "version")) : Fail(1797, "The printer driver is unknown.");
 			case "ADDDRV":
-				if (A(host, "busy") == "1")
-					return Fail(9999, "The host is busy with another installation.");
 				return AddDriver(O("-i"), O("-d"), env == "" ? HostEnv() : env, out changed);
 			case "RMVDRV":
 				List<XElement> drivers = host.Elements("driver").Where(d => Eq(A(d, "name"), O("-d")) && (env == "" || A(d, "environment") == env)).ToList();

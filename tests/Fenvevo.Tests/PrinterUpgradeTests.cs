@@ -101,7 +101,7 @@ namespace Fenvevo.Tests
             {
                 if (ids.OrderBy(i => i).SequenceEqual(view.SelectedItemIds.OrderBy(i => i)))
                     return DateTime.Now > settled;
-                ((DefaultHostManagerView)view).SetSelectedItems(ids.ToList());
+                ((ManagerView)view).SetSelectedItems(ids.ToList());
                 settled = DateTime.Now.AddMilliseconds(500);
                 return false;
             });
