@@ -17,8 +17,9 @@
 // gets access denied (5); a host with no user takes any login. A host or printer with busy="1"
 // answers every change to it with ERROR_BUSY (170).
 // ADDDRV reads the INF it is given: the model from [Manufacturer] and its model sections, the
-// version from DriverVer, the data file from the model's install section. A .kxp profile file is
-// read as <kxp model="..."><profile name="..."/></kxp>.
+// version from DriverVer, the data file from the model's install section; a CatalogFile or a
+// [SourceDisksFiles] file missing beside the INF fails it (2 unsigned, 18 no more files). A .kxp
+// profile file is read as <kxp model="..."><profile name="..."/></kxp>.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -273,6 +274,13 @@ class KmHostInst
 		if (!File.Exists(inf))
 			return Fail(2, "The INF file was not found.");
 		Dictionary<string, List<string[]>> sections = ReadInf(inf);
+		string folder = Path.GetDirectoryName(Path.GetFullPath(inf));
+		string[] catalog = Section(sections, "Version").FirstOrDefault(k => Eq(k[0], "CatalogFile"));
+		if (catalog != null && !File.Exists(Path.Combine(folder, catalog[1])))
+			return Fail(2, "The driver package is not signed: " + catalog[1] + " was not found.");
+		string[] missing = Section(sections, "SourceDisksFiles").FirstOrDefault(f => !File.Exists(Path.Combine(folder, f[0])));
+		if (missing != null)
+			return Fail(18, "There are no more files: " + missing[0] + " was not found.");
 		foreach (string[] mfg in Section(sections, "Manufacturer"))
 		{
 			string[] models = mfg[1].Split(',');
