@@ -22,25 +22,21 @@ namespace Fenvevo.Tests
     /// the installer-helper stand-in's example hosts (018/example/hosts.xml) and INF files. A timer
     /// on the UI thread plays the user: it acts on the topmost window each time it can.
     /// </summary>
+    [Collection("Workbench")]
     public class PrinterUpgradeTests : IDisposable
     {
         static readonly string[] Hosts = { "PRN-SRV64", "PRN-SRV32", "PRN-BUSY" };
         readonly string folder = Path.Combine(Path.GetTempPath(), "upgrade-" + Guid.NewGuid().ToString("N"));
-        readonly string workspace = Configuration.WorkspaceDirectory;
         readonly WorkbenchForm form;
         readonly List<string> messages = new List<string>();
 
-        public PrinterUpgradeTests()
+        public PrinterUpgradeTests(WorkbenchFixture workbench)
         {
             Directory.CreateDirectory(folder);
             foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PrinterUpgrade")))
                 File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
             Environment.SetEnvironmentVariable("KMHOSTINST_STATE", Path.Combine(folder, "hosts.xml"));
-            Configuration.WorkspaceDirectory = Path.Combine(folder, "workspace");
-            // the host store of this workspace, not the one an earlier test loaded
-            typeof(HostDataManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            form = Program.Start(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Fenvevo.addin"));
-            form.Show();
+            form = workbench.Form;
             HostLoginInfo login = new HostLoginInfo { UserName = "admin", Password = "secret" };
             string session = PollingManager.Instance.StartPollingSession();
             foreach (string host in Hosts)
@@ -56,12 +52,8 @@ namespace Fenvevo.Tests
             // the hosts polled again after an upgrade
             Dictionary<string, int> polls = (Dictionary<string, int>)typeof(PollingManager).GetField("ongoing", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(PollingManager.Instance);
             Wait(() => { lock (polls) return polls.Values.All(n => n == 0); });
-            Program.Stop();
-            form.Dispose();
             HostControllerPool.Instance.ShutdownAll();
             Environment.SetEnvironmentVariable("KMHOSTINST_STATE", null);
-            Configuration.WorkspaceDirectory = workspace;
-            FbConnection.ClearAllPools();
             Directory.Delete(folder, true);
         }
 
