@@ -168,16 +168,14 @@ namespace Fenvevo.Account.Applications.CounterReport
                             ReportSettings.LastReport = new DateTime(newDate.Year, newDate.Month, newDate.Day, ReportSettings.Time.Hour, ReportSettings.Time.Minute, 0);
                             break;
                         case CounterReportMode.Monthly:
-                            // Monthly: 32 becomes the number of days in the current month. Because
-                            // that is never below today's day, "last day" always lands in this
-                            // month.
+                            // Monthly: 32 becomes the number of days in the current month.
                             days = ReportSettings.MonthDay;
                             if (days == 32)
                                 days = DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month);
-                            // The time of day is not compared here: on the chosen day itself the
-                            // date stays in this month. For example, day 5 chosen on 20 March
+                            // On the chosen day itself the date stays in this month only while the
+                            // chosen time is still ahead. For example, day 5 chosen on 20 March
                             // gives 5 April.
-                            newDate = DateTime.Now.AddMonths((days < DateTime.Now.Day) ? 1 : 0);
+                            newDate = DateTime.Now.AddMonths((days < DateTime.Now.Day || (days == DateTime.Now.Day && ReportSettings.Time.TimeOfDay < DateTime.Now.TimeOfDay)) ? 1 : 0);
                             // The day is clamped to the target month's length, so day 31 chosen on
                             // 10 April gives 30 April.
                             ReportSettings.LastReport = new DateTime(newDate.Year, newDate.Month, Math.Min(days, DateTime.DaysInMonth(newDate.Year, newDate.Month)), ReportSettings.Time.Hour, ReportSettings.Time.Minute, 0);

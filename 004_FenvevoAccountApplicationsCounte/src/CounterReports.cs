@@ -475,10 +475,8 @@ namespace Fenvevo.Account.Applications.CounterReport
                     row.Add(report.AutomaticReset ? LocalizeManager.GetLocalized("Yes") : LocalizeManager.GetLocalized("No"));
 
                     dGVCounterReports.Rows.Add(row.ToArray());
-                    // Rows are added in order, one per slot, so after the Add the row count is i +
-                    // 1 and Rows[i] is the row just added. The null-report branch above skips the
-                    // Add, which breaks that pairing for every later slot.
-                    dGVCounterReports.Rows[i].Tag = report;
+                    // The row just added is the last one (a null report above adds none).
+                    dGVCounterReports.Rows[dGVCounterReports.Rows.Count - 1].Tag = report;
 
                 }
                 else
@@ -488,7 +486,7 @@ namespace Fenvevo.Account.Applications.CounterReport
                     row.Add(null);
                     row.Add(null);
                     dGVCounterReports.Rows.Add(row.ToArray());
-                    dGVCounterReports.Rows[i].Tag = null;
+                    dGVCounterReports.Rows[dGVCounterReports.Rows.Count - 1].Tag = null;
                 }
             }
             UpdateControls();

@@ -7,6 +7,8 @@ using System.Globalization;
 using System.Text;
 
 using Quartz;
+using Quartz.Impl.Matchers;
+using System.Linq;
 
 using ICSharpCode.Core;
 
@@ -144,14 +146,14 @@ namespace Fenvevo.Account.Applications.CounterReport
             {
                 IScheduler scheduler = SchedulerManagerFactory.GetSchedulerManager().GetDefaultScheduler();
                 // Get each job in the default group
-                string[] jobNames = scheduler.GetJobNames("default");
+                string[] jobNames = scheduler.GetJobKeys(GroupMatcher<JobKey>.GroupEquals(JobKey.DefaultGroup)).Result.Select(key => key.Name).ToArray();
                 foreach (string jobName in jobNames)
                 {
                     //stop only the counter report scheduled
                     if (!jobName.Contains("CounterReportSchedule"))
                         continue;
                     logger.DebugFormat("ExportData.Stop: Start to stop schedule-{0}", jobName);
-                    scheduler.DeleteJob(jobName, "default");
+                    scheduler.DeleteJob(new JobKey(jobName)).Wait();
                     logger.DebugFormat("ExportData.Stop: End to stop schedule-{0}", jobName);
                 }
 
@@ -168,14 +170,14 @@ namespace Fenvevo.Account.Applications.CounterReport
             {
                 IScheduler scheduler = SchedulerManagerFactory.GetSchedulerManager().GetDefaultScheduler();
                 // Get each job in the default group
-                string[] jobNames = scheduler.GetJobNames("default");
+                string[] jobNames = scheduler.GetJobKeys(GroupMatcher<JobKey>.GroupEquals(JobKey.DefaultGroup)).Result.Select(key => key.Name).ToArray();
                 foreach (string jobName in jobNames)
                 {
                     //stop only the counter report scheduled
                     if (!(jobName.Contains("CounterReportSchedule") && jobName.Contains(reportID)))
                         continue;
                     logger.DebugFormat("ExportData.Stop: Start to stop schedule for reportID-{0}", reportID);
-                    scheduler.DeleteJob(jobName, "default");
+                    scheduler.DeleteJob(new JobKey(jobName)).Wait();
                     logger.DebugFormat("ExportData.Stop: End to stop schedule for reportID-{0}", reportID);
                     break;
                 }

@@ -16,7 +16,7 @@ namespace Fenvevo.Account.Applications.CounterReport
         private const string CURRENT_COUNTER_REPORT_VERSION = "1.0.0.0";
         private const string COUNTER_REPORTFILE_NAME = "CounterReport.xml";
 
-        public Properties GetExportData(string exportDir)
+        public ICSharpCode.Core.Properties GetExportData(string exportDir)
         {
             string counterReportPath = Path.Combine(exportDir, COUNTER_REPORTFILE_NAME);
             // Writing under the data set lock keeps the file from catching a partly updated table.
@@ -27,7 +27,7 @@ namespace Fenvevo.Account.Applications.CounterReport
                 ReportMemoryDB.ReportDataSet.WriteXml(counterReportPath, System.Data.XmlWriteMode.WriteSchema);
             }
             
-            Properties exportedProperties = new Properties();
+            ICSharpCode.Core.Properties exportedProperties = new ICSharpCode.Core.Properties();
             exportedProperties.Set("Description", "Counter Report");
             exportedProperties.Set("AddInDataVersion", CURRENT_COUNTER_REPORT_VERSION);
             exportedProperties.Set("AddInData", COUNTER_REPORTFILE_NAME);
@@ -35,7 +35,7 @@ namespace Fenvevo.Account.Applications.CounterReport
             return exportedProperties;
         }
 
-        public void ProcessImportData(Properties wsData, string importDir)
+        public void ProcessImportData(ICSharpCode.Core.Properties wsData, string importDir)
         {
             // When no file name is given, the default name used on export is assumed.
             string counterReportXml = Path.Combine(importDir, wsData.Get("AddInData", COUNTER_REPORTFILE_NAME));

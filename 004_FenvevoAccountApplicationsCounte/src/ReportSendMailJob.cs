@@ -18,7 +18,7 @@ namespace Fenvevo.Account.Applications.CounterReport
     /// </summary>
     public class ReportSendMailJob : IJob
     {
-        public void Execute(JobExecutionContext context)
+        public async System.Threading.Tasks.Task Execute(IJobExecutionContext context)
         {
 
             string fileName = null;
@@ -38,11 +38,11 @@ namespace Fenvevo.Account.Applications.CounterReport
 
                 // If another running job's name contains this id, this run returns without
                 // sending. The match is a substring test on the job name.
-                System.Collections.IList executingJobs = SchedulerManagerFactory.GetSchedulerManager().GetDefaultScheduler().GetCurrentlyExecutingJobs();
+                var executingJobs = SchedulerManagerFactory.GetSchedulerManager().GetDefaultScheduler().GetCurrentlyExecutingJobs().Result;
 
-                foreach (JobExecutionContext job in executingJobs)
+                foreach (IJobExecutionContext job in executingJobs)
                 {
-                    if (job.JobDetail.Name.Contains(id) && job.JobDetail.Name != context.JobDetail.Name)
+                    if (job.JobDetail.Key.Name.Contains(id) && job.JobDetail.Key.Name != context.JobDetail.Key.Name)
                         return;
                 }
 
@@ -51,7 +51,7 @@ namespace Fenvevo.Account.Applications.CounterReport
                 ReportSettingsValue reportSettings = ReportMemoryDB.GetReportSettings(id);
                 // The culture's date and time format may produce characters such as '/' or ':'
                 // that are not allowed in file names. ValidateFileName replaces them.
-                string fileNameAppended = reportSettings.ReportName + " " + DateTime.Now.Date.AddHours(reportSettings.Time.Hour).AddMinutes(reportSettings.Time.Minute).ToString(DateTimeFormatInfo.CurrentInfo) + ((reportSettings.FileFormat == FileFormat.csv) ? ".csv" : ".xml");
+                string fileNameAppended = reportSettings.ReportName + " " + DateTime.Now.Date.AddHours(reportSettings.Time.Hour).AddMinutes(reportSettings.Time.Minute).ToString(DateTimeFormatInfo.CurrentInfo) + ((reportSettings.FileFormat == FileFormat.CSV) ? ".csv" : ".xml");
                 ExportData.logger.DebugFormat("ReportSendMailJob.Execute: File name {0}", fileNameAppended);
                 this.ValidateFileName(ref fileNameAppended);
                 // The file is written to the user's Personal folder and deleted in finally,
@@ -75,7 +75,7 @@ namespace Fenvevo.Account.Applications.CounterReport
                     reportHelper.ResultMessage.AppendLine(LocalizeManager.GetLocalized("exportingError"));
                 }
 
-                Properties props = PropertyService.Get<Properties>("MAIL_SETTINGS_PROPERTY", new Properties());
+                ICSharpCode.Core.Properties props = PropertyService.Get<ICSharpCode.Core.Properties>("MAIL_SETTINGS_PROPERTY", new ICSharpCode.Core.Properties());
                 if (props != null)
                 {
                     //если сервер не указан, то почту отправить нельзя

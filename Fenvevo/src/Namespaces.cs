@@ -37,3 +37,12 @@ namespace Fenvevo.Core.Services.Log { }
 // parts 003 and 008
 namespace Fenvevo.Core.Data.Common { }
 namespace Fenvevo.Account.Services.Api { }
+
+// part 004
+namespace Fenvevo.Core.STCDisplay { }
+namespace Fenvevo.Core.Style { }
+namespace Fenvevo.Core.Server { }
+namespace Fenvevo.Core.Services.Messaging.Interface { }
+namespace Fenvevo.Core.Manager { }
+namespace Fenvevo.Device.Applications.CommonDeviceProperties.Events { }
+namespace Fenvevo.Account.Applications.AccountInfo.Export.Common.Report { }

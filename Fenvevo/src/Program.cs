@@ -15,6 +15,8 @@ namespace Fenvevo
     public static class Program
     {
         public const string ActivatorsPath = "/Fenvevo/Activators";
+        /// <summary>Activators started once the main window has its views and menus.</summary>
+        public const string AutoStartPath = "/Fenvevo/Workbench/AutoStart";
 
         static readonly Dictionary<string, string[]> activatorArgs = new Dictionary<string, string[]>();
         static List<IActivator> activators = new List<IActivator>();
@@ -52,6 +54,8 @@ namespace Fenvevo
                 activator.Start(activatorArgs);
             form.BuildViews(Core.Services.Configuration.Configuration.WorkspaceDirectory);
             form.BuildMenus();
+            foreach (IActivator autoStart in AddInTree.BuildItems<IActivator>(AutoStartPath, form))
+                autoStart.Start(activatorArgs);
             return form;
         }
 

@@ -77,6 +77,7 @@ namespace Fenvevo.Account.Applications.CounterReport.Data
                     // only edits made after the fill.
                     adaptorReportSett.Adapter.AcceptChangesDuringFill = true;
 
+                    adaptorReportSett.Connection = (FbConnection)DbControllerFactory.GetDbController().CreateConnection();
                     adaptorReportSett.Fill(reportDataSet.ACC_REPORT_SETTINGS);
                 }
             }
@@ -107,8 +108,7 @@ namespace Fenvevo.Account.Applications.CounterReport.Data
             IDbController dbController = DbControllerFactory.GetDbController();
             using (FbConnection conn = (FbConnection)dbController.CreateConnection())
             {
-                // Stays null if BeginTransaction throws, and the catch block below then calls
-                // Rollback on it.
+                // Stays null if BeginTransaction throws; the catch block then has nothing to roll back.
                 FbTransaction trans = null;
                 conn.Open();
 
@@ -135,7 +135,7 @@ namespace Fenvevo.Account.Applications.CounterReport.Data
                 }
                 catch (Exception e)
                 {
-                    trans.Rollback();
+                    if (trans != null) trans.Rollback();
                     // Undoes every pending edit in the whole dataset, not just the row that was
                     // being saved, so memory matches the rolled-back database.
                     ReportDataSet.RejectChanges();
@@ -195,7 +195,7 @@ namespace Fenvevo.Account.Applications.CounterReport.Data
                 }
                 catch (Exception e)
                 {
-                    trans.Rollback();
+                    if (trans != null) trans.Rollback();
                     ReportDataSet.RejectChanges();
 
                     if (logger.IsErrorEnabled)

@@ -252,6 +252,18 @@ namespace Fenvevo.Core.Workbench
             return columns.ConvertAll(column => column.Name);
         }
 
+        /// <summary>The columns a quick view keeps: the shown data columns in display order, ';'-separated.</summary>
+        public virtual string ViewColumns
+        {
+            get { return string.Join(";", GetExportViewColumns().FindAll(name => dgvListView.Columns[name].DataPropertyName.Length > 0)); }
+        }
+
+        /// <summary>The rows' order, as a DataView sorts them.</summary>
+        public string SortColumn
+        {
+            get { return dgvListView.DataSource is DataTable ? ((DataTable)dgvListView.DataSource).DefaultView.Sort : string.Empty; }
+        }
+
         /// <summary>The rows the grid shows, in its order, with the export columns.</summary>
         public DataTable GetExportViewTable()
         {

@@ -31,13 +31,19 @@ namespace Fenvevo.Core.Workbench
         public IManagerView ManagerView { get; private set; }
         public Properties Properties { get; private set; }
 
-        /// <summary>Takes the view's search criteria or its selected items, as the type says.</summary>
+        /// <summary>Takes the view's search criteria or its selected items, as the type says, and its columns and sort.</summary>
         public void TakeFromView()
         {
             if (Type == Dynamic)
                 Properties[Criteria] = ManagerView.SearchCriteria;
             else
                 Properties[ManagerView.ViewId] = string.Join(";", ManagerView.SelectedItemIds.ToArray());
+            ManagerView view = ManagerView as ManagerView;
+            if (view != null)
+            {
+                Properties[QVProperty.Columns] = view.control.ViewColumns;
+                Properties[QVProperty.SortColumn] = view.control.SortColumn;
+            }
         }
 
         /// <summary>The quick views kept in the workspace folder, for the given manager views.</summary>

@@ -15,6 +15,9 @@ namespace Fenvevo.Core.Services.Scheduler
         void ScheduleCronJob(string jobName, Type jobType, Hashtable data, CronSchedule schedule);
 
         void DeleteJob(string jobName);
+
+        /// <summary>The Quartz scheduler the jobs run in.</summary>
+        IScheduler GetDefaultScheduler();
     }
 
     public static class SchedulerManagerFactory
@@ -61,6 +64,11 @@ namespace Fenvevo.Core.Services.Scheduler
         public void DeleteJob(string jobName)
         {
             Scheduler.DeleteJob(new JobKey(jobName)).GetAwaiter().GetResult();
+        }
+
+        public IScheduler GetDefaultScheduler()
+        {
+            return Scheduler;
         }
 
         private void Schedule(string jobName, Type jobType, Hashtable data, TriggerBuilder trigger)

@@ -167,3 +167,20 @@ namespace Fenvevo.Device.Applications.CommonDeviceProperties
         }
     }
 }
+
+namespace Fenvevo.Device.Applications.CommonDeviceProperties
+{
+    /// <summary>An e-mail address.</summary>
+    public class MailTextBoxCheker : TextBoxValueChecker
+    {
+        public override string ValueDescription
+        {
+            get { return LocalizeManager.GetLocalized("invalid_email_address"); }
+        }
+
+        public override bool CheckValue(string value)
+        {
+            return Fenvevo.Core.Common.Util.NetUtil.ValidateEmail(value);
+        }
+    }
+}

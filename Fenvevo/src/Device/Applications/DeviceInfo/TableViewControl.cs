@@ -87,6 +87,12 @@ namespace Fenvevo.Device.Applications.DeviceInfo
             get { return toolbarPath; }
         }
 
+        /// <summary>The row key first (a counter report reads it), then the shown columns.</summary>
+        public override string ViewColumns
+        {
+            get { return string.Join(";", new[] { keyColumn }.Concat(base.ViewColumns.Split(';')).Distinct()); }
+        }
+
         protected override string GenerateManualViewCriteria(string data)
         {
             return string.Join(" OR ", data.Split(';').Select(id => keyColumn + " = '" + AddEscape(id) + "'"));
