@@ -250,7 +250,7 @@ namespace Fenvevo.Account.Applications.CounterReport
             // Setting the index may raise SelectedIndexChanged, but UpdateControls is still called
             // below in case the index did not change.
             this.cbInterval.SelectedIndex = (int)ReportSettings.ReportMode;
-            this.tPTime.Text = ReportSettings.Time.ToString();
+            this.tPTime.Value = ReportSettings.Time;
             this.cbDay.SelectedIndex = (int)ReportSettings.WeekDay;
             // MonthDay 1 to 32 maps back to combo index 0 to 31.
             this.cbDate.SelectedIndex = ReportSettings.MonthDay - 1;
