@@ -428,6 +428,11 @@ namespace Fenvevo.Account.Applications.CounterReport
         /// </summary>
         void UpdateDisplay()
         {
+            // Untagged rows are not selected again by dGVCounterReports_SelectionChanged, so the
+            // cleared rows leave no selection behind (Mono's grid then fails on the next Add).
+            foreach (DataGridViewRow r in dGVCounterReports.Rows)
+                r.Tag = null;
+            dGVCounterReports.ClearSelection();
             dGVCounterReports.Rows.Clear();
 
             List<object> row = null;

@@ -185,7 +185,7 @@ namespace Fenvevo.Tests
             }
             AccountsManagerView view = workbench.Form.ManagerViews.OfType<AccountsManagerView>().Single();
             workbench.Show(view);
-            string[] listed = null;
+            string[] listed = null, relisted = null;
 
             Dialogs.Answer(() => ToolbarItem(view, ResourceService.GetString("menu_qv_counter_reports")).PerformClick(), dialog =>
             {
@@ -194,10 +194,17 @@ namespace Fenvevo.Tests
                 grid.ClearSelection();
                 grid.Rows.Cast<DataGridViewRow>().Single(row => row.Tag == null ? false : ((ReportSettingsValue)row.Tag).ReportId == removed.ReportId).Selected = true;
                 Dialogs.Find<Button>(dialog, "btRemove").PerformClick();
+                for (int i = 0; i < 100 && (grid.Rows.Count != 5 || grid.Rows[0].Cells[1].Value as string != "Kept"); i++)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(20);
+                }
+                relisted = grid.Rows.Cast<DataGridViewRow>().Select(row => row.Cells[1].Value as string).ToArray();
                 Dialogs.Find<Button>(dialog, "btClose").PerformClick();
             });
 
             Assert.Equal(new[] { "Removed", "Kept", null, null, null }, listed);
+            Assert.Equal(new[] { "Kept", null, null, null, null }, relisted);
             Assert.Empty(Jobs(removed.ReportId));
             Assert.Single(Jobs(kept.ReportId));
             Assert.Null(Stored(removed.ReportId));
