@@ -175,9 +175,17 @@ namespace Fenvevo.Tests
         }
 
         [Fact]
-        public void RemovingAReportFromTheListStopsOnlyItsJobAndDeletesIt()
+        public void TheListRemovesAReportStoppingOnlyItsJobAndResetsTheCountersOfAnother()
         {
-            ReportSettingsValue removed = Report("Removed", DateTime.Now.AddDays(1)), kept = Report("Kept", DateTime.Now.AddDays(1));
+            string deviceId = Dialogs.Managed(9222);
+            AccountPolling.RefreshDevices(new List<string> { deviceId }, AccountPolling.AccountPollingProperties.All);
+            AccountingDevicesManagerView devices = workbench.Form.ManagerViews.OfType<AccountingDevicesManagerView>().Single();
+            workbench.Show(devices);
+            WorkbenchFixture.PumpUntil(() => devices.Table.Select("DEVICE_ID = '" + deviceId + "'").Length == 1);
+            devices.SetSelectedItems(new List<string> { deviceId });
+            workbench.Form.AddQuickView(QuickView.Manual, "Reset view");
+            ReportSettingsValue removed = Report("Removed", DateTime.Now.AddDays(1));
+            ReportSettingsValue kept = new ReportSettingsValue(workbench.Form.SelectedQuickView.ViewID) { ReportName = "Kept", EmailAddresses = "ops@example.com" };
             foreach (ReportSettingsValue report in new[] { removed, kept })
             {
                 ReportMemoryDB.SaveReportSettings(report);
@@ -200,8 +208,11 @@ namespace Fenvevo.Tests
                     Thread.Sleep(20);
                 }
                 relisted = grid.Rows.Cast<DataGridViewRow>().Select(row => row.Cells[1].Value as string).ToArray();
+                grid.Rows[0].Selected = true;
+                ((ContextMenuStrip)dialog.GetType().GetField("cMSCounterReports", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).Items["tSMIResetCounters"].PerformClick();
                 Dialogs.Find<Button>(dialog, "btClose").PerformClick();
-            });
+            }, box => box.DialogResult = DialogResult.OK);
+            AccountPolling.RefreshDevices(new List<string> { deviceId }, AccountPolling.AccountPollingProperties.All);
 
             Assert.Equal(new[] { "Removed", "Kept", null, null, null }, listed);
             Assert.Equal(new[] { "Kept", null, null, null, null }, relisted);
@@ -209,6 +220,7 @@ namespace Fenvevo.Tests
             Assert.Single(Jobs(kept.ReportId));
             Assert.Null(Stored(removed.ReportId));
             Assert.NotNull(Stored(kept.ReportId));
+            Assert.Equal(0m, Convert.ToDecimal(AccountInfoMemoryDB.GetAccountingDevices().Select("DEVICE_ID = '" + deviceId + "'").Single()["PRINT_TOTAL"]));
         }
 
         [Fact]
