@@ -109,9 +109,11 @@ namespace Fenvevo.Tests
                 : workbench.Form.ManagerViews.OfType<AccountingDevicesManagerView>().Single();
             workbench.Show(view);
             string[] ids = format == "CSV" ? new[] { "8201", "8202" } : new[] { deviceId };
-            WorkbenchFixture.PumpUntil(() => view.Table.Rows.Count > 0 && view.Control.Controls.OfType<DataGridView>().Single().Rows.Count > 0);
+            string key = format == "CSV" ? "ACCOUNT_ID" : "DEVICE_ID";
+            WorkbenchFixture.PumpUntil(() => ids.All(id => view.Table.Select(key + " = '" + id + "'").Length == 1));
             DataGridViewColumn hidden = view.Control.Controls.OfType<DataGridView>().Single().Columns["PRINT_TOTAL"];
             hidden.Visible = false;
+            view.Select(null);
             view.SetSelectedItems(ids.ToList());
             workbench.Form.AddQuickView(QuickView.Manual, "Report view " + port);
             hidden.Visible = true;
@@ -182,6 +184,7 @@ namespace Fenvevo.Tests
             AccountingDevicesManagerView devices = workbench.Form.ManagerViews.OfType<AccountingDevicesManagerView>().Single();
             workbench.Show(devices);
             WorkbenchFixture.PumpUntil(() => devices.Table.Select("DEVICE_ID = '" + deviceId + "'").Length == 1);
+            devices.Select(null);
             devices.SetSelectedItems(new List<string> { deviceId });
             workbench.Form.AddQuickView(QuickView.Manual, "Reset view");
             ReportSettingsValue removed = Report("Removed", DateTime.Now.AddDays(1));
