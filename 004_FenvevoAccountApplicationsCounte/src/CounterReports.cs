@@ -428,6 +428,11 @@ namespace Fenvevo.Account.Applications.CounterReport
         /// </summary>
         void UpdateDisplay()
         {
+            // Untagged rows are not selected again by dGVCounterReports_SelectionChanged, so the
+            // cleared rows leave no selection behind (Mono's grid then fails on the next Add).
+            foreach (DataGridViewRow r in dGVCounterReports.Rows)
+                r.Tag = null;
+            dGVCounterReports.ClearSelection();
             dGVCounterReports.Rows.Clear();
 
             List<object> row = null;
@@ -475,10 +480,8 @@ namespace Fenvevo.Account.Applications.CounterReport
                     row.Add(report.AutomaticReset ? LocalizeManager.GetLocalized("Yes") : LocalizeManager.GetLocalized("No"));
 
                     dGVCounterReports.Rows.Add(row.ToArray());
-                    // Rows are added in order, one per slot, so after the Add the row count is i +
-                    // 1 and Rows[i] is the row just added. The null-report branch above skips the
-                    // Add, which breaks that pairing for every later slot.
-                    dGVCounterReports.Rows[i].Tag = report;
+                    // The row just added is the last one (a null report above adds none).
+                    dGVCounterReports.Rows[dGVCounterReports.Rows.Count - 1].Tag = report;
 
                 }
                 else
@@ -488,7 +491,7 @@ namespace Fenvevo.Account.Applications.CounterReport
                     row.Add(null);
                     row.Add(null);
                     dGVCounterReports.Rows.Add(row.ToArray());
-                    dGVCounterReports.Rows[i].Tag = null;
+                    dGVCounterReports.Rows[dGVCounterReports.Rows.Count - 1].Tag = null;
                 }
             }
             UpdateControls();

@@ -56,3 +56,11 @@ namespace Fenvevo.Account.Services.Api { }
 // parts 006 and 007
 namespace Fenvevo.Device.Services.DeviceSettings { }
 namespace Fenvevo.Device.Applications.CommonMultiSet { }
+// part 004
+namespace Fenvevo.Core.STCDisplay { }
+namespace Fenvevo.Core.Style { }
+namespace Fenvevo.Core.Server { }
+namespace Fenvevo.Core.Services.Messaging.Interface { }
+namespace Fenvevo.Core.Manager { }
+namespace Fenvevo.Device.Applications.CommonDeviceProperties.Events { }
+namespace Fenvevo.Account.Applications.AccountInfo.Export.Common.Report { }
