@@ -21,7 +21,8 @@ for project in $(grep -o 'tests[/\\][A-Za-z.]*[/\\][A-Za-z.]*\.csproj' Fenvevo.s
     name=$(basename "$project" .csproj)
     result="$(dirname "$project")/bin/$name.xml"
     rm -f "$result"
-    xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" "$(dirname "$project")/bin/Debug/net48/$name.dll" -noshadow -xml "$result" || true
+    # a window left waiting for an answer must not hold the run: each project has 20 minutes
+    timeout 1200 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" "$(dirname "$project")/bin/Debug/net48/$name.dll" -noshadow -xml "$result" || true
     if [ -f "$result" ]; then
         passed=$((passed + $(grep -o ' passed="[0-9]*"' "$result" | head -1 | tr -dc 0-9)))
         failed=$((failed + $(grep -o ' failed="[0-9]*"' "$result" | head -1 | tr -dc 0-9)))

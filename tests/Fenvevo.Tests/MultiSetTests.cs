@@ -60,6 +60,10 @@ namespace Fenvevo.Tests
         public void Dispose()
         {
             Directory.Delete(folder, true);
+            Exception failure = failures.FirstOrDefault();
+            failures.Clear();
+            if (failure != null)
+                throw failure;
         }
 
         /// <summary>Once a window of the type shows that which takes, runs the action on it from its own messages.</summary>
@@ -72,10 +76,24 @@ namespace Fenvevo.Tests
                 if (form == null)
                     return;
                 timer.Dispose();
-                form.BeginInvoke((MethodInvoker)delegate { action(form); });
+                form.BeginInvoke((MethodInvoker)delegate
+                {
+                    try
+                    {
+                        action(form);
+                    }
+                    catch (Exception ex)
+                    {
+                        // a failed answer closes its window, so that the command returns and the test fails
+                        failures.Add(ex);
+                        form.Close();
+                    }
+                });
             };
             timer.Start();
         }
+
+        static readonly List<Exception> failures = new List<Exception>();
 
         static T Field<T>(object owner, string name)
         {
