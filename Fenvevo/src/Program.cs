@@ -64,6 +64,7 @@ namespace Fenvevo
             Core.Workspace.WorkspaceManager.Instance.Close();
             foreach (IActivator activator in activators)
                 activator.Stop(activatorArgs);
+            Core.Services.Scheduler.SchedulerManagerFactory.GetSchedulerManager().Shutdown();
         }
     }
 }

@@ -44,15 +44,15 @@ namespace Fenvevo.Tests
         {
             this.workbench = workbench;
             Directory.CreateDirectory(folder);
-            if (DeviceInfoMemoryDB.GetPropertyByColumnName("ms-src", "IP_ADDRESS") != null)
-                return;
             List<string> ids = new List<string>();
             for (int i = 0; i < devices.GetLength(0); i++)
             {
-                DeviceInfoMemoryDB.AddDevice(devices[i, 0], "address=127.0.0.1; port=" + devices[i, 1] + "; user=Admin; password=" + devices[i, 2]
-                    + "; displayName=" + devices[i, 0].ToUpper() + "; model=" + devices[i, 3]);
+                if (DeviceInfoMemoryDB.GetPropertyByColumnName(devices[i, 0], "IP_ADDRESS") == null)
+                    DeviceInfoMemoryDB.AddDevice(devices[i, 0], "address=127.0.0.1; port=" + devices[i, 1] + "; user=Admin; password=" + devices[i, 2]
+                        + "; displayName=" + devices[i, 0].ToUpper() + "; model=" + devices[i, 3]);
                 ids.Add(devices[i, 0]);
             }
+            // the devices' accounts in the open workspace, whatever earlier tests opened
             AccountInfo.Instance.SetManaged(ids, true);
             AccountPolling.RefreshDevices(ids, AccountPolling.AccountPollingProperties.All);
         }

@@ -18,6 +18,9 @@ namespace Fenvevo.Core.Services.Scheduler
 
         /// <summary>The Quartz scheduler the jobs run in.</summary>
         IScheduler GetDefaultScheduler();
+
+        /// <summary>Stops the scheduler and its jobs (the workbench's exit).</summary>
+        void Shutdown();
     }
 
     public static class SchedulerManagerFactory
@@ -59,6 +62,16 @@ namespace Fenvevo.Core.Services.Scheduler
         public void ScheduleCronJob(string jobName, Type jobType, Hashtable data, CronSchedule schedule)
         {
             Schedule(jobName, jobType, data, TriggerBuilder.Create().WithCronSchedule(schedule.ToString()));
+        }
+
+        public void Shutdown()
+        {
+            lock (this)
+            {
+                if (scheduler != null)
+                    scheduler.Shutdown(false).GetAwaiter().GetResult();
+                scheduler = null;
+            }
         }
 
         public void DeleteJob(string jobName)
