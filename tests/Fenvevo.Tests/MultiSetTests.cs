@@ -95,6 +95,17 @@ namespace Fenvevo.Tests
 
         static readonly List<Exception> failures = new List<Exception>();
 
+        /// <summary>Shows the accounting devices view with the rows of the devices as polled now.</summary>
+        AccountingDevicesManagerView ShowDevices()
+        {
+            AccountingDevicesManagerView view = workbench.Form.ManagerViews.OfType<AccountingDevicesManagerView>().Single();
+            workbench.Show(view);
+            System.Diagnostics.Stopwatch settle = System.Diagnostics.Stopwatch.StartNew();
+            WorkbenchFixture.PumpUntil(() => settle.ElapsedMilliseconds > 1000);
+            view.Reload();
+            return view;
+        }
+
         static T Field<T>(object owner, string name)
         {
             return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
@@ -123,8 +134,7 @@ namespace Fenvevo.Tests
         [Fact]
         public void TheAccountListOfADeviceIsAddedToTheCheckedDevicesAndTheDevicesThatFailAreReported()
         {
-            AccountingDevicesManagerView view = workbench.Form.ManagerViews.OfType<AccountingDevicesManagerView>().Single();
-            workbench.Show(view);
+            AccountingDevicesManagerView view = ShowDevices();
             view.SetSelectedItems(new List<string> { "ms-src", "ms-add" });
             List<string> lines = new List<string>();
             On<LoginDialog>(d => true, d => d.Close());
@@ -221,10 +231,9 @@ namespace Fenvevo.Tests
         [Fact]
         public void TheMultiSetCommandNeedsTheAccountingDevicesViewAndAConnectedSelectedDevice()
         {
-            AccountingDevicesManagerView view = workbench.Form.ManagerViews.OfType<AccountingDevicesManagerView>().Single();
+            AccountingDevicesManagerView view = ShowDevices();
             Condition condition = new Condition("AccountMultiSet", new Properties { ["activeView"] = "AccountingDevices" });
             ToolStripItem item = view.Control.Controls.OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).Single(i => i.Text == ResourceService.GetString("multiset_menu"));
-            workbench.Show(view);
             foreach (var step in new[] { Tuple.Create("ms-src", true, ConditionFailedAction.Nothing), Tuple.Create("ms-dead", false, ConditionFailedAction.Disable) })
             {
                 view.SetSelectedItems(new List<string> { step.Item1 });

@@ -102,7 +102,7 @@ namespace Fenvevo.Core.Workbench
         /// <summary>The view of the shown tab.</summary>
         public IManagerView ActiveManagerView
         {
-            get { return viewTabs.SelectedTab == null ? null : (IManagerView)viewTabs.SelectedTab.Tag; }
+            get { return viewTabs.IsDisposed || viewTabs.SelectedTab == null ? null : (IManagerView)viewTabs.SelectedTab.Tag; }
         }
 
         /// <summary>The quick view chosen on the left, while its view is shown.</summary>
