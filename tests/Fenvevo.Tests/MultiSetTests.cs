@@ -60,6 +60,8 @@ namespace Fenvevo.Tests
         public void Dispose()
         {
             Directory.Delete(folder, true);
+            timers.ForEach(timer => timer.Dispose());
+            timers.Clear();
             Exception failure = failures.FirstOrDefault();
             failures.Clear();
             if (failure != null)
@@ -70,6 +72,7 @@ namespace Fenvevo.Tests
         static void On<T>(Func<T, bool> which, Action<T> action) where T : Form
         {
             Timer timer = new Timer { Interval = 100 };
+            timers.Add(timer);
             timer.Tick += delegate
             {
                 T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && which(f));
@@ -94,12 +97,15 @@ namespace Fenvevo.Tests
         }
 
         static readonly List<Exception> failures = new List<Exception>();
+        // the answers of a test that its windows did not take end with it
+        static readonly List<Timer> timers = new List<Timer>();
 
-        /// <summary>Shows the accounting devices view with the rows of the devices as polled now.</summary>
+        /// <summary>Shows the whole accounting devices view (no quick view) with the devices' rows as polled now.</summary>
         AccountingDevicesManagerView ShowDevices()
         {
             AccountingDevicesManagerView view = workbench.Form.ManagerViews.OfType<AccountingDevicesManagerView>().Single();
             workbench.Show(view);
+            view.Select(null);
             System.Diagnostics.Stopwatch settle = System.Diagnostics.Stopwatch.StartNew();
             WorkbenchFixture.PumpUntil(() => settle.ElapsedMilliseconds > 1000);
             view.Reload();
