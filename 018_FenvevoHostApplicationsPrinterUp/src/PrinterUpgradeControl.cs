@@ -123,32 +123,20 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
                 form.Enabled = true;
         }
 
-        [DllImport("user32.dll", EntryPoint = "GetSystemMenu")]
-        static extern IntPtr NativeGetSystemMenu(IntPtr hWnd, bool bRevert);
-
-        [DllImport("user32.dll", EntryPoint = "GetMenuItemCount")]
-        static extern int NativeGetMenuItemCount(IntPtr hMenu);
-
-        [DllImport("user32.dll", EntryPoint = "RemoveMenu")]
-        static extern int NativeRemoveMenu(IntPtr hMenu, int nPosition, int wFlags);
-
-        // The window menu calls do nothing where user32 is missing (Mono on Linux).
+        // The window menu calls, made as the uninstallation wizard's steps make them.
         public static IntPtr GetSystemMenu(IntPtr hWnd, bool bRevert)
         {
-            try { return NativeGetSystemMenu(hWnd, bRevert); }
-            catch (Exception) { return IntPtr.Zero; }
+            return PrinterUnInstallationWizard.BaseHostUnInstallControl.GetSystemMenu(hWnd, bRevert);
         }
 
         public static int GetMenuItemCount(IntPtr hMenu)
         {
-            try { return hMenu == IntPtr.Zero ? 0 : NativeGetMenuItemCount(hMenu); }
-            catch (Exception) { return 0; }
+            return PrinterUnInstallationWizard.BaseHostUnInstallControl.GetMenuItemCount(hMenu);
         }
 
         public static int RemoveMenu(IntPtr hMenu, int nPosition, int wFlags)
         {
-            try { return hMenu == IntPtr.Zero ? 0 : NativeRemoveMenu(hMenu, nPosition, wFlags); }
-            catch (Exception) { return 0; }
+            return PrinterUnInstallationWizard.BaseHostUnInstallControl.RemoveMenu(hMenu, nPosition, wFlags);
         }
     }
 }

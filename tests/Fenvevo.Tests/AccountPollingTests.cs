@@ -24,26 +24,8 @@ namespace Fenvevo.Tests
     /// against the device stand-in that tests/run.sh starts with DeviceServiceState.xml (nothing
     /// answers on 9209).
     /// </summary>
-    public class AccountPollingTests : IDisposable
+    public class AccountPollingTests : NewWorkspaceTests
     {
-        readonly string workbenchFolder = Configuration.WorkspaceDirectory;
-        readonly string folder = Path.Combine(Path.GetTempPath(), "workspace-" + Guid.NewGuid().ToString("N"));
-
-        public AccountPollingTests()
-        {
-            if (AddInTree.GetCodonsAt("/Fenvevo/Workspace/Migrations").Count == 0)
-                AddInTree.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Fenvevo.addin"));
-            Configuration.WorkspaceDirectory = folder;
-            WorkspaceManager.Instance.Open();
-        }
-
-        public void Dispose()
-        {
-            Configuration.WorkspaceDirectory = workbenchFolder;
-            FbConnection.ClearAllPools();
-            Directory.Delete(folder, true);
-        }
-
         // A managed device of the device list on the stand-in's port.
         static string Managed(int port, string password = "Admin")
         {
