@@ -173,7 +173,15 @@ namespace Fenvevo.Tests
             foreach (string file in new[] { xml, csv })
             {
                 AccountListCopier toFile = new AccountListCopier();
-                toFile.SetSourceDevice("ms-src");
+                try
+                {
+                    toFile.SetSourceDevice("ms-src");
+                }
+                catch (SourceCommunicationException)
+                {
+                    // the workspace's account data is read while the workbench's own polling may be writing it
+                    toFile.SetSourceDevice("ms-src");
+                }
                 toFile.SetDestinationFile(file);
                 CloseWhenFinished(new List<string>());
                 toFile.Copy();
