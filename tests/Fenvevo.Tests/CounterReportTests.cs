@@ -258,9 +258,9 @@ namespace Fenvevo.Tests
 
             tree.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(item => item.Text == "Delete Quick View").PerformClick();
 
-            WorkbenchFixture.PumpUntil(() => ReportMemoryDB.GetReportSettings(report.ReportId) == null);
-            Assert.Empty(Jobs(report.ReportId));
-            Assert.Null(Stored(report.ReportId));
+            // the event's handler runs on a worker thread: the report leaves the table, its job and the store
+            WorkbenchFixture.PumpUntil(() => ReportMemoryDB.GetReportSettings(report.ReportId) == null
+                && !Jobs(report.ReportId).Any() && Stored(report.ReportId) == null);
         }
 
         [Fact]
