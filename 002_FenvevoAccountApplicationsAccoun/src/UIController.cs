@@ -49,6 +49,7 @@ namespace Fenvevo.Account.Applications.AccountInfo.AddRemove
             {
                 window.SetWindowCaption(LocalizeManager.GetLocalized("caption_" + operation));
                 window.SetHeaderText(string.Join(", ", AccountContentL.Select(a => a.AccountId)));
+                window.SetColumns(new[] { "col_device", "col_result" }.Select(LocalizeManager.GetLocalized).ToArray());
                 window.SetProgressMaximum(DeviceContentL.Count);
                 window.SetProgressType(ProgressBarStyle.Continuous);
                 window.ProcessDelegate = delegate(IProgressSender sender)

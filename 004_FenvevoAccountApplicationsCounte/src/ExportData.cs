@@ -313,8 +313,8 @@ namespace Fenvevo.Account.Applications.CounterReport
                     {
                         continue;
                     }
-                    //translate header, as done for xml-export
-                    columnsToExport.Add(dc.ColumnName, LocalizeManager.GetLocalized(dc.ColumnName));
+                    //translate header, as the views show it
+                    columnsToExport.Add(dc.ColumnName, Fenvevo.Account.Applications.AccountInfo.AccountInfo.Instance.CommonResources.GetString(dc.ColumnName.ToLower()) ?? dc.ColumnName);
                 }
                 // Export, either to csv or xml file
                 Fenvevo.Account.Applications.AccountInfoExport.Export.Instance.ExportToFile(format, filePath, new System.Collections.ArrayList(dataToWrite.Rows), columnsToExport, record.ReportName);

@@ -29,12 +29,14 @@ namespace Fenvevo.Tests
     public class AccountNotificationTests : IDisposable
     {
         readonly AccountingDevicesManagerView view;
+        readonly WorkbenchFixture workbench;
         readonly SimpleSmtpServer sink;
         readonly string folder = Path.Combine(Path.GetTempPath(), "notification-" + Guid.NewGuid().ToString("N"));
         readonly Properties mailSettings = PropertyService.Get<Properties>(EmailNotificationHandler.MailSettingsProperty, null);
 
         public AccountNotificationTests(WorkbenchFixture workbench)
         {
+            this.workbench = workbench;
             view = workbench.Form.ManagerViews.OfType<AccountingDevicesManagerView>().Single();
             workbench.Show(view);
             TcpListener free = new TcpListener(IPAddress.Loopback, 0);
@@ -101,6 +103,19 @@ namespace Fenvevo.Tests
             Assert.Contains("Name: Print Total\nValue: 210\nLimit: 200", Body(sink.ReceivedEmail.First(mail => mail.Subject.EndsWith(limit))));
             Assert.Equal(new[] { warning, limit }, new EventLog("Application").Entries.Cast<EventLogEntry>()
                 .Where(entry => entry.Source == Core.Services.Configuration.Configuration.ProductLabel).Select(entry => entry.Message.Split('\n')[0].Split(':').Last().Trim()));
+        }
+
+        [Fact]
+        public void ThePopupsLinkOpensItsAccountInTheAccountsView()
+        {
+            string deviceId = Dialogs.Managed(9201);
+            AccountPolling.RefreshDevices(new List<string> { deviceId }, AccountPolling.AccountPollingProperties.All);
+            AccountsManagerView accounts = workbench.Form.ManagerViews.OfType<AccountsManagerView>().Single();
+            accounts.Search("ACCOUNT_ID = '1002'");
+
+            new PopupLinkClickHandler(deviceId, "1001").HandleLinkClicked(null, null);
+
+            WorkbenchFixture.PumpUntil(() => workbench.Form.ActiveManagerView == accounts && accounts.SelectedItemIds.SequenceEqual(new[] { "1001" }));
         }
 
         [Theory]

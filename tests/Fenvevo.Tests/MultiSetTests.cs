@@ -159,7 +159,7 @@ namespace Fenvevo.Tests
 
             Assert.Equal(new[] { "8001", "8002" }, AccountIds(9231));
             Assert.Equal("Old", (string)Device(9231).Elements("account").First().Element("name"));
-            Assert.Contains(lines, l => l.StartsWith("MS-ADD | " + string.Format(LocalizeManager.GetLocalized("mes_adding_account_id"), "8001")) && l.EndsWith("exc_already_account"));
+            Assert.Contains(lines, l => l.StartsWith("MS-ADD | " + string.Format(LocalizeManager.GetLocalized("mes_adding_account_id"), "8001")) && l.EndsWith(LocalizeManager.GetLocalized("exc_already_account")));
             Assert.Contains("MS-REFUSE | " + LocalizeManager.GetLocalized("connectingToDevice") + " | Failed | " + LocalizeManager.GetLocalized("authenticationError"), lines);
             Assert.Contains("MS-DEAD | " + LocalizeManager.GetLocalized("connectingToDevice") + " | Failed | " + LocalizeManager.GetLocalized("deviceStatusErrorConnectionFailed"), lines);
             Assert.Empty(Device(9234).Elements("account"));
@@ -213,6 +213,110 @@ namespace Fenvevo.Tests
             CloseWhenFinished(new List<string>());
             fromCsv.Copy();
             Assert.Equal(XDocument.Load(xml).Root.ToString(), XDocument.Load(again).Root.ToString());
+        }
+
+        [Fact]
+        public void AnAccountAddedInTheEditorIsSavedToCsvAndReadBackWithEveryOther()
+        {
+            string csv = Path.Combine(folder, "edited.csv"), again = Path.Combine(folder, "edited.xml");
+            AccountListCopier toCsv = new AccountListCopier();
+            try
+            {
+                toCsv.SetSourceDevice("ms-src");
+            }
+            catch (SourceCommunicationException)
+            {
+                // the workspace's account data is read while the workbench's own polling may be writing it
+                toCsv.SetSourceDevice("ms-src");
+            }
+            On<DeviceAccounts>(d => true, d =>
+            {
+                Dialogs.Find<DataGridView>(d, "grid").Rows.Insert(0, "8000", "Finance", "HQ");
+                Dialogs.Find<Button>(d, "ok").PerformClick();
+            });
+            toCsv.ViewAndEdit();
+            toCsv.SetDestinationFile(csv);
+            CloseWhenFinished(new List<string>());
+            toCsv.Copy();
+
+            AccountListCopier fromCsv = new AccountListCopier();
+            fromCsv.SetSourceFile(csv);
+            fromCsv.SetDestinationFile(again);
+            CloseWhenFinished(new List<string>());
+            fromCsv.Copy();
+            Assert.Equal(new[] { "8000", "8001", "8002" }, XDocument.Load(again).Root.Elements("AccountValue").Select(a => (string)a.Element("AccountID").Attribute("value")));
+        }
+
+        [Fact]
+        public void NewOpensAnEmptyListAndDefaultSettingsToEditAndCopyInBothCopiers()
+        {
+            string list = Path.Combine(folder, "new-list.xml"), settings = Path.Combine(folder, "new-settings.xml");
+            List<string> shown = new List<string>();
+            On<MultiSetForm>(f => true, f =>
+            {
+                ComboBox copiers = Dialogs.Find<ComboBox>(f, "copiers");
+                CheckedListBox destinations = Dialogs.Find<CheckedListBox>(f, "destinations");
+                On<DeviceAccounts>(d => true, d =>
+                {
+                    DataGridView grid = Dialogs.Find<DataGridView>(d, "grid");
+                    shown.Add(grid.Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow) + " accounts");
+                    grid.Rows.Add("8100", "New", "");
+                    Dialogs.Find<Button>(d, "ok").PerformClick();
+                });
+                On<DeviceAccountingSettingsForm>(d => true, d =>
+                {
+                    shown.Add("error report " + Dialogs.Find<NumericUpDown>(d, "ErrorReport").Value);
+                    Dialogs.Find<NumericUpDown>(d, "ErrorReport").Value = 1;
+                    Dialogs.Find<Button>(d, "ok").PerformClick();
+                });
+                foreach (string file in new[] { list, settings })
+                {
+                    copiers.SelectedItem = copiers.Items.Cast<object>().Single(c => c.ToString() == LocalizeManager.GetLocalized(file == list ? "AccountList" : "DeviceAccountingSettings"));
+                    Dialogs.Find<RadioButton>(f, "fromNew").Checked = true;
+                    for (int i = 0; i < destinations.Items.Count; i++)
+                        destinations.SetItemChecked(i, false);
+                    Dialogs.Find<CheckBox>(f, "toFile").Checked = true;
+                    Dialogs.Find<TextBox>(f, "destinationFile").Text = file;
+                    Dialogs.Find<Button>(f, "viewAndEdit").PerformClick();
+                    CloseWhenFinished(new List<string>());
+                    Dialogs.Find<Button>(f, "copy").PerformClick();
+                }
+                f.Close();
+            });
+            new MultiSetCommand().Run();
+
+            Assert.Equal(new[] { "0 accounts", "error report 0" }, shown);
+            Assert.Equal("8100", (string)XDocument.Load(list).Root.Element("AccountValue").Element("AccountID").Attribute("value"));
+            Assert.Equal("1", (string)XDocument.Load(settings).Root.Element("ErrorReport").Attribute("value"));
+        }
+
+        [Fact]
+        public void SettingsCopiedFromAPolledDeviceCarryItsMediaLists()
+        {
+            string deviceId = Dialogs.Managed(9201);
+            // media lists of an earlier poll, longer than the device's now
+            ObjectE stored = new ObjectE(deviceId) { TableName = AccountInfoDBConstant.TBL_ACC_DEVICE };
+            for (int i = 0; i < 3; i++)
+            {
+                ObjectE media = new ObjectE(deviceId, i.ToString("D3")) { TableName = AccountInfoDBConstant.TBL_ACC_MEDIA };
+                media.Properties.Add("MEDIA_TYPE", "OldType" + i);
+                media.Properties.Add("PAPER_SIZE", "OldSize" + i);
+                stored.InnerObjects.Add(media);
+            }
+            AccountInfoMemoryDB.InsertUpdateAccountingEntry(deviceId, stored, true);
+            AccountPolling.RefreshDevices(new List<string> { deviceId }, AccountPolling.AccountPollingProperties.All);
+            AccountBaseCopier copier = AddInTree.BuildItems<AccountBaseCopier>(MultiSetForm.CopiersPath, null).Single(c => c.Name == "DeviceAccountingSettings");
+            copier.SetSourceDevice(deviceId);
+            copier.SetDestinationType("Sim Printer P100");
+            string[] shown = null;
+            On<DeviceAccountingSettingsForm>(f => true, f =>
+            {
+                shown = new[] { "MediaType", "MediaSize" }.Select(name => Dialogs.Find<TextBox>(f, name).Text).ToArray();
+                f.Close();
+            });
+            copier.ViewAndEdit();
+
+            Assert.Equal(new[] { "Plain", "A4, Letter" }, shown);
         }
 
         [Fact]

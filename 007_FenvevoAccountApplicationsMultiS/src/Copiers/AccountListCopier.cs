@@ -1208,7 +1208,7 @@ namespace Fenvevo.Account.Applications.MultiSet.Copiers
                             foreach (AccountsValue valueRow in toAdd)
                             {
                                 AccountsValue item = valueRow;
-                                CoperUtilites.AddExtendedMessage(sender, deviceID, string.Format(LocalizeManager.GetLocalized("mes_adding_account_id"), item.AccountID), LocalizeManager.GetLocalized("Failed"), "exc_already_account", ProgressSenderIconList.ic_error, false);
+                                CoperUtilites.AddExtendedMessage(sender, deviceID, string.Format(LocalizeManager.GetLocalized("mes_adding_account_id"), item.AccountID), LocalizeManager.GetLocalized("Failed"), LocalizeManager.GetLocalized("exc_already_account"), ProgressSenderIconList.ic_error, false);
                                 sender.IncrementProgress(100);
                             }
                             isError = true;
@@ -1580,7 +1580,7 @@ namespace Fenvevo.Account.Applications.MultiSet.Copiers
                     StringBuilder sb2 = new StringBuilder();
                     
                     // Counters come from the first account with the same ID. Without a match, the
-                    // row holds only ID, name and sub-name.
+                    // limit fields are left empty, so that every row has all 13 columns.
                     foreach (Fenvevo.Account.Data.AccountInfoData.Account item in accounts)
                     {
                         if (item.AccountID != row.ACCOUNT_ID)
@@ -1598,6 +1598,8 @@ namespace Fenvevo.Account.Applications.MultiSet.Copiers
                         sb2.Append(item.FAXTransmissionPortR);
                         break;
                     }
+                    if (sb2.Length == 0)
+                        sb2.Append(string.Join(separator, new string[acclstColumnIds.Length - 3]));
 
                     sender.IncrementProgress();
                     sr.Write(sb.ToString() + sb2.ToString());

@@ -57,8 +57,8 @@ namespace Fenvevo.Account.Applications.MultiSet.Copiers
                 ErrorCancel = (errorCancels)Number(device.JobError),
                 PrintPermittion = (printPermittions)Number(device.PrintPermittion),
                 BalancePattern = (balancePatterns)Number(device.CopyCounter),
-                MediaType = device.Medias.Select(m => m.MediaType).ToList(),
-                MediaSize = device.Medias.Select(m => m.PaperSize).ToList(),
+                MediaType = device.Medias.Select(m => m.MediaType).Where(m => m != null).ToList(),
+                MediaSize = device.Medias.Select(m => m.PaperSize).Where(m => m != null).ToList(),
             };
         }
 

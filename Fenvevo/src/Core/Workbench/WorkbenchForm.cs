@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Fenvevo.Core.Services.Messaging;
 using ICSharpCode.Core;
@@ -147,6 +148,13 @@ namespace Fenvevo.Core.Workbench
             foreach (QuickView quickView in quickViews)
                 AddQuickViewNode(quickView);
             viewTree.ExpandAll();
+        }
+
+        /// <summary>Shows the whole view, as a click on its name on the left does.</summary>
+        public void ShowView(IManagerView view)
+        {
+            viewTree.SelectedNode = viewTree.Nodes.Cast<TreeNode>().First(node => node.Tag == view);
+            ShowSelectedNode();
         }
 
         public QuickView FindQvById(string id)

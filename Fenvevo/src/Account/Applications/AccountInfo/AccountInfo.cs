@@ -121,7 +121,7 @@ namespace Fenvevo.Account.Applications.AccountInfo
 
         static DataRow Find(DataTable table, string column, string id)
         {
-            return table.Select(column + " = '" + id.Replace("'", "''") + "'").FirstOrDefault();
+            return table.Select(column + " = '" + (id ?? string.Empty).Replace("'", "''") + "'").FirstOrDefault();
         }
 
         public void RefreshAllManagedAccountingDevices(string captionKey, string headerKey)
@@ -212,11 +212,24 @@ namespace Fenvevo.Account.Applications.AccountInfo
         public void Start(Dictionary<string, string[]> args)
         {
             PollingManager.Instance.Start(TimeSpan.FromSeconds(20));
+            EventManagerFactory.GetEventManager().AddHandler(Notification.NotifConst.EVENT_TYPE_NOTIF_LINK_CLICK, OpenAccount);
         }
 
         public void Stop(Dictionary<string, string[]> args)
         {
             PollingManager.Instance.Stop();
+            EventManagerFactory.GetEventManager().RemoveHandler(Notification.NotifConst.EVENT_TYPE_NOTIF_LINK_CLICK, OpenAccount);
+        }
+
+        /// <summary>A notification popup's link opens its account: the Accounts view shown whole, the account's row selected.</summary>
+        static void OpenAccount(object sender, GlobalEventArgs e)
+        {
+            WorkbenchForm.Instance.BeginInvoke((MethodInvoker)delegate
+            {
+                AccountsManagerView view = WorkbenchForm.Instance.ManagerViews.OfType<AccountsManagerView>().Single();
+                WorkbenchForm.Instance.ShowView(view);
+                view.SetSelectedItems(new List<string> { (string)e["ACCOUNT_ID"] });
+            });
         }
     }
 }

@@ -103,6 +103,8 @@ namespace Fenvevo.Account.Applications.DeviceAccountingSettings.Gui
                 AccountsDeviceValue value = controller.Value;
                 foreach (KeyValuePair<string, NumericUpDown> box in numberBoxes)
                 {
+                    // the typed text is taken (validated) first: Mono's Value may not have it yet
+                    typeof(UpDownBase).GetMethod("ValidateEditText", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(box.Value, null);
                     System.Reflection.PropertyInfo property = typeof(AccountsDeviceValue).GetProperty(box.Key);
                     property.SetValue(value, Enum.ToObject(property.PropertyType, (int)box.Value.Value));
                 }

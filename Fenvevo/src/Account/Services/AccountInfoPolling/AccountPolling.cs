@@ -103,6 +103,15 @@ namespace Fenvevo.Account.Services.AccountInfoPolling
                     device.Properties.Add(AccountInfoDBConstant.DEV_JOBERROR, ((int)settings.ErrorCancel).ToString());
                     device.Properties.Add(AccountInfoDBConstant.DEV_PRINT_PERMITTION, ((int)settings.PrintPermittion).ToString());
                     device.Properties.Add(AccountInfoDBConstant.DEV_COPY_COUNTER, ((int)settings.BalancePattern).ToString());
+                    // the media lists in ACC_MEDIA, where the copiers read them: a row per index (type and size), rows beyond both lists emptied
+                    int media = Math.Max(AccountInfoMemoryDB.GetDeviceAccountObject(deviceId, true, true).Medias.Count, Math.Max(settings.MediaType.Count, settings.MediaSize.Count));
+                    for (int i = 0; i < media; i++)
+                    {
+                        ObjectE row = new ObjectE(deviceId, i.ToString("D3")) { TableName = AccountInfoDBConstant.TBL_ACC_MEDIA };
+                        row.Properties.Add(AccountInfoDBConstant.DEV_PAPERSIZE, settings.MediaSize.ElementAtOrDefault(i));
+                        row.Properties.Add(AccountInfoDBConstant.DEV_MADIATYPE, settings.MediaType.ElementAtOrDefault(i));
+                        device.InnerObjects.Add(row);
+                    }
                 }
                 Fire(new AccountPollingResult(deviceId, true, null, 60));
                 AccountInfoMemoryDB.InsertUpdateAccountingEntry(deviceId, device, true);

@@ -57,10 +57,11 @@ namespace Fenvevo.Device.Applications.CommonDeviceProperties
         }
     }
 
-    /// <summary>Text of the characters of a pattern only.</summary>
+    /// <summary>Text, not empty, of the characters of a pattern only.</summary>
     public class TextBoxValueCharSetChecker : TextBoxValueChecker
     {
         readonly CharPatterns pattern;
+        bool empty;
 
         public TextBoxValueCharSetChecker(CharPatterns pattern)
         {
@@ -69,12 +70,13 @@ namespace Fenvevo.Device.Applications.CommonDeviceProperties
 
         public override string ValueDescription
         {
-            get { return LocalizeManager.GetLocalized("invalid_chars_" + pattern); }
+            get { return LocalizeManager.GetLocalized(empty ? "empty_value" : "invalid_chars_" + pattern); }
         }
 
         public override bool CheckValue(string value)
         {
-            return (value ?? string.Empty).All(c => pattern == CharPatterns.Digits ? c >= '0' && c <= '9' : !char.IsControl(c));
+            empty = string.IsNullOrEmpty(value);
+            return !empty && value.All(c => pattern == CharPatterns.Digits ? c >= '0' && c <= '9' : !char.IsControl(c));
         }
     }
 
