@@ -145,7 +145,7 @@ namespace Fenvevo.Tests
             if (format == "CSV")
             {
                 string[] lines = attachment.Trim().Split('\n').Select(line => line.TrimEnd('\r')).ToArray();
-                Assert.Equal(columns.Select(LocalizeManager.GetLocalized), lines[0].Split(','));
+                Assert.Equal(columns.Select(column => AccountInfo.Instance.CommonResources.GetString(column.ToLower())), lines[0].Split(','));
                 Assert.Equal(ids, lines.Skip(1).Select(line => line.Split(',')[0]));
             }
             else
