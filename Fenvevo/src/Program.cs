@@ -42,6 +42,9 @@ namespace Fenvevo
             if (File.Exists(Core.Services.Configuration.Configuration.PropertyFile))
                 PropertyService.Load(Core.Services.Configuration.Configuration.PropertyFile);
             WorkbenchForm form = new WorkbenchForm();
+            // as Windows Forms does by default, an exception that a command leaves unhandled on the UI
+            // thread is shown and the workbench goes on (Mono's Application.Run would end with it)
+            Application.ThreadException += (sender, e) => MessageBox.Show(form, e.Exception.Message, form.ApplicationName);
             activators = AddInTree.BuildItems<IActivator>(ActivatorsPath, form);
             foreach (IActivator activator in activators)
             {

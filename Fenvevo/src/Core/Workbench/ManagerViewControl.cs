@@ -17,7 +17,7 @@ namespace Fenvevo.Core.Workbench
     /// </summary>
     internal class ManagerViewControl : UserControl
     {
-        protected DataGridView dgvListView = new DataGridView();
+        protected DataGridView dgvListView = new ListGrid();
         protected ContextMenuStrip cmsHeader = new ContextMenuStrip();
         readonly ToolStrip toolStrip = new ToolStrip();
         readonly ToolStripTextBox txbQuickSearch = new ToolStripTextBox();
@@ -42,10 +42,11 @@ namespace Fenvevo.Core.Workbench
             dgvListView.SelectionChanged += delegate { ShowSelectionString(); };
             dgvListView.MouseDown += dgvListView_MouseDown;
             cmsHeader.Opening += cmsHeader_Opening;
+            // the overflow drop-down closes before the chosen command runs (Mono's stays open over its dialogs)
+            toolStrip.OverflowButton.DropDown.ItemClicked += delegate { toolStrip.OverflowButton.DropDown.Close(); };
             txbQuickSearch.Name = "QuickSearch";
             txbQuickSearch.TextChanged += delegate { ApplyFilter(); };
-            txbQuickSearch.AutoSize = false;
-            txbQuickSearch.Width = 150;
+            txbQuickSearch.TextBox.MinimumSize = new Size(150, 0);
             txbQuickSearch.ToolTipText = "Filter";
             statusStrip.Items.Add(lblSelection);
             statusStrip.SizingGrip = false;
@@ -289,6 +290,17 @@ namespace Fenvevo.Core.Workbench
             {
                 dgvListView.ClearSelection();
                 dgvListView.Rows[hit.RowIndex].Selected = true;
+            }
+        }
+
+        /// <summary>A grid that keeps its selection at a right click on a selected row (Mono's selects the clicked row alone).</summary>
+        class ListGrid : DataGridView
+        {
+            protected override void OnMouseDown(MouseEventArgs e)
+            {
+                HitTestInfo hit = HitTest(e.X, e.Y);
+                if (e.Button != MouseButtons.Right || hit.RowIndex < 0 || !Rows[hit.RowIndex].Selected)
+                    base.OnMouseDown(e);
             }
         }
 

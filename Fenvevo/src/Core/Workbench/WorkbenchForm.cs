@@ -51,12 +51,14 @@ namespace Fenvevo.Core.Workbench
             viewTree.ContextMenuStrip.Opening += (s, e) => e.Cancel = SelectedQuickView == null;
             viewTabs.Name = "ManagerViews";
             viewTabs.Dock = DockStyle.Fill;
+            // the top-level menus' conditions follow the shown view (the Output menu of the host views)
+            viewTabs.SelectedIndexChanged += delegate { MenuService.UpdateStatus(mainMenu.Items); };
             split.Panel1.Controls.Add(viewTree);
             split.Panel2.Controls.Add(viewTabs);
             searchBox.Name = "Search";
             searchBox.ToolTipText = "Search: a filter expression of the view's columns, e.g. HOST_NAME like '*PC*'";
-            searchBox.AutoSize = false;
-            searchBox.Width = 200;
+            // Mono's toolbar lays a text box out at its preferred size, which its minimum sets
+            searchBox.TextBox.MinimumSize = new Size(200, 0);
             searchBox.KeyDown += (s, e) => { if (e.KeyCode == Keys.Enter) Search(); };
             toolBar.Items.Add(searchBox);
             toolBar.Items.Add("Search", null, delegate { Search(); });
