@@ -744,6 +744,7 @@ namespace Fenvevo.Account.Data.AccountInfoData {
 
 		public static void HandleDeviceManagmentChangedEvent(object sender, GlobalEventArgs e) {
 			isNeedRefreshAccountingDevices = true;
+			isNeedRefreshAccounts = true;
 		}
 
 		/// <summary>

@@ -40,6 +40,7 @@ namespace Fenvevo.Host.Data.HostInfoData
 
         public void Refresh()
         {
+            hostDataSet.InitData();
         }
 
         public void RefreshHostData(String searchCriteria)

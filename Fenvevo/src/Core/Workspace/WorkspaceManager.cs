@@ -5,8 +5,11 @@ using System.Runtime.InteropServices;
 using System.Xml;
 using FirebirdSql.Data.FirebirdClient;
 using Fenvevo.Core.Services.DbController;
+using Fenvevo.Core.Services.Messaging;
 using Fenvevo.Core.Workbench;
 using Fenvevo.Core.Workspace.ExtensionPoints;
+using Fenvevo.Device.Data.DeviceInfoData;
+using Fenvevo.Host.Data.HostInfoData;
 using ICSharpCode.Core;
 
 namespace Fenvevo.Core.Workspace
@@ -144,6 +147,7 @@ namespace Fenvevo.Core.Workspace
                     data[attribute.Name] = attribute.Value;
                 ((IWSImportExport)codon.CreateObject()).ProcessImportData(data, folder);
             }
+            ShowDataAnew();
         }
 
         /// <summary>
@@ -155,6 +159,15 @@ namespace Fenvevo.Core.Workspace
             {
                 clearOut.ClearOutWSData();
             }
+            ShowDataAnew();
+        }
+
+        /// <summary>The views read the workspace's data anew, as it now is.</summary>
+        void ShowDataAnew()
+        {
+            HostDataManager.Instance.HostDataSource.Refresh();
+            foreach (string eventType in new string[] { DeviceInfoMemoryDB.UpdateDeviceEvent, HostDataManager.EVENT_HOST_UPDATE_HOST, HostDataManager.EVENT_HOST_UPDATE_DRIVER, HostDataManager.EVENT_HOST_UPDATE_QUEUE })
+                EventManagerFactory.GetEventManager().FireAsynchronizedEvent(eventType, this, new GlobalEventArgs(eventType));
         }
 
         [DllImport("libc", SetLastError = true)]
