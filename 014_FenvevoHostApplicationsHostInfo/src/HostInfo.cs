@@ -485,6 +485,7 @@ namespace Fenvevo.Host.Applications.HostInfo
 			// The criteria is stored on the shared manager, so every consumer of it sees the new
 			// search; the quick view is marked changed and the host-update event redraws it.
 			HostInfoManager.Instance.AdvancedSearchCriteria = sSearchCriteria;
+			HostDataManager.Instance.RefreshHostData(sSearchCriteria); // an invalid expression throws here, to the search's caller
 			WorkbenchForm.Instance.SetQuickViewChanged(true);
 			EventManagerFactory.GetEventManager().FireAsynchronizedEvent("HOST_UPDATE_HOST", 
 				this, new GlobalEventArgs("HOST_UPDATE_HOST"));
