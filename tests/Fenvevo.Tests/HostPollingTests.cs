@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -76,6 +77,32 @@ namespace Fenvevo.Tests
             Refresh("PC-BETA");
 
             Assert.Equal(PollingManager.STATUS_ACCESS_DENIED, HostDataManager.Instance.GetHostById("PC-BETA").Status);
+        }
+
+        [Fact]
+        public void NoHelperIsLeftRunningAfterARefresh()
+        {
+            Refresh("PC-ALPHA", "PC-BETA", "PC-GAMMA");
+            Refresh("PC-ALPHA");
+
+            WorkbenchFixture.PumpUntil(() => Helpers() == 0, 5000);
+        }
+
+        /// <summary>The installer helpers that this process started and that still run.</summary>
+        static int Helpers()
+        {
+            string self = Process.GetCurrentProcess().Id.ToString();
+            return Directory.GetDirectories("/proc").Count(dir =>
+            {
+                try
+                {
+                    return File.ReadAllText(dir + "/cmdline").Contains("KmHostInst") && File.ReadAllText(dir + "/stat").Split(')')[1].Split(' ')[2] == self;
+                }
+                catch (Exception)
+                {
+                    return false;
+                }
+            });
         }
 
         [Fact]

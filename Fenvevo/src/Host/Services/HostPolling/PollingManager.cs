@@ -99,15 +99,15 @@ namespace Fenvevo.Host.Services.HostPolling
         void Poll(PollingParam param)
         {
             string target = param.HostNameOrIP;
-            HostControllerPool.Instance.StartCore(param.UserName, param.Password, param.Domain);
-            ApiKmInst api = HostControllerPool.Instance.GetCore(param.UserName, param.Password, param.Domain);
-            ApiKmInst.Result rpc = api == null ? null : api.IsServerSupportRPC(target);
-            if (rpc == null || rpc.nResult <= 0)
+            // the poll's own helper, freed (and so ended) when the poll is done
+            using ApiKmInst api = new ApiKmInst(IntPtr.Zero, param.UserName, param.Password, param.Domain);
+            ApiKmInst.Result rpc = api.IsServerSupportRPC(target);
+            if (rpc.nResult <= 0)
             {
                 HostValue stored = HostDataManager.Instance.GetHostById(target);
                 if (param.PollingType == PollingType.HOST_INFO || stored == null)
                     return;
-                stored.Status = rpc != null && rpc.nErrorCode == ERROR_ACCESS_DENIED ? STATUS_ACCESS_DENIED : STATUS_NOT_ON_NETWORK;
+                stored.Status = rpc.nErrorCode == ERROR_ACCESS_DENIED ? STATUS_ACCESS_DENIED : STATUS_NOT_ON_NETWORK;
                 FireResponse(stored, HostDataManager.Instance.GetDriversByHost(stored.HostName), HostDataManager.Instance.GetQueuesByHost(stored.HostName), param.Session);
                 return;
             }
