@@ -26,6 +26,7 @@ namespace Fenvevo.Core.Workbench
         string viewCriteria = string.Empty;
         string searchCriteria = string.Empty;
         readonly Dictionary<string, DataGridViewColumn> removedColumns = new Dictionary<string, DataGridViewColumn>();
+        readonly ToolTip cellToolTip = new ToolTip();
 
         public ManagerViewControl()
         {
@@ -41,6 +42,8 @@ namespace Fenvevo.Core.Workbench
             dgvListView.CellFormatting += dgvListView_CellFormatting;
             dgvListView.SelectionChanged += delegate { ShowSelectionString(); };
             dgvListView.MouseDown += dgvListView_MouseDown;
+            dgvListView.CellMouseEnter += dgvListView_CellMouseEnter;
+            dgvListView.CellMouseLeave += delegate { cellToolTip.Hide(dgvListView); };
             cmsHeader.Opening += cmsHeader_Opening;
             txbQuickSearch.Name = "QuickSearch";
             txbQuickSearch.TextChanged += delegate { ApplyFilter(); };
@@ -290,6 +293,13 @@ namespace Fenvevo.Core.Workbench
                 dgvListView.ClearSelection();
                 dgvListView.Rows[hit.RowIndex].Selected = true;
             }
+        }
+
+        /// <summary>Mono's grid shows a cell's ToolTipText for no cell: it is shown here, below the pointer.</summary>
+        void dgvListView_CellMouseEnter(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.RowIndex >= 0 && e.ColumnIndex >= 0 && dgvListView[e.ColumnIndex, e.RowIndex].ToolTipText != "")
+                cellToolTip.Show(dgvListView[e.ColumnIndex, e.RowIndex].ToolTipText, dgvListView, dgvListView.PointToClient(Cursor.Position + new Size(0, 20)), cellToolTip.AutoPopDelay);
         }
 
         void cmsHeader_Opening(object sender, System.ComponentModel.CancelEventArgs e)
