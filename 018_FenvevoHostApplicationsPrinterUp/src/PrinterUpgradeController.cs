@@ -3,6 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
+using Fenvevo.Core.Workbench;
 using Fenvevo.Host.Applications.HostInfo;
 using Fenvevo.Host.HostController;
 
@@ -31,10 +33,15 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
             this.hostName = hostName;
         }
 
-        /// <summary>The pooled session of the host's login; a host without a login throws NullReferenceException.</summary>
+        /// <summary>
+        /// The pooled session of the host's login; where this run has none, the domain login is asked
+        /// for (on the window's thread) as the host views' commands do; none throws NullReferenceException.
+        /// </summary>
         ApiKmInst Api(string host)
         {
             HostLoginInfo login = HostInfoManager.Instance.GetHostLoginInfo(host ?? hostName, false);
+            if (login == null)
+                WorkbenchForm.Instance.Invoke((MethodInvoker)delegate { login = HostInfoManager.Instance.GetHostLoginInfo(host ?? hostName); });
             ApiKmInst api = HostControllerPool.Instance.GetCore(login.UserName, login.Password, login.Domain);
             if (api == null)
             {
@@ -138,7 +145,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
         /// <summary>x64 for an INF whose models are only for 64-bit Windows (NTamd64), else x86.</summary>
         public HostController.EEnvironment checkDriverType(string infPath)
         {
-            string decorations = string.Join(",", Section(ReadInf(infPath), "Manufacturer").Select(m => m[1])).ToLower();
+            string decorations = Decorations(infPath);
             return decorations.Contains("amd64") && !decorations.Contains("x86") ? HostController.EEnvironment.x64 : HostController.EEnvironment.x86;
         }
 
@@ -154,12 +161,14 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
 
         /// <summary>
         /// Whether the INF fits the host's driver: its environment is the driver's (unless the driver
-        /// is of either, "none"), it lists the driver, and its version is not below the installed one.
+        /// is of either, "none"; an INF with models for both, env x86, fits an x64 driver too), it
+        /// lists the driver, and its version is not below the installed one.
         /// </summary>
         public bool checkForDriver(int hostIndex, HostController.EEnvironment env, string driverName, int[] version, PrinterUpgradeParam p, string infPath)
         {
             PrinterDriverParam driver = p.HostPropertyList[hostIndex].Printer_DriverParam.FirstOrDefault(d => d.DriverName == driverName);
-            if (driver == null || (driver.Driver_Bit_Type != "none" && driver.Driver_Bit_Type != env.ToString()))
+            if (driver == null || (driver.Driver_Bit_Type != "none" && driver.Driver_Bit_Type != env.ToString()
+                && !(driver.Driver_Bit_Type == HostController.EEnvironment.x64.ToString() && Decorations(infPath).Contains("amd64"))))
                 return false;
             if (!getPrinterModels(infPath).Contains(driverName))
                 return false;
@@ -198,6 +207,12 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
             if (words.Count > 1)
                 words.RemoveAt(0);
             return string.Join(" ", words);
+        }
+
+        // The model sections and platform decorations of the INF's [Manufacturer] lines, lower case.
+        static string Decorations(string infPath)
+        {
+            return string.Join(",", Section(ReadInf(infPath), "Manufacturer").Select(m => m[1])).ToLower();
         }
 
         static Dictionary<string, List<string[]>> ReadInf(string path)

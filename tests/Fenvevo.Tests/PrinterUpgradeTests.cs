@@ -271,6 +271,18 @@ namespace Fenvevo.Tests
         }
 
         [Fact]
+        public void QueuesViewUpgradesTheDriverOfQueuesOnSeveralHosts()
+        {
+            List<string> tree = Upgrade("hostQueueView", "UpgradePrinter", new[] { "Office 3000,PRN-SRV64", "Office 3000,PRN-BUSY" }, "office3000.inf");
+
+            Assert.Empty(messages);
+            Assert.Equal("7.2.0.0", Version("PRN-SRV64", "Galtarix Office 3000 PCL6", "x64"));
+            Assert.Equal("7.1.0.0", Version("PRN-BUSY", "Galtarix Office 3000 PCL6", "x64"));
+            Assert.Contains(tree, line => line.StartsWith("log: PRN-SRV64") && line.Contains("Galtarix Office 3000 PCL6"));
+            Assert.Contains(tree, line => line.StartsWith("log: PRN-BUSY") && line.Contains("The host is busy"));
+        }
+
+        [Fact]
         public void QueuesViewAddsTheOtherEnvironmentsDriverOnce()
         {
             List<string> tree = Upgrade("hostQueueView", "AddAdditionalDriver", new[] { "Color 5000,PRN-SRV64" }, "color5000-x86.inf");
