@@ -26,6 +26,7 @@ namespace Fenvevo.Core.Workbench
         string viewCriteria = string.Empty;
         string searchCriteria = string.Empty;
         readonly Dictionary<string, DataGridViewColumn> removedColumns = new Dictionary<string, DataGridViewColumn>();
+        readonly ToolTip cellToolTip = new ToolTip();
 
         public ManagerViewControl()
         {
@@ -41,6 +42,8 @@ namespace Fenvevo.Core.Workbench
             dgvListView.CellFormatting += dgvListView_CellFormatting;
             dgvListView.SelectionChanged += delegate { ShowSelectionString(); };
             dgvListView.MouseDown += dgvListView_MouseDown;
+            dgvListView.CellMouseEnter += dgvListView_CellMouseEnter;
+            dgvListView.CellMouseLeave += delegate { cellToolTip.Hide(dgvListView); };
             cmsHeader.Opening += cmsHeader_Opening;
             // the overflow drop-down closes before the chosen command runs (Mono's stays open over its dialogs)
             toolStrip.OverflowButton.DropDown.ItemClicked += delegate { toolStrip.OverflowButton.DropDown.Close(); };
@@ -302,6 +305,13 @@ namespace Fenvevo.Core.Workbench
                 if (e.Button != MouseButtons.Right || hit.RowIndex < 0 || !Rows[hit.RowIndex].Selected)
                     base.OnMouseDown(e);
             }
+        }
+
+        /// <summary>Mono's grid shows a cell's ToolTipText for no cell: it is shown here, below the pointer.</summary>
+        void dgvListView_CellMouseEnter(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.RowIndex >= 0 && e.ColumnIndex >= 0 && dgvListView[e.ColumnIndex, e.RowIndex].ToolTipText != "")
+                cellToolTip.Show(dgvListView[e.ColumnIndex, e.RowIndex].ToolTipText, dgvListView, dgvListView.PointToClient(Cursor.Position + new Size(0, 20)), cellToolTip.AutoPopDelay);
         }
 
         void cmsHeader_Opening(object sender, System.ComponentModel.CancelEventArgs e)
