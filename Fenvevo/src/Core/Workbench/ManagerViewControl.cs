@@ -17,7 +17,7 @@ namespace Fenvevo.Core.Workbench
     /// </summary>
     internal class ManagerViewControl : UserControl
     {
-        protected DataGridView dgvListView = new DataGridView();
+        protected DataGridView dgvListView = new ListGrid();
         protected ContextMenuStrip cmsHeader = new ContextMenuStrip();
         readonly ToolStrip toolStrip = new ToolStrip();
         readonly ToolStripTextBox txbQuickSearch = new ToolStripTextBox();
@@ -26,6 +26,7 @@ namespace Fenvevo.Core.Workbench
         string viewCriteria = string.Empty;
         string searchCriteria = string.Empty;
         readonly Dictionary<string, DataGridViewColumn> removedColumns = new Dictionary<string, DataGridViewColumn>();
+        readonly ToolTip cellToolTip = new ToolTip();
 
         public ManagerViewControl()
         {
@@ -41,11 +42,14 @@ namespace Fenvevo.Core.Workbench
             dgvListView.CellFormatting += dgvListView_CellFormatting;
             dgvListView.SelectionChanged += delegate { ShowSelectionString(); };
             dgvListView.MouseDown += dgvListView_MouseDown;
+            dgvListView.CellMouseEnter += dgvListView_CellMouseEnter;
+            dgvListView.CellMouseLeave += delegate { cellToolTip.Hide(dgvListView); };
             cmsHeader.Opening += cmsHeader_Opening;
+            // the overflow drop-down closes before the chosen command runs (Mono's stays open over its dialogs)
+            toolStrip.OverflowButton.DropDown.ItemClicked += delegate { toolStrip.OverflowButton.DropDown.Close(); };
             txbQuickSearch.Name = "QuickSearch";
             txbQuickSearch.TextChanged += delegate { ApplyFilter(); };
-            txbQuickSearch.AutoSize = false;
-            txbQuickSearch.Width = 150;
+            txbQuickSearch.TextBox.MinimumSize = new Size(150, 0);
             txbQuickSearch.ToolTipText = "Filter";
             statusStrip.Items.Add(lblSelection);
             statusStrip.SizingGrip = false;
@@ -290,6 +294,24 @@ namespace Fenvevo.Core.Workbench
                 dgvListView.ClearSelection();
                 dgvListView.Rows[hit.RowIndex].Selected = true;
             }
+        }
+
+        /// <summary>A grid that keeps its selection at a right click on a selected row (Mono's selects the clicked row alone).</summary>
+        class ListGrid : DataGridView
+        {
+            protected override void OnMouseDown(MouseEventArgs e)
+            {
+                HitTestInfo hit = HitTest(e.X, e.Y);
+                if (e.Button != MouseButtons.Right || hit.RowIndex < 0 || !Rows[hit.RowIndex].Selected)
+                    base.OnMouseDown(e);
+            }
+        }
+
+        /// <summary>Mono's grid shows a cell's ToolTipText for no cell: it is shown here, below the pointer.</summary>
+        void dgvListView_CellMouseEnter(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.RowIndex >= 0 && e.ColumnIndex >= 0 && dgvListView[e.ColumnIndex, e.RowIndex].ToolTipText != "")
+                cellToolTip.Show(dgvListView[e.ColumnIndex, e.RowIndex].ToolTipText, dgvListView, dgvListView.PointToClient(Cursor.Position + new Size(0, 20)), cellToolTip.AutoPopDelay);
         }
 
         void cmsHeader_Opening(object sender, System.ComponentModel.CancelEventArgs e)
