@@ -132,7 +132,7 @@ namespace Fenvevo.Account.Applications.AccountInfoPollingSettings
         public bool Save()
         {
             // A device id selects single-device mode, and the id list is used only without one.
-            if (deviceId != null)
+            if (!string.IsNullOrEmpty(deviceId))
                 return SaveSingle();
 
             if (deviceIdList != null)
