@@ -88,8 +88,8 @@ namespace Fenvevo.Account.Applications.CounterReport.Data
                     logger.Error("ReportMemoryDB:FillDataSetFromDB from Table: " + e.Message);
                     logger.Error("ReportMemoryDB:FillDataSetFromDB from Table: " + e.StackTrace);
                 }
-                // Rethrowing leaves reportDataSet created but unfilled, so later reads see an
-                // empty table rather than retrying the load.
+                // Rethrowing lets the ReportDataSet getter discard the unfilled dataset, so the
+                // next read retries the load.
                 throw e;
             }
 
@@ -232,7 +232,15 @@ namespace Fenvevo.Account.Applications.CounterReport.Data
                 {
                     reportDataSet = new ReportDataSet();
 
-                    FillDataSetFromDB();
+                    try
+                    {
+                        FillDataSetFromDB();
+                    }
+                    catch
+                    {
+                        reportDataSet = null;
+                        throw;
+                    }
                 }
                 return reportDataSet;
             }
@@ -355,11 +363,14 @@ namespace Fenvevo.Account.Applications.CounterReport.Data
         public static List<ReportSettingsValue> GetReports()
         {
             List<ReportSettingsValue> retVal = new List<ReportSettingsValue>();
-            foreach (DataRow drv in ReportDataSet.Tables["ACC_REPORT_SETTINGS"].Rows)
+            lock (datasetLock)
             {
-                // Each row is looked up again by its id; an empty REPORT_ID gives a null entry in
-                // the list.
-                retVal.Add(ReportMemoryDB.GetReportSettings(drv["REPORT_ID"].ToString()));
+                foreach (DataRow drv in ReportDataSet.Tables["ACC_REPORT_SETTINGS"].Rows)
+                {
+                    // Each row is looked up again by its id; an empty REPORT_ID gives a null entry in
+                    // the list.
+                    retVal.Add(ReportMemoryDB.GetReportSettings(drv["REPORT_ID"].ToString()));
+                }
             }
 
             return retVal;
