@@ -354,7 +354,7 @@ namespace Fenvevo.Account.Applications.CounterReport
 
                 // The status column is always included, at position 1. Account views use the _INT
                 // variant of the column.
-                if (!columns.Contains(statusColumnName))
+                if (columns.Count > 0 && !columns.Contains(statusColumnName))
                 {
                     if (dbConstId == "ACCOUNT_ID")
                         columns.Insert(1, statusColumnName + "_INT");
@@ -522,6 +522,14 @@ namespace Fenvevo.Account.Applications.CounterReport
             catch (Exception ex)
             {
                 if (logger.IsErrorEnabled) logger.Error("ReportHelper.RefreshItems: Caught exception.", ex);
+                if (!IsErrors)
+                    ResultMessage.AppendLine(LocalizeManager.GetLocalized("Failed"));
+                IsErrors = true;
+                foreach (string deviceId in (dbConstId == "DEVICE_ID" ? devices : new List<string>(accountsOnDevices.Keys)))
+                {
+                    if (!deviceErrors.ContainsKey(deviceId))
+                        deviceErrors[deviceId] = ex.Message;
+                }
             }
         }
         /// <summary>
