@@ -1961,9 +1961,9 @@ namespace Fenvevo.Account.Data.AccountInfoData {
 						if (CacheDataSet.HasChanges()) {
 							// Сохраняем данные.
 							SubmitToDB();
-							// This replaces the last per-account notification in gea. Only this
-							// summary event is fired below; the entries collected in
-							// sendOutNotification are not fired here.
+							// This replaces the last per-account notification in gea. The
+							// summary event is fired below together with the entries collected
+							// in sendOutNotification.
 							gea = new GlobalEventArgs(AccountInfoDBConstant.EVENT_ACCOUNTING_DATA_ALL_OPERATIONS);
 						}
 					}
@@ -1972,7 +1972,10 @@ namespace Fenvevo.Account.Data.AccountInfoData {
 					}
 				}
 
-				if (gea != null)
+				foreach (GlobalEventArgs notification in sendOutNotification)
+					EventManagerFactory.GetEventManager().FireAsynchronizedEvent(notification.EventType, null, notification);
+
+				if (gea != null && !sendOutNotification.Contains(gea))
 					EventManagerFactory.GetEventManager().FireAsynchronizedEvent(gea.EventType, null, gea);
 			}
 			catch (Exception err) {
