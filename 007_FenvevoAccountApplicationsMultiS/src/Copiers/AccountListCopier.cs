@@ -1057,6 +1057,16 @@ namespace Fenvevo.Account.Applications.MultiSet.Copiers
                 }
                 catch (Exception ex)
                 {
+                    if (accessHandle != null)
+                    {
+                        accessHandle.AccessLevel.StatusMsg = string.Empty;
+                        DeviceConnection.Instance.ReleaseExclusiveAccess(accessHandle);
+                    }
+                    try
+                    {
+                        accountController.LockSecurity();
+                    }
+                    catch { }
                     CoperUtilites.AddExtendedMessage(sender, deviceID, LocalizeManager.GetLocalized("dateWroteToDevice"), LocalizeManager.GetLocalized("Failed"), ex.Message, ProgressSenderIconList.ic_error, false);
                     sender.Result = false;
                     sender.OpenDetails();
@@ -1079,6 +1089,16 @@ namespace Fenvevo.Account.Applications.MultiSet.Copiers
                     isAccTotalLimit = acv.BalancePattern == balancePatterns.AccountingTotal;
                 else
                 {
+                    if (accessHandle != null)
+                    {
+                        accessHandle.AccessLevel.StatusMsg = string.Empty;
+                        DeviceConnection.Instance.ReleaseExclusiveAccess(accessHandle);
+                    }
+                    try
+                    {
+                        accountController.LockSecurity();
+                    }
+                    catch { }
                     CoperUtilites.AddExtendedMessage(sender, deviceID, LocalizeManager.GetLocalized("dateWroteToDevice"), LocalizeManager.GetLocalized("Failed"), "UNEXPECTED_RESPONSE", ProgressSenderIconList.ic_error, false);
                     sender.Result = false;
                     sender.OpenDetails();
@@ -1528,7 +1548,7 @@ namespace Fenvevo.Account.Applications.MultiSet.Copiers
                 sender.Result = false;
                 return;
             }
-            catch (IOException ex)
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
             {
                 CoperUtilites.WriteErrorLog("MultiSet: AccountListCopier: " + LocalizeManager.GetLocalized("cantCreateFile"));
                 CoperUtilites.WriteErrorLog("MultiSet: AccountListCopier: " + ex.Message);
@@ -1607,7 +1627,7 @@ namespace Fenvevo.Account.Applications.MultiSet.Copiers
                 }
                 sr.Close();
             }
-            catch (IOException ex)
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
             {
                 CoperUtilites.WriteErrorLog("MultiSet: AccountListCopier: " + LocalizeManager.GetLocalized("cantCreateFile"));
                 CoperUtilites.WriteErrorLog("MultiSet: AccountListCopier: " + ex.Message);
@@ -2148,9 +2168,9 @@ namespace Fenvevo.Account.Applications.MultiSet.Copiers
                     return;
                 }
 
+                sender.Result = true;
                 bool isRead = ReadFromCSV(threadData);
                 CoperUtilites.WriteLog("MultiSet: AccountListCopier: Validate end Success");
-                sender.Result = true;
                 // With rejected rows the window is finished with the flag set, so the reported
                 // errors stay on screen. Otherwise it closes.
                 if (isRead)
