@@ -876,6 +876,11 @@ namespace Fenvevo.Account.Applications.MultiSet.Copiers
 
                 CoperUtilites.AddExtendedMessage(sender, deviceID, LocalizeManager.GetLocalized("dateWroteToDevice"), LocalizeManager.GetLocalized("Failed"), LocalizeManager.GetLocalized("UnknownError"), ProgressSenderIconList.Error);
                 isError = true;
+                if (handler != null)
+                {
+                    handler.AccessLevel.StatusMsg = string.Empty;
+                    DeviceConnection.Instance.ReleaseExclusiveAccess(handler);
+                }
                 sender.OpenDetails();
                 sender.Result = false;
                 return;
@@ -1139,7 +1144,7 @@ namespace Fenvevo.Account.Applications.MultiSet.Copiers
                 sender.Result = false;
                 return;
             }
-            catch (IOException ex)
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
             {
                 CoperUtilites.WriteErrorLog("MultiSet: DeviceAccountingSettingsCopier: " + LocalizeManager.GetLocalized("cantCreateFile"));
                 CoperUtilites.WriteErrorLog("MultiSet: DeviceAccountingSettingsCopier: " + ex.Message);
