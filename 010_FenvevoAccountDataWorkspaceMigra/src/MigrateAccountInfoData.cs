@@ -126,8 +126,10 @@ namespace Fenvevo.Account.Data.WorkspaceMigration
                     migrateDatabase.PrepareSQL(
                         "ALTER TABLE ACC_DEVICE ADD MANAGEMENT_TYPE VARCHAR(64);");
                     break;
-                // A 1.4 workspace already has these tables and only lacks the new column. Versions
-                // such as 1.2 or 1.3 get nothing.
+                // A 1.2, 1.3 or 1.4 workspace already has these tables and only lacks the new
+                // column.
+                case "1.2":
+                case "1.3":
                 case "1.4":
                     migrateDatabase.PrepareSQL("ALTER TABLE ACC_DEVICE ADD MANAGEMENT_TYPE VARCHAR(64);");
                     break;
