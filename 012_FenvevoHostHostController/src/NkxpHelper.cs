@@ -502,8 +502,8 @@ namespace Fenvevo.Host.HostController
 													string sItemId		= node.Attributes["id"].Value;
 													string sItemName	= node.Attributes["name"].Value;
 													string sItemValue	= node.Attributes["value"].Value;
-													string sItemConfliction	= node.Attributes["confliction"].Value;
-													string sItemRequirement	= node.Attributes["requirement"].Value;
+													string sItemConfliction	= node.Attributes["confliction"] != null ? node.Attributes["confliction"].Value : null;
+													string sItemRequirement	= node.Attributes["requirement"] != null ? node.Attributes["requirement"].Value : null;
 													
 													DeviceOption deviceOption	= new DeviceOption();
 													deviceOption.ID			= sItemId;
