@@ -105,10 +105,12 @@ namespace Fenvevo.Tests
             Assert.Empty(DiscoveryController.Instance.ScheduledJobs.ScheduledDiscoveryList);
         }
 
-        [Fact]
-        public void CsvImportTakesTheAddressOrElseTheHostNameOfEachRow()
+        [Theory]
+        [InlineData("Host name,IP address")]
+        [InlineData("\"Host name\",\"IP address\"")]
+        public void CsvImportTakesTheAddressOrElseTheHostNameOfEachRow(string header)
         {
-            string csv = "Host name,IP address\n\"PC-ALPHA\",\"127.0.0.1\"\nPC-BETA,300.1.1.1\n,127.0.0.2\nbad_name,\n";
+            string csv = header + "\n\"PC-ALPHA\",\"127.0.0.1\"\nPC-BETA,300.1.1.1\n,127.0.0.2\nbad_name,\n";
             using (DiscoveryWizard wizard = new DiscoveryWizard())
             {
                 DiscoverySelIpAddrControl step = (DiscoverySelIpAddrControl)typeof(DiscoveryWizard)

@@ -232,6 +232,7 @@ namespace Fenvevo.Host.Applications.HostDiscoveryApp.Gui
 			
 			for(int i=0; i<columns.Length; i++)
 			{
+				columns[i] = columns[i].Trim().Trim('"', '\'').Trim();
 				foreach(string col in IP_ADDRESS_COLUMNS)
 				{
 					if(columns[i].Equals(col, StringComparison.InvariantCultureIgnoreCase))
@@ -253,7 +254,7 @@ namespace Fenvevo.Host.Applications.HostDiscoveryApp.Gui
 				string[] myArr = myLine.Split(',');
 				
 				string validIp=null;
-				if(ipPos>=0)
+				if(ipPos>=0 && ipPos<myArr.Length)
 				{
 					validIp = myArr[ipPos];
 					// Strips one quote character from each end, so a field of 'host1' becomes
@@ -284,7 +285,7 @@ namespace Fenvevo.Host.Applications.HostDiscoveryApp.Gui
 				}
 				
 				string validHost=null;
-				if(hostPos>=0)
+				if(hostPos>=0 && hostPos<myArr.Length)
 				{
 					validHost = myArr[hostPos];
 					if(validHost.StartsWith("\"") || validHost.StartsWith("'"))
@@ -340,9 +341,9 @@ namespace Fenvevo.Host.Applications.HostDiscoveryApp.Gui
 				}
 			}
 			
-			// Second pass: each whole trimmed line is tried as a host name. Environment.NewLine is
-			// "\r\n" on Windows, so a text with only "\n" separators forms a single line.
-			string[] lines = text.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+			// Second pass: each whole trimmed line is tried as a host name. Lines may be separated
+			// by "\r\n", "\n" or "\r".
+			string[] lines = text.Split(new[] { "\r\n", "\n", "\r" }, StringSplitOptions.RemoveEmptyEntries);
 			foreach(string s in lines)
 			{
 				if(s!=null)
