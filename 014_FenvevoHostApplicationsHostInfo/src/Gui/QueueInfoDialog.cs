@@ -118,7 +118,7 @@ namespace Fenvevo.Host.Applications.HostInfo.Gui
 			logger.DebugFormat("QueueInfoDialog.HandlePollingResponse(): hostValue.HostName: \"{0}\", hostName: \"{1}\"", host.HostName, hostName);
 
 			// Responses for other hosts are ignored; names are compared without regard to case.
-			if (host.HostName.ToUpper().Equals(hostName.ToUpper()))
+			if (hostName != null && host.HostName.ToUpper().Equals(hostName.ToUpper()))
 			{
 				List<QueueValue> queueList = args["queue-list"] as List<QueueValue>;
 				
