@@ -157,9 +157,11 @@ namespace Fenvevo.Host.Applications.HostInfo
            {
                this.DriverView.SetSelectedItems(this.selectedDriverIds);
            }
-           // Runs even when the restore was skipped. It dereferences DriverView without the null
-           // check made just above.
-           this.DriverView.ShowSelectionString();
+           // Runs even when the restore was skipped, as long as a driver view is set.
+           if (this.DriverView != null)
+           {
+               this.DriverView.ShowSelectionString();
+           }
        }
 
 
@@ -181,7 +183,10 @@ namespace Fenvevo.Host.Applications.HostInfo
            {
                this.HostView.SetSelectedItems(this.selectedHostIds);
            }
-           this.HostView.ShowSelectionString();
+           if (this.HostView != null)
+           {
+               this.HostView.ShowSelectionString();
+           }
        }
 
 
@@ -193,12 +198,15 @@ namespace Fenvevo.Host.Applications.HostInfo
        public void UpdateQueueCallback()
        {
            HostDataManager.Instance.RefreshQueueData();
-           // Unlike the driver and host callbacks, QueueView is not checked for null here.
-           if (this.selectedQueueIds != null && this.selectedQueueIds.Count > 0 && this.selectedQueueIds.Count < 20)
+           // Same 1 to 19 item limit as for drivers.
+           if (this.QueueView != null && this.selectedQueueIds != null && this.selectedQueueIds.Count > 0 && this.selectedQueueIds.Count < 20)
            {
                this.QueueView.SetSelectedItems(this.selectedQueueIds);
            }
-           this.QueueView.ShowSelectionString();
+           if (this.QueueView != null)
+           {
+               this.QueueView.ShowSelectionString();
+           }
        }
 
 
@@ -552,10 +560,13 @@ namespace Fenvevo.Host.Applications.HostInfo
                         param.Password = loginInfo.Password;
                         param.Domain = loginInfo.Domain;
                         param.Session = session;
-                        // GetHostById can return null (GetSelectedHosts checks for it). Here the
-                        // result is dereferenced without a check.
+                        // GetHostById can return null (GetSelectedHosts checks for it). The
+                        // previous address is only set when the host is known.
                         HostValue host = HostDataManager.Instance.GetHostById(hostName);
-                        param.PreviousIPaddress = host.IpAddress; // tag the prev ip present on the system
+                        if (host != null)
+                        {
+                            param.PreviousIPaddress = host.IpAddress; // tag the prev ip present on the system
+                        }
 
                         PollingManager.Instance.StartPolling(param);
 
