@@ -28,7 +28,7 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard
 
         static int ghHook;
         /// <summary>
-        /// A field meant to keep the hook callback alive; neither hook method assigns it.
+        /// A field that keeps the hook callback alive while the hook is installed.
         /// </summary>
         private static HookProc myCallbackDelegate = null;
 
@@ -87,7 +87,8 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard
 
             // Hooks only the calling thread, so the message box must be shown on this same thread
             // after the call.
-            ghHook = SetWindowsHookEx(WH_CBT, new HookProc(CBTProc), System.IntPtr.Zero, AppDomain.GetCurrentThreadId());
+            myCallbackDelegate = new HookProc(CBTProc);
+            ghHook = SetWindowsHookEx(WH_CBT, myCallbackDelegate, System.IntPtr.Zero, AppDomain.GetCurrentThreadId());
 
 
         }
@@ -99,9 +100,8 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard
         /// </summary>
         public static void MsgBoxUnHook()
         {
-            // Installs a second hook with a different callback rather than removing one, and
-            // overwrites ghHook.
-            ghHook = SetWindowsHookEx(WH_CBT, new HookProc(CBTProcdefault), System.IntPtr.Zero, AppDomain.GetCurrentThreadId());
+            // Removes the hook installed by MsgBoxHook.
+            UnhookWindowsHookEx(ghHook);
             
 
         }
