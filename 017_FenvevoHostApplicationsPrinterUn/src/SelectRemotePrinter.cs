@@ -297,7 +297,6 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard
                     {
                         HideLabel hLabel = new HideLabel(this.HideLoading);
                         this.BeginInvoke(hLabel);
-                        lbMsg.Visible = false;
                         for (int i = 0; i < parameters.HostPropertyList.Count; i++)
                         {
 
@@ -314,7 +313,7 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard
                     {
                         // Some hosts are refused but not all. Result 2 makes Load show the
                         // access-denied message and close the dialog.
-                        lbMsg.Visible = false;
+                        this.BeginInvoke(new HideLabel(this.HideLoading));
                         progress.Result = 2;
                         progress.CloseProgress();
                         return;
@@ -446,7 +445,8 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard
             }
             catch (Exception ex)
             {
-
+                logger.Debug("HM Printeruninstallation host view tree exception" + ex.Message);
+                MessageBox.Show(ex.Message, WorkbenchForm.Instance.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
         public delegate void ShowLabel();
@@ -599,6 +599,8 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard
                 
                 // Each host node is found by name, because removed hosts leave the tree and the
                 // list in different positions.
+                this.Invoke(new MethodInvoker(delegate
+                {
                 for (int j = 0; j < parameters.HostPropertyList.Count; j++)
                 {
                     int tnindex = 0;
@@ -710,6 +712,7 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard
 
                     treeViewPrinterDriver.ExpandAll();
                 }
+                }));
             }
             catch (Exception ex)
             {
