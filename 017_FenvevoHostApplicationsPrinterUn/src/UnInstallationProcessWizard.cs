@@ -190,9 +190,8 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard
                 {
                     //Prepare the Tree node
                     TreeNode HostNode = null;
-                    // A repeated host name reuses the first matching node. Nodes[i], which hands
-                    // each host its subtree below, therefore matches host i only while names are
-                    // distinct.
+                    // A repeated host name reuses the first matching node, and each host is handed
+                    // the subtree of its own HostNode below.
                     for (int j = 0; j < treeViewProcess.Nodes.Count; j++)
                     {
                         if (treeViewProcess.Nodes[j].Text == this.parameters.HostPropertyList[i].HostName)
@@ -237,7 +236,7 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard
                     }
 
                     //Create the UnInstallation wizard object and Assign the event and Trigger the Uninstallation process
-                    HVUnInstallThreadClass objthreadEventArg = new HVUnInstallThreadClass(i, this.parameters, treeViewProcess.Nodes[i].Nodes, progressBar, savefilepath);
+                    HVUnInstallThreadClass objthreadEventArg = new HVUnInstallThreadClass(i, this.parameters, HostNode.Nodes, progressBar, savefilepath);
                     objthreadEventArg.CheckThread += new EventHandler(myPrivateEvHandler);
 
                     // One work item per host, with up to 15 running at once. myPrivateEvHandler
@@ -265,7 +264,7 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard
         }
 
         /// <summary>
-        /// Shuts down the thread pool when a node of the Tree view is collapsed.
+        /// Shuts down the thread pool when a node of the Tree view is collapsed after all uninstallations have finished.
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
@@ -273,7 +272,8 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard
         {
             try
             {
-                smartThreadPool.Shutdown();
+                if (threadcount == parameters.HostPropertyList.Count)
+                    smartThreadPool.Shutdown();
             }
             catch (Exception) { }
 
