@@ -154,7 +154,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
                         BaseDVUpgradeDlg parentForm = (BaseDVUpgradeDlg)this.ParentForm;
                         ShowErrorMessage();
 
-                        parentForm.Enabled = false;
+                        parentForm.Invoke(new MethodInvoker(delegate { parentForm.Enabled = false; }));
                         if (((BaseDVUpgradeDlg)this.ParentForm).NextClickExecuted != null)
                         {
                             NextClickEventArgs arg = new NextClickEventArgs();
@@ -163,7 +163,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
                             this.BeginInvoke(del, new object[] { this, arg });
                         }
 
-                        parentForm.Close();
+                        parentForm.BeginInvoke(new MethodInvoker(parentForm.Close));
                         return;
                     }
 
@@ -182,7 +182,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
                             if (false == fInfo.Exists)
                             {
                                 BaseDVUpgradeDlg parentForm = (BaseDVUpgradeDlg)this.ParentForm;
-                                parentForm.Enabled = false;
+                                parentForm.Invoke(new MethodInvoker(delegate { parentForm.Enabled = false; }));
                                 ShowErrorMessage();
 
                                 if (((BaseDVUpgradeDlg)this.ParentForm).NextClickExecuted != null)
@@ -193,7 +193,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
                                     this.BeginInvoke(del, new object[] { this, arg });
                                 }
 
-                                parentForm.Close();
+                                parentForm.BeginInvoke(new MethodInvoker(parentForm.Close));
                                 return;
                             }
                         }
@@ -204,7 +204,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
                             if (false == fInfo.Exists)
                             {
                                 BaseDVUpgradeDlg parentForm = (BaseDVUpgradeDlg)this.ParentForm;
-                                parentForm.Enabled = false;
+                                parentForm.Invoke(new MethodInvoker(delegate { parentForm.Enabled = false; }));
                                 ShowErrorMessage();
 
                                 if (((BaseDVUpgradeDlg)this.ParentForm).NextClickExecuted != null)
@@ -215,7 +215,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
                                     this.BeginInvoke(del, new object[] { this, arg });
                                 }
 
-                                parentForm.Close();
+                                parentForm.BeginInvoke(new MethodInvoker(parentForm.Close));
                                 return;
                             }
                         }
@@ -224,7 +224,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
                         if (drv == null)
                         {
                             BaseDVUpgradeDlg parentForm = (BaseDVUpgradeDlg)this.ParentForm;
-                            parentForm.Enabled = false;
+                            parentForm.Invoke(new MethodInvoker(delegate { parentForm.Enabled = false; }));
                             ShowErrorMessage();
 
                             if (((BaseDVUpgradeDlg)this.ParentForm).NextClickExecuted != null)
@@ -235,7 +235,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
                                 this.BeginInvoke(del, new object[] { this, arg });
                             }
 
-                            parentForm.Close();
+                            parentForm.BeginInvoke(new MethodInvoker(parentForm.Close));
                             return;
                         }
 
@@ -257,6 +257,26 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
             }
             catch (Exception)
             {
+                try
+                {
+                    this.BeginInvoke(new MethodInvoker(delegate
+                    {
+                        // A page already left through Back has no wizard to report to.
+                        if (this.ParentForm == null)
+                            return;
+                        HideLabelToUI();
+
+                        if (((BaseDVUpgradeDlg)this.ParentForm).NextClickExecuted != null)
+                        {
+                            NextClickEventArgs arg = new NextClickEventArgs();
+                            arg.AllowProceed = false;
+                            buttonNextClickExecuted(this, arg);
+                        }
+                    }));
+                }
+                catch (InvalidOperationException)
+                {
+                }
             }
         }
 
