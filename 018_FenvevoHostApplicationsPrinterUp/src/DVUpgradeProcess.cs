@@ -271,10 +271,24 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
                 dialogResult = saveFileDialog1.ShowDialog();
                 if (dialogResult == DialogResult.OK)
                 {
+                    file.Flush();
                     System.IO.FileInfo f = new System.IO.FileInfo(savefilepath);
                     // Copies the temporary log file and overwrites any existing file at the chosen
                     // path.
-                    f.CopyTo(saveFileDialog1.FileName, true);
+                    byte[] data;
+                    using (System.IO.FileStream src = f.Open(System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite))
+                    {
+                        data = new byte[src.Length];
+                        int read = 0;
+                        while (read < data.Length)
+                        {
+                            int n = src.Read(data, read, data.Length - read);
+                            if (n == 0)
+                                break;
+                            read += n;
+                        }
+                    }
+                    System.IO.File.WriteAllBytes(saveFileDialog1.FileName, data);
                 }
             }
         }
@@ -298,8 +312,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
         }
 
         /// <summary>
-        /// The log writer is closed only here, so the saved copy may lack text that is still
-        /// buffered.
+        /// The log writer is closed only here; it is flushed before the log is saved.
         /// </summary>
         private void DVUpgradeProcess_FormClosed(object sender, FormClosedEventArgs e)
         {
