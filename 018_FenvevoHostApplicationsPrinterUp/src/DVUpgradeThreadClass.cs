@@ -47,10 +47,12 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
 		public object PrinterUpgrade(object state)
 		{
 			String message = "";
+			bool completed = false;
 			try
 			{
 				for (int i = 0; i < rootnode.Count; i++)
 				{
+					message = "";
 
 	            	Debug.WriteLine("FENVEVO ---- startedPrinterUpgrade: " + rootnode[i].Text);
 					Debug.WriteLine("FENVEVO ---- PrinterUpgrade count: " + rootnode.Count.ToString());
@@ -75,11 +77,11 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
 									if (parameters.HostPropertyList[hostpropertyindex].Printer_DriverParam[x].Is32BitDriverPresent)
 									{
 										Debug.WriteLine("FENVEVO ---- PrinterUpgrade if drivernode condition : " + parameters.HostPropertyList[hostpropertyindex].Printer_DriverParam[x].DriverName + " --------" + parameters.HostPropertyList[hostpropertyindex].HostName + "--------" + parameters.HostPropertyList[hostpropertyindex].Printer_DriverParam[x].Inf_Filepath);
-										// The 32-bit text replaces message, while the 64-bit text
-										// below is appended to it. When both drivers are present,
+										// The 32-bit text is appended to message, as is the 64-bit
+										// text below. When both drivers are present,
 										// the log line holds both results, 32-bit first, each
 										// ending in "\r\n".
-										message = "\t" + parameters.HostPropertyList[hostpropertyindex].HostName + "\\" + StringResources.x_thirtytwo_bit + "\\" + parameters.HostPropertyList[hostpropertyindex].Printer_DriverParam[x].DriverName;
+										message = message + "\t" + parameters.HostPropertyList[hostpropertyindex].HostName + "\\" + StringResources.x_thirtytwo_bit + "\\" + parameters.HostPropertyList[hostpropertyindex].Printer_DriverParam[x].DriverName;
 										int retVal = puc.DriverInstallation(parameters.HostPropertyList[hostpropertyindex].HostName, parameters.HostPropertyList[hostpropertyindex].Printer_DriverParam[x].DriverName, parameters.HostPropertyList[hostpropertyindex].Printer_DriverParam[x].Inf_Filepath, StringResources.x_thirtytwo_bit, true);
 										Debug.WriteLine("FENVEVO ---- PrinterUpgrade errorcode" + retVal);
 										// sucess message
@@ -241,19 +243,25 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
 						}
 					}
 					// One line is written for every top-level node, even when nothing matched.
-					// message is not reset between nodes, so a node with no match writes the
-					// previous node's text again, and an empty line if nothing has matched yet.
-					file.WriteLine(message);
-					file.Flush();
+					// message is reset for each node, so a node with no match writes an empty line.
+					lock (file)
+					{
+						file.WriteLine(message);
+						file.Flush();
+					}
 				}
 				// Raised on the worker thread after every top-level node has been logged, so
-				// handlers that touch controls must marshal to the UI thread themselves. It is not
+				// handlers that touch controls must marshal to the UI thread themselves. It is also
 				// raised when an exception ends the loop early.
+				completed = true;
 				if (CheckThread != null)
 					CheckThread(this, EventArgs.Empty);
 			}
 			catch (Exception)
 			{
+				if (!completed && CheckThread != null)
+
+					CheckThread(this, EventArgs.Empty);
 			}
 			return null;
 		}
