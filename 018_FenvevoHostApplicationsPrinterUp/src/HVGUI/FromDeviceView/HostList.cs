@@ -167,10 +167,20 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI.FromDeviceView
             {                
 
                 this.Invoke(new AddLabel(this.AddLabelToUI));
-                if (getList.CheckedItems.Count == 0)
+                // The list view is read on the UI thread; only the host checks run on this worker.
+                List<string> checkedHosts = new List<string>();
+                this.Invoke((MethodInvoker)delegate
                 {
-                    lbMsg.Invoke(new AddLabel(HideLabelToUI));
-                    MessageBox.Show(this.ParentForm, Fenvevo.Host.Applications.PrinterUpgradeWizard.StringResource.StringResources.select_a_host, Fenvevo.Core.Workspace.WorkspaceManager.Instance.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    foreach (ListViewItem li in this.getList.CheckedItems)
+                        checkedHosts.Add(li.Text);
+                });
+                if (checkedHosts.Count == 0)
+                {
+                    this.Invoke((MethodInvoker)delegate
+                    {
+                        HideLabelToUI();
+                        MessageBox.Show(this.ParentForm, Fenvevo.Host.Applications.PrinterUpgradeWizard.StringResource.StringResources.select_a_host, Fenvevo.Core.Workspace.WorkspaceManager.Instance.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    });
                     if (((BaseDeviceViewUpgrade)ParentForm).NextClickExecuted != null)
                     {
                         NextClickEventArgs args = new NextClickEventArgs();
@@ -180,15 +190,18 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI.FromDeviceView
                     }
                     return;
                 }
-                foreach (ListViewItem li in this.getList.CheckedItems)
+                foreach (string host in checkedHosts)
                 {
                     try
                     {
-                        if (puc.IsRPCsupported(li.Text) == false)
+                        if (puc.IsRPCsupported(host) == false)
                         {
                             Form fmform = ((BaseDeviceViewUpgrade)ParentForm);
-                            fmform.Enabled = false;
-                            lbMsg.Invoke(new AddLabel(HideLabelToUI));                            
+                            this.Invoke((MethodInvoker)delegate
+                            {
+                                fmform.Enabled = false;
+                                HideLabelToUI();
+                            });
                             this.ShowErrorMessage();
                             if (((BaseDeviceViewUpgrade)ParentForm).NextClickExecuted != null)
                             {
@@ -197,7 +210,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI.FromDeviceView
                                 NextClickExecutedDelegate nec = new NextClickExecutedDelegate(this.buttonNextClickExecuted);
                                 this.BeginInvoke(nec, new object[] { this, args });
                             }
-                            fmform.Close();
+                            fmform.BeginInvoke(new MethodInvoker(fmform.Close));
                             return;
                         }                       
                     }
@@ -206,6 +219,9 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI.FromDeviceView
                     }
                 }
 
+                // The host list is rebuilt from the checked items on the UI thread.
+                this.Invoke((MethodInvoker)delegate
+                {
                 for (int i = 0; i < parameters.HostPropertyList.Count && parameters.HostPropertyList.Count > 0; i++)
                 {
                     Boolean result = false;
@@ -289,6 +305,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI.FromDeviceView
                         }
                     }  
                 }
+                });
                 lbMsg.Invoke(new AddLabel(HideLabelToUI));
                 if (((BaseDeviceViewUpgrade)ParentForm).NextClickExecuted != null)
                 {
@@ -300,6 +317,25 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI.FromDeviceView
             }
             catch (System.Exception )
             {
+                try
+                {
+                    this.BeginInvoke((MethodInvoker)delegate
+                    {
+                        BaseDeviceViewUpgrade wizard = ParentForm as BaseDeviceViewUpgrade;
+                        if (wizard == null)
+                            return;
+                        HideLabelToUI();
+                        if (wizard.NextClickExecuted != null)
+                        {
+                            NextClickEventArgs args = new NextClickEventArgs();
+                            args.AllowProceed = false;
+                            buttonNextClickExecuted(this, args);
+                        }
+                    });
+                }
+                catch (InvalidOperationException)
+                {
+                }
             }
         }
         private void buttonNextClickExecuted(object sender, NextClickEventArgs args)
@@ -461,8 +497,9 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI.FromDeviceView
                     }
                     else
                     {
-                        lbMsg.Visible = false;
+                        this.BeginInvoke(new AddLabel(HideLabelToUI));
                         progress.Result = 2;// some hosts have acess problem
+
                         progress.CloseProgress();
                     }
                 }
