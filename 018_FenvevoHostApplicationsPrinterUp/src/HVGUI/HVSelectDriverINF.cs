@@ -137,10 +137,13 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
                                 lbMsg.Invoke(new AddLabel(HideLabelToUI));
                                 if (parameters.SourceType == SourceType.DeviceView)
                                 {
-                                    ((BaseDeviceViewUpgrade)this.ParentForm).Enabled = false;
                                     string Message = string.Format(StringResources.select_inffile_fo_all_drivers, parameters.HostPropertyList[i].Printer_DriverParam[j].DriverName, StringResources.inffile_32bit);
-                                    MessageBox.Show(this.ParentForm, Message, WorkbenchForm.Instance.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
-                                    ((BaseDeviceViewUpgrade)this.ParentForm).Enabled = true;
+                                    this.Invoke((MethodInvoker)delegate
+                                    {
+                                        ((BaseDeviceViewUpgrade)this.ParentForm).Enabled = false;
+                                        MessageBox.Show(this.ParentForm, Message, WorkbenchForm.Instance.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                                        ((BaseDeviceViewUpgrade)this.ParentForm).Enabled = true;
+                                    });
                                     if (((BaseDeviceViewUpgrade)this.ParentForm).NextClickExecuted != null)
                                     {
                                         NextClickEventArgs args = new NextClickEventArgs();
@@ -154,10 +157,13 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
                                 }
                                 if (parameters.SourceType == SourceType.HostView)
                                 {
-                                    ((BaseHostUpgradeDlg)this.ParentForm).Enabled = false;
                                     string Message = string.Format(StringResources.select_inffile_fo_all_drivers, parameters.HostPropertyList[i].Printer_DriverParam[j].DriverName, StringResources.inffile_32bit);
-                                    MessageBox.Show(this.ParentForm, Message, WorkbenchForm.Instance.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
-                                    (this.ParentForm).Enabled = true;
+                                    this.Invoke((MethodInvoker)delegate
+                                    {
+                                        ((BaseHostUpgradeDlg)this.ParentForm).Enabled = false;
+                                        MessageBox.Show(this.ParentForm, Message, WorkbenchForm.Instance.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                                        (this.ParentForm).Enabled = true;
+                                    });
                                     if (((BaseHostUpgradeDlg)this.ParentForm).NextClickExecuted != null)
                                     {
                                         NextClickEventArgs args = new NextClickEventArgs();
@@ -166,7 +172,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
                                         this.BeginInvoke(startCount, this, args);
 
                                     }
-                                    (this.ParentForm).Focus();
+                                    this.Invoke((MethodInvoker)delegate { (this.ParentForm).Focus(); });
                                 }
 
                                 // The check stops at the first driver that lacks a file, so only
@@ -185,10 +191,13 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
                                 lbMsg.Invoke(new AddLabel(HideLabelToUI));
                                 if (parameters.SourceType == SourceType.DeviceView)
                                 {
-                                    ((BaseDeviceViewUpgrade)this.ParentForm).Enabled = false;
                                     string Message = string.Format(StringResources.select_inffile_fo_all_drivers, parameters.HostPropertyList[i].Printer_DriverParam[j].DriverName, StringResources.inffile_64bit);
-                                    MessageBox.Show(this.ParentForm, Message, WorkbenchForm.Instance.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
-                                    ((BaseDeviceViewUpgrade)this.ParentForm).Enabled = true;
+                                    this.Invoke((MethodInvoker)delegate
+                                    {
+                                        ((BaseDeviceViewUpgrade)this.ParentForm).Enabled = false;
+                                        MessageBox.Show(this.ParentForm, Message, WorkbenchForm.Instance.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                                        ((BaseDeviceViewUpgrade)this.ParentForm).Enabled = true;
+                                    });
                                     if (((BaseDeviceViewUpgrade)this.ParentForm).NextClickExecuted != null)
                                     {
                                         NextClickEventArgs args = new NextClickEventArgs();
@@ -201,10 +210,13 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
                                 }
                                 if (parameters.SourceType == SourceType.HostView)
                                 {
-                                    ((BaseHostUpgradeDlg)this.ParentForm).Enabled = false;
                                     string Message = string.Format(StringResources.select_inffile_fo_all_drivers, parameters.HostPropertyList[i].Printer_DriverParam[j].DriverName, StringResources.inffile_64bit);
-                                    MessageBox.Show(this.ParentForm, Message, WorkbenchForm.Instance.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
-                                    (this.ParentForm).Enabled = true;
+                                    this.Invoke((MethodInvoker)delegate
+                                    {
+                                        ((BaseHostUpgradeDlg)this.ParentForm).Enabled = false;
+                                        MessageBox.Show(this.ParentForm, Message, WorkbenchForm.Instance.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                                        (this.ParentForm).Enabled = true;
+                                    });
                                     if (((BaseHostUpgradeDlg)this.ParentForm).NextClickExecuted != null)
                                     {
                                         NextClickEventArgs args = new NextClickEventArgs();
@@ -252,15 +264,33 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
             }
             catch (NullReferenceException ex)
             {
-                // Exceptions are only logged. NextClickExecuted is then not called, so the wizard
-                // receives no allow or deny result for this click.
+                // Exceptions are logged and the wait label is hidden. NextClickExecuted is then not
+                // called, so the wizard receives no allow or deny result for this click.
                 logger.Debug("HM priterupgrade from host view inf file selection exception" + ex.Message);
+                HideLabelAfterFailure();
             }
             catch (Exception ex)
             {
                 logger.Debug("HM priterupgrade from host view inf file selection exception2" + ex.Message);
+                HideLabelAfterFailure();
             }
         }
+
+        /// <summary>
+        /// Hides the wait label after a failed check, unless the page was left (Back) or closed
+        /// meanwhile.
+        /// </summary>
+        private void HideLabelAfterFailure()
+        {
+            try
+            {
+                lbMsg.BeginInvoke((MethodInvoker)delegate { if (this.ParentForm != null) HideLabelToUI(); });
+            }
+            catch (InvalidOperationException)
+            {
+            }
+        }
+
 
         /// <summary>
         /// Called where next button is clicked
@@ -531,6 +561,19 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
         }
 
 
+        private int HostNodeIndex(int hostIndex)
+        {
+            int index = 0;
+            for (int i = 0; i < hostIndex; i++)
+            {
+                if (parameters.HostPropertyList[i].Printer_DriverParam != null && parameters.HostPropertyList[i].Printer_DriverParam.Count != 0)
+                {
+                    index++;
+                }
+            }
+            return index;
+        }
+
         /// <summary>
         /// It will help to Know the file type like 64bit or 32 bit
         /// </summary>
@@ -558,6 +601,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
 
                 for (int itrh = 0; itrh < parameters.HostPropertyList.Count; itrh++)
                 {
+                    int itrn = HostNodeIndex(itrh);
 
                     for (int itrhd = 0; itrhd < parameters.HostPropertyList[itrh].Printer_DriverParam.Count; itrhd++)
                     {
@@ -685,12 +729,12 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
                                 {
                                     // With no bitness children yet, both bit types are added and
                                     // the 32-bit file goes under index 0, the 32-bit node.
-                                    if (treeView_driverlist.Nodes[itrh].Nodes[itrhd].Nodes.Count == 0)
+                                    if (treeView_driverlist.Nodes[itrn].Nodes[itrhd].Nodes.Count == 0)
                                     {
                                         logger.Debug("PrinterUpgrade HV INF file selecteion place 4 32 present=--count 0");
-                                        treeView_driverlist.Nodes[itrh].Nodes[itrhd].Nodes.Add(StringResources.x_thirtytwo_bit);
-                                        treeView_driverlist.Nodes[itrh].Nodes[itrhd].Nodes.Add(StringResources.x_sixtyfour_bit);
-                                        treeView_driverlist.Nodes[itrh].Nodes[itrhd].Nodes[0].Nodes.Add(parameters.HostPropertyList[itrh].Printer_DriverParam[itrhd].Inf_Filepath);
+                                        treeView_driverlist.Nodes[itrn].Nodes[itrhd].Nodes.Add(StringResources.x_thirtytwo_bit);
+                                        treeView_driverlist.Nodes[itrn].Nodes[itrhd].Nodes.Add(StringResources.x_sixtyfour_bit);
+                                        treeView_driverlist.Nodes[itrn].Nodes[itrhd].Nodes[0].Nodes.Add(parameters.HostPropertyList[itrh].Printer_DriverParam[itrhd].Inf_Filepath);
                                     }
                                     else
                                     {
@@ -708,12 +752,12 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
                                 {
                                     // Here the 64-bit node is added first so that index 0 is the
                                     // 64-bit node that receives the file.
-                                    if (treeView_driverlist.Nodes[itrh].Nodes[itrhd].Nodes.Count == 0)
+                                    if (treeView_driverlist.Nodes[itrn].Nodes[itrhd].Nodes.Count == 0)
                                     {
                                         logger.Debug("PrinterUpgrade HV INF file selecteion place 2 64 present--c0unt 0");
-                                        treeView_driverlist.Nodes[itrh].Nodes[itrhd].Nodes.Add(StringResources.x_sixtyfour_bit);
-                                        treeView_driverlist.Nodes[itrh].Nodes[itrhd].Nodes.Add(StringResources.x_thirtytwo_bit);
-                                        treeView_driverlist.Nodes[itrh].Nodes[itrhd].Nodes[0].Nodes.Add(parameters.HostPropertyList[itrh].Printer_DriverParam[itrhd].Inf_Filepath64);
+                                        treeView_driverlist.Nodes[itrn].Nodes[itrhd].Nodes.Add(StringResources.x_sixtyfour_bit);
+                                        treeView_driverlist.Nodes[itrn].Nodes[itrhd].Nodes.Add(StringResources.x_thirtytwo_bit);
+                                        treeView_driverlist.Nodes[itrn].Nodes[itrhd].Nodes[0].Nodes.Add(parameters.HostPropertyList[itrh].Printer_DriverParam[itrhd].Inf_Filepath64);
                                     }
                                     else
                                     {
@@ -730,10 +774,10 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
                             {
                                 if (flag == true)
                                 {
-                                    if (treeView_driverlist.Nodes[itrh].Nodes[itrhd].Nodes.Count == 0)
+                                    if (treeView_driverlist.Nodes[itrn].Nodes[itrhd].Nodes.Count == 0)
                                     {
-                                        treeView_driverlist.Nodes[itrh].Nodes[itrhd].Nodes.Add(StringResources.x_thirtytwo_bit);
-                                        treeView_driverlist.Nodes[itrh].Nodes[itrhd].Nodes[0].Nodes.Add(parameters.HostPropertyList[itrh].Printer_DriverParam[itrhd].Inf_Filepath);
+                                        treeView_driverlist.Nodes[itrn].Nodes[itrhd].Nodes.Add(StringResources.x_thirtytwo_bit);
+                                        treeView_driverlist.Nodes[itrn].Nodes[itrhd].Nodes[0].Nodes.Add(parameters.HostPropertyList[itrh].Printer_DriverParam[itrhd].Inf_Filepath);
                                     }
                                     else
                                     {
@@ -750,10 +794,10 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
                         {
                             if (flag64 == true)
                             {
-                                if (treeView_driverlist.Nodes[itrh].Nodes[itrhd].Nodes.Count == 0)
+                                if (treeView_driverlist.Nodes[itrn].Nodes[itrhd].Nodes.Count == 0)
                                 {
-                                    treeView_driverlist.Nodes[itrh].Nodes[itrhd].Nodes.Add(StringResources.x_sixtyfour_bit);
-                                    treeView_driverlist.Nodes[itrh].Nodes[itrhd].Nodes[0].Nodes.Add(parameters.HostPropertyList[itrh].Printer_DriverParam[itrhd].Inf_Filepath64);
+                                    treeView_driverlist.Nodes[itrn].Nodes[itrhd].Nodes.Add(StringResources.x_sixtyfour_bit);
+                                    treeView_driverlist.Nodes[itrn].Nodes[itrhd].Nodes[0].Nodes.Add(parameters.HostPropertyList[itrh].Printer_DriverParam[itrhd].Inf_Filepath64);
                                 }
                                 else
                                 {
@@ -767,7 +811,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
 
                         if (cond1 == false)
                         {
-                            if (treeView_driverlist.Nodes[itrh].Nodes[itrhd].Text.Contains(StringResources.inf_selected))
+                            if (treeView_driverlist.Nodes[itrn].Nodes[itrhd].Text.Contains(StringResources.inf_selected))
                             {
                             }
                         }
