@@ -45,9 +45,10 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
         /// </summary>
         public object PrinterUpgrade(object state)
         {
+            String str = "";
+            bool completed = false;
             try
             {
-                String str = "";
                 for (int index = 0; index < rootnode.Count; index++)
                 {
                     System.Diagnostics.Debug.WriteLine("FENVEVO ---- PrinterUpgrade: " + rootnode[index].Text);
@@ -235,8 +236,12 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
                 // The whole summary is written once, after all drivers are processed, and flushed
                 // at once so other writers to the shared stream see it. If nothing matched, an
                 // empty line is written.
-                file.WriteLine(str);
-                file.Flush();
+                lock (file)
+                {
+                    file.WriteLine(str);
+                    file.Flush();
+                }
+                completed = true;
                 // Completion is raised on this worker thread, not the UI thread, so handlers that
                 // touch controls must marshal the call themselves.
                 if (CheckThread != null)
@@ -246,6 +251,31 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
             }
             catch (System.Exception)
             {
+                if (!completed)
+                {
+                    try
+                    {
+                        lock (file)
+                        {
+                            file.WriteLine(str);
+                            file.Flush();
+                        }
+                    }
+
+                    catch (System.Exception)
+                    {
+                    }
+                    try
+                    {
+                        if (CheckThread != null)
+                        {
+                            CheckThread(this, EventArgs.Empty);
+                        }
+                    }
+                    catch (System.Exception)
+                    {
+                    }
+                }
                 
             }
             return null;
