@@ -109,6 +109,8 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
 					}
 					if (!flag)
 					{
+						this.Invoke((MethodInvoker)delegate
+						{
 						lbMsg.Invoke(new AddLabel(HideLabelToUI));
 						System.Windows.Forms.Control.ControlCollection ctrlControlCollection1 = this.ParentForm.Controls;
 						ctrlControlCollection1["buttonNext"].Enabled = false;
@@ -129,8 +131,8 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
 									Discovery.AllowProceed = false;
 								}
 								NextClickExecutedDelegate nextClickExecutedDelegate = new NextClickExecutedDelegate(buttonNextClickExecuted);
-								// BeginInvoke queues the callback on the UI thread and does not
-								// wait for it, so this worker thread returns straight away.
+								// BeginInvoke queues the callback behind this block, which runs
+								// on the UI thread; it runs once the block has ended.
 								this.BeginInvoke(nextClickExecutedDelegate, this, Discovery);
 							}
 						}
@@ -152,6 +154,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
 							}
 							parent.Focus();
 						}
+						});
 						return;
 					}
 
@@ -169,7 +172,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
 						if (parameters.SourceType == SourceType.DeviceView)
 						{
 							Form parent = (BaseDeviceViewUpgrade)this.ParentForm;
-							parent.Enabled = false;
+							this.Invoke((MethodInvoker)delegate { parent.Enabled = false; });
 							
 							ShowErrorMessage();
 							if (((BaseDeviceViewUpgrade)this.ParentForm).NextClickExecuted != null)
@@ -183,12 +186,12 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
 
 							}
 							Form Refresh = (BaseDeviceViewUpgrade)this.ParentForm;
-							Refresh.Close();
+							this.Invoke((MethodInvoker)delegate { Refresh.Close(); });
 						}
 						else if (parameters.SourceType == SourceType.HostView)
 						{
 							Form parent = (BaseHostUpgradeDlg)this.ParentForm;
-							parent.Enabled = false;
+							this.Invoke((MethodInvoker)delegate { parent.Enabled = false; });
 							ShowErrorMessage();
 							if (((BaseHostUpgradeDlg)this.ParentForm).NextClickExecuted != null)
 							{
@@ -200,7 +203,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
 							
 							}
 							Form Refresh = (BaseHostUpgradeDlg)this.ParentForm;
-							Refresh.Close();
+							this.Invoke((MethodInvoker)delegate { Refresh.Close(); });
 
 						}
 						return;
@@ -215,7 +218,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
 					if (parameters.SourceType == SourceType.DeviceView)
 					{
 						Form parent = (BaseDeviceViewUpgrade)this.ParentForm;
-						parent.Enabled = false;
+						this.Invoke((MethodInvoker)delegate { parent.Enabled = false; });
 						ShowNotSupportedErrorMessage();
 						if (((BaseDeviceViewUpgrade)this.ParentForm).NextClickExecuted != null)
 						{
@@ -228,14 +231,14 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
 						}
 
 						Form Refresh = (BaseDeviceViewUpgrade)this.ParentForm;
-						Refresh.Close();
+						this.Invoke((MethodInvoker)delegate { Refresh.Close(); });
 						return;
 
 					}
 					else if (parameters.SourceType == SourceType.HostView)
 					{
 						Form parent = (BaseHostUpgradeDlg)this.ParentForm;
-						parent.Enabled = false;
+						this.Invoke((MethodInvoker)delegate { parent.Enabled = false; });
 						ShowNotSupportedErrorMessage();
 						if (((BaseHostUpgradeDlg)this.ParentForm).NextClickExecuted != null)
 						{
@@ -245,7 +248,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
 							this.BeginInvoke(nextClickExecutedDelegate, this, Discovery);
 						}
 						Form Refresh = (BaseHostUpgradeDlg)this.ParentForm;
-						Refresh.Close();
+						this.Invoke((MethodInvoker)delegate { Refresh.Close(); });
 						return;
 
 
@@ -284,10 +287,13 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
 			}
 			catch (NullReferenceException)
 			{
-
+				if (!this.IsDisposed && this.IsHandleCreated)
+					this.BeginInvoke((MethodInvoker)delegate { if (this.ParentForm != null) { HideLabelToUI(); ShowErrorMessage(); } });
 			}
 			catch (Exception)
 			{
+				if (!this.IsDisposed && this.IsHandleCreated)
+					this.BeginInvoke((MethodInvoker)delegate { if (this.ParentForm != null) { HideLabelToUI(); ShowErrorMessage(); } });
 
 			}
 			
@@ -857,6 +863,8 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
 			try
 			{
 				this.Invoke(new InvokeProgressDelegate(DisplayTree));
+				this.Invoke((MethodInvoker)delegate
+				{
 				for (int host = 0; host < treeView_upgrade.Nodes.Count; host++)
 				{
 					if (treeView_upgrade.Nodes[host].Text == parameters.HostPropertyList[host].HostName)
@@ -903,6 +911,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
 					}
 				}
 				treeView_upgrade.ExpandAll();
+				});
 				if (this.InvokeRequired)
 				{
 					this.BeginInvoke(new ShowLabel(HideLoading));
@@ -956,6 +965,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
 
 
 							}
+							drivercount = CountCheckedDrivers();
 							if (drivercount <= 0)
 								ctrlControlCollection["buttonNext"].Enabled = false;
 						}
@@ -1000,6 +1010,24 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
 				ctrlControlCollection["buttonNext"].Enabled = false;
 			else
 				ctrlControlCollection["buttonNext"].Enabled = true;
+		}
+		private int CountCheckedDrivers()
+		{
+			int count = 0;
+			foreach (TreeNode hostNode in treeView_upgrade.Nodes)
+			{
+				foreach (TreeNode driverNode in hostNode.Nodes)
+				{
+					if (driverNode.Checked)
+						count++;
+					foreach (TreeNode child in driverNode.Nodes)
+					{
+						if (child.Checked)
+							count++;
+					}
+				}
+			}
+			return count;
 		}
 		protected override void Dispose(bool disposing)
 		{
