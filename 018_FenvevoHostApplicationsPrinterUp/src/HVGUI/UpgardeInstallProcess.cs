@@ -289,6 +289,9 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
                 dr = saveLogFIleDialog.ShowDialog();
                 if (dr == DialogResult.OK)
                 {
+                    // Every host has finished, so the log is complete; closing it flushes the
+                    // buffer and releases the file for the copy.
+                    file.Close();
                     FileInfo fileinfo = new FileInfo(savefilepath);
                     // Copies the temp log over any existing file of the chosen name.
                     fileinfo.CopyTo(saveLogFIleDialog.FileName, true);
