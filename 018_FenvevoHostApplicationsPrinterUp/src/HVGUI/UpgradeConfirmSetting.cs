@@ -157,7 +157,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
                         if(parameters.SourceType == SourceType.DeviceView)
                         {
                             BaseDeviceViewUpgrade parentForm = (BaseDeviceViewUpgrade)this.ParentForm;
-                            parentForm.Enabled = false;
+                            this.Invoke((MethodInvoker)delegate { parentForm.Enabled = false; });
                             ShowErrorMessage();
 
                             if (((BaseDeviceViewUpgrade)this.ParentForm).NextClickExecuted != null)
@@ -166,17 +166,17 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
                                 arg.AllowProceed = false;
                                 NextClickExecutedDelegate del = new NextClickExecutedDelegate(this.buttonNextClickExecuted);
                                 // BeginInvoke queues the report on the UI thread instead of
-                                // waiting for it, so it may run after the Close on the next line.
+                                // waiting for it; it runs before the Close queued on the next line.
                                 this.BeginInvoke(del, new object[] { this, arg });
                             }
 
-                            parentForm.Close();
+                            this.Invoke((MethodInvoker)delegate { parentForm.Close(); });
                         }
 
                         if(parameters.SourceType == SourceType.HostView)
                         {
                             BaseHostUpgradeDlg parentForm = (BaseHostUpgradeDlg)this.ParentForm;
-                            parentForm.Enabled = false;
+                            this.Invoke((MethodInvoker)delegate { parentForm.Enabled = false; });
                             ShowErrorMessage();
 
                             if (((BaseHostUpgradeDlg)this.ParentForm).NextClickExecuted != null)
@@ -187,7 +187,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
                                 this.BeginInvoke(del, new object[] { this, arg });
                             }
 
-                            parentForm.Close();
+                            this.Invoke((MethodInvoker)delegate { parentForm.Close(); });
                         }
                         // Stops at the first failing host; later hosts in the list are never
                         // checked.
@@ -213,7 +213,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
                                 if (parameters.SourceType == SourceType.DeviceView)
                                 {
                                     BaseDeviceViewUpgrade parentForm = (BaseDeviceViewUpgrade)this.ParentForm;
-                                    parentForm.Enabled = false;
+                                    this.Invoke((MethodInvoker)delegate { parentForm.Enabled = false; });
                                     ShowErrorMessage();
 
                                     if (((BaseDeviceViewUpgrade)this.ParentForm).NextClickExecuted != null)
@@ -224,13 +224,13 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
                                         this.BeginInvoke(del, new object[] { this, arg });
                                     }
 
-                                    parentForm.Close();
+                                    this.Invoke((MethodInvoker)delegate { parentForm.Close(); });
 
                                 }
                                 if (parameters.SourceType == SourceType.HostView)
                                 {
                                     BaseHostUpgradeDlg parentForm = (BaseHostUpgradeDlg)this.ParentForm;
-                                    parentForm.Enabled = false;
+                                    this.Invoke((MethodInvoker)delegate { parentForm.Enabled = false; });
                                     ShowErrorMessage();
 
                                     if (((BaseHostUpgradeDlg)this.ParentForm).NextClickExecuted != null)
@@ -241,7 +241,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
                                         this.BeginInvoke(del, new object[] { this, arg });
                                     }
 
-                                    parentForm.Close();
+                                    this.Invoke((MethodInvoker)delegate { parentForm.Close(); });
                                 }
                                 return;
                             }
@@ -256,7 +256,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
                                 if (parameters.SourceType == SourceType.DeviceView)
                                 {
                                     BaseDeviceViewUpgrade parentForm = (BaseDeviceViewUpgrade)this.ParentForm;
-                                    parentForm.Enabled = false;
+                                    this.Invoke((MethodInvoker)delegate { parentForm.Enabled = false; });
                                     ShowErrorMessage();
 
                                     if (((BaseDeviceViewUpgrade)this.ParentForm).NextClickExecuted != null)
@@ -267,13 +267,13 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
                                         this.BeginInvoke(del, new object[] { this, arg });
                                     }
 
-                                    parentForm.Close();
+                                    this.Invoke((MethodInvoker)delegate { parentForm.Close(); });
 
                                 }
                                 if (parameters.SourceType == SourceType.HostView)
                                 {
                                     BaseHostUpgradeDlg parentForm = (BaseHostUpgradeDlg)this.ParentForm;
-                                    parentForm.Enabled = false;
+                                    this.Invoke((MethodInvoker)delegate { parentForm.Enabled = false; });
                                     ShowErrorMessage();
 
                                     if (((BaseHostUpgradeDlg)this.ParentForm).NextClickExecuted != null)
@@ -284,7 +284,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
                                         this.BeginInvoke(del, new object[] { this, arg });
                                     }
 
-                                    parentForm.Close();
+                                    this.Invoke((MethodInvoker)delegate { parentForm.Close(); });
                                 }
                                 return;
                             }
@@ -297,7 +297,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
                             if (parameters.SourceType == SourceType.DeviceView)
                             {
                                 BaseDeviceViewUpgrade parentForm = (BaseDeviceViewUpgrade)this.ParentForm;
-                                parentForm.Enabled = false;
+                                this.Invoke((MethodInvoker)delegate { parentForm.Enabled = false; });
                                 ShowErrorMessage();
 
                                 if (((BaseDeviceViewUpgrade)this.ParentForm).NextClickExecuted != null)
@@ -308,14 +308,14 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
                                     this.BeginInvoke(del, new object[] { this, arg });
                                 }
 
-                                parentForm.Close();
+                                this.Invoke((MethodInvoker)delegate { parentForm.Close(); });
                    
                             }
 
                             if (parameters.SourceType == SourceType.HostView)
                             {
                                 BaseHostUpgradeDlg parentForm = (BaseHostUpgradeDlg)this.ParentForm;
-                                parentForm.Enabled = false;
+                                this.Invoke((MethodInvoker)delegate { parentForm.Enabled = false; });
                                 ShowErrorMessage();
 
                                 if (((BaseHostUpgradeDlg)this.ParentForm).NextClickExecuted != null)
@@ -326,7 +326,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
                                     this.BeginInvoke(del, new object[] { this, arg });
                                 }
 
-                                parentForm.Close();
+                                this.Invoke((MethodInvoker)delegate { parentForm.Close(); });
                             }
                             return;
                         }
@@ -361,9 +361,31 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
             }
             catch (NullReferenceException)
             {
+                ReportCheckFailure();
             }
             catch (Exception)
             {
+                ReportCheckFailure();
+            }
+        }
+
+        /// <summary>
+        /// Hides the label and reports a failed check to the wizard, on the UI thread.
+        /// </summary>
+        private void ReportCheckFailure()
+        {
+            Form parentForm = this.ParentForm;
+            if (parentForm == null || this.IsDisposed || !this.IsHandleCreated)
+            {
+                return;
+            }
+            this.BeginInvoke(new AddLabel(this.HideLabelToUI));
+            if ((parentForm is BaseDeviceViewUpgrade && ((BaseDeviceViewUpgrade)parentForm).NextClickExecuted != null)
+                || (parentForm is BaseHostUpgradeDlg && ((BaseHostUpgradeDlg)parentForm).NextClickExecuted != null))
+            {
+                NextClickEventArgs arg = new NextClickEventArgs();
+                arg.AllowProceed = false;
+                this.BeginInvoke(new NextClickExecutedDelegate(this.buttonNextClickExecuted), new object[] { this, arg });
             }
         }
 
