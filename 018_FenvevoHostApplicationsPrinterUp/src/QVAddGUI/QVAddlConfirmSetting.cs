@@ -45,8 +45,8 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVAddGUI
         }
 
         /// <summary>
-        /// Runs on the UI thread because it is only queued with BeginInvoke. ParentForm must be a
-        /// BaseQVAddlDlg, or the cast throws.
+        /// Runs on the UI thread: it is called only from delegates run by Invoke or BeginInvoke.
+        /// ParentForm must be a BaseQVAddlDlg, or the cast throws.
         /// </summary>
         private void buttonNextClickExecuted(object sender, NextClickEventArgs e)
         {
@@ -73,8 +73,8 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVAddGUI
         //QV
         private void buttonNextExecute()
         {
-            // Runs on a worker thread. An exception ends the check without any result being sent
-            // to the parent.
+            // Runs on a worker thread. An exception ends the check and sends the parent a result
+            // that does not allow proceeding.
             try
             {
 
@@ -88,20 +88,23 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVAddGUI
                     // and their drivers are never examined.
                     if (puc.IsRPCsupported(parameters.HostPropertyList[i].HostName) == false)
                     {
-                        BaseQVAddlDlg frm = (BaseQVAddlDlg)ParentForm;
-
-                        lbMsg.Invoke(new AddLabel(HideLabelToUI));
-                        frm.Enabled = false;
-                        ShowErrorMessage();
-                        // A result with AllowProceed false tells the parent not to go on.
-                        if (((BaseQVAddlDlg)ParentForm).NextClickExecuted != null)
+                        this.Invoke(new MethodInvoker(delegate()
                         {
-                            NextClickEventArgs args = new NextClickEventArgs();
-                            args.AllowProceed = false;
-                            NextClickExecutedDelegate ncded = new NextClickExecutedDelegate(buttonNextClickExecuted);
-                            this.BeginInvoke(ncded, new object[] { this, args });
-                        }
-                        frm.Close();
+                            BaseQVAddlDlg frm = (BaseQVAddlDlg)ParentForm;
+
+                            lbMsg.Invoke(new AddLabel(HideLabelToUI));
+                            frm.Enabled = false;
+                            ShowErrorMessage();
+                            // A result with AllowProceed false tells the parent not to go on.
+                            if (((BaseQVAddlDlg)ParentForm).NextClickExecuted != null)
+                            {
+                                NextClickEventArgs args = new NextClickEventArgs();
+                                args.AllowProceed = false;
+                                NextClickExecutedDelegate ncded = new NextClickExecutedDelegate(buttonNextClickExecuted);
+                                ncded(this, args);
+                            }
+                            frm.Close();
+                        }));
 
                         return;
                     }
@@ -112,20 +115,22 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVAddGUI
                         FileInfo infFileName = new FileInfo(parameters.HostPropertyList[i].Printer_DriverParam[j].Inf_Filepath);
                         if (infFileName.Exists == false)
                         {
-
-                            lbMsg.Invoke(new AddLabel(HideLabelToUI));
-                            BaseQVAddlDlg frm = (BaseQVAddlDlg)ParentForm;
-
-                            frm.Enabled = false;
-                            ShowErrorMessage();
-                            if (((BaseQVAddlDlg)ParentForm).NextClickExecuted != null)
+                            this.Invoke(new MethodInvoker(delegate()
                             {
-                                NextClickEventArgs args = new NextClickEventArgs();
-                                args.AllowProceed = false;
-                                NextClickExecutedDelegate ncded = new NextClickExecutedDelegate(buttonNextClickExecuted);
-                                this.BeginInvoke(ncded, new object[] { this, args });
-                            }
-                            frm.Close();
+                                lbMsg.Invoke(new AddLabel(HideLabelToUI));
+                                BaseQVAddlDlg frm = (BaseQVAddlDlg)ParentForm;
+
+                                frm.Enabled = false;
+                                ShowErrorMessage();
+                                if (((BaseQVAddlDlg)ParentForm).NextClickExecuted != null)
+                                {
+                                    NextClickEventArgs args = new NextClickEventArgs();
+                                    args.AllowProceed = false;
+                                    NextClickExecutedDelegate ncded = new NextClickExecutedDelegate(buttonNextClickExecuted);
+                                    ncded(this, args);
+                                }
+                                frm.Close();
+                            }));
                             return;
                         }
 
@@ -144,7 +149,26 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVAddGUI
             }
             catch (Exception)
             {
+                try
+                {
+                    this.BeginInvoke(new MethodInvoker(delegate()
+                    {
+                        // A page already left through Back has no wizard to report to.
+                        if (ParentForm == null)
+                            return;
+                        HideLabelToUI();
+                        if (((BaseQVAddlDlg)ParentForm).NextClickExecuted != null)
 
+                        {
+                            NextClickEventArgs args = new NextClickEventArgs();
+                            args.AllowProceed = false;
+                            buttonNextClickExecuted(this, args);
+                        }
+                    }));
+                }
+                catch (InvalidOperationException)
+                {
+                }
             }
 
 
