@@ -296,7 +296,12 @@ internal class QVAddlProcess : Form
 		dialogResult = saveFileDialog.ShowDialog();
 		if (dialogResult == DialogResult.OK)
 		{
-			new FileInfo(savefilepath).CopyTo(saveFileDialog.FileName, overwrite: true);
+			file.Flush();
+			using (FileStream source = new FileStream(savefilepath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+			using (FileStream target = new FileStream(saveFileDialog.FileName, FileMode.Create, FileAccess.Write))
+			{
+				source.CopyTo(target);
+			}
 		}
 	}
 
