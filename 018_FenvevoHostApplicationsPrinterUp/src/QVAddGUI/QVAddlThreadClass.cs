@@ -108,8 +108,9 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVAddGUI
         public object PrinterAddl(object state)
         {
 
-            // Any exception ends the loop silently, so CheckThread is not raised and the form's
-            // finished count never reaches the host count.
+            // Any exception ends the loop silently; CheckThread is still raised so the form's
+            // finished count reaches the host count.
+            bool reported = false;
             try
             {
                 string strTxt = "";
@@ -216,22 +217,30 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVAddGUI
                             }
                         }
                     }
-                    // The writer is shared by all workers and written without a lock; Flush keeps
+                    // The writer is shared by all workers, so writes are serialized on it; Flush keeps
                     // the temp file current for export.
-                    file.WriteLine(strTxt);
-                    file.Flush();
+                    lock (file)
+                    {
+                        file.WriteLine(strTxt);
+                        file.Flush();
+                    }
                 }
 
                 // Raised once after every driver of this host has been handled, so the form can
                 // count finished hosts.
                 if (CheckThread != null)
                 {
+                    reported = true;
                     CheckThread(this, EventArgs.Empty);
                 }
             }
             catch (Exception ex)
             {
+                if (!reported && CheckThread != null)
 
+                {
+                    CheckThread(this, EventArgs.Empty);
+                }
             }
 
             return null;
