@@ -76,10 +76,13 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVAddGUI
                                 // Disabling the parent around the modal box keeps the wizard from
                                 // taking input while the worker thread waits on the message.
                                 Form frm = (QVAddGUI.BaseQVAddlDlg)this.ParentForm;
-                                frm.Enabled = false;
                                 String str = String.Format(StringResources.select_inffile_fo_all_drivers, parameters.HostPropertyList[i].Printer_DriverParam[j].DriverName, StringResources.inffile_64bit);
-                                MessageBox.Show(frm, str, StringResources.add_driver_install_msg_title);
-                                frm.Enabled = true;
+                                this.Invoke((MethodInvoker)delegate
+                                {
+                                    frm.Enabled = false;
+                                    MessageBox.Show(frm, str, StringResources.add_driver_install_msg_title);
+                                    frm.Enabled = true;
+                                });
                                 if (((BaseQVAddlDlg)this.ParentForm).NextClickExecuted != null)
                                 {
                                     NextClickEventArgs ncArgs = new NextClickEventArgs();
@@ -96,10 +99,13 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVAddGUI
                             {
                                 lbMsg.Invoke(new HideLabel(HideLabelToUI));
                                 Form frm = (QVAddGUI.BaseQVAddlDlg)this.ParentForm;
-                                frm.Enabled = false;
                                 String str = String.Format(StringResources.select_inffile_fo_all_drivers, parameters.HostPropertyList[i].Printer_DriverParam[j].DriverName, StringResources.inffile_32bit);
-                                MessageBox.Show(frm, str, StringResources.add_driver_install_msg_title);
-                                frm.Enabled = true;
+                                this.Invoke((MethodInvoker)delegate
+                                {
+                                    frm.Enabled = false;
+                                    MessageBox.Show(frm, str, StringResources.add_driver_install_msg_title);
+                                    frm.Enabled = true;
+                                });
                                 if (((BaseQVAddlDlg)this.ParentForm).NextClickExecuted != null)
                                 {
                                     NextClickEventArgs ncArgs = new NextClickEventArgs();
@@ -125,6 +131,20 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVAddGUI
             }
             catch (Exception)
             {
+                try
+                {
+                    this.BeginInvoke(new HideLabel(HideLabelToUI));
+                    if (((BaseQVAddlDlg)this.ParentForm).NextClickExecuted != null)
+                    {
+                        NextClickEventArgs ncArgs = new NextClickEventArgs();
+                        ncArgs.AllowProceed = false;
+                        NextClickExecutedDelegate function = new NextClickExecutedDelegate(buttonNextClickExecuted);
+                        this.BeginInvoke(function, this, ncArgs);
+                    }
+                }
+                catch (Exception)
+                {
+                }
             }
         }
 
@@ -562,7 +582,6 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVAddGUI
         {
             try
             {
-                lbMsg.Visible = true;
                 lbMsg.Invoke(new ShowLabel(ShowLoading));
                 int noOfPrinters = 0;
                 List<string> driverNameCollection = new List<string>();
@@ -612,9 +631,12 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVAddGUI
                         if (parameters.HostPropertyList[i].Printer_DriverParam[j].Is32BitDriverPresent == false && parameters.HostPropertyList[i].Printer_DriverParam[j].Is64BitDriverPresent==false)
                         {
                             String NotSupport = string.Format(StringResources.no_selected_drivers, parameters.hostPropertyList[i].HostName);
-                            MessageBox.Show(this.ParentForm, LocalizeManager.GetLocalized("error_case_check"), LocalizeManager.GetLocalized("add_driver_install_msg_title"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                             Form qVUpgradeWizardForm = (QVAddGUI.BaseQVAddlDlg)this.ParentForm;
-                            qVUpgradeWizardForm.Close();
+                            this.Invoke((MethodInvoker)delegate
+                            {
+                                MessageBox.Show(qVUpgradeWizardForm, LocalizeManager.GetLocalized("error_case_check"), LocalizeManager.GetLocalized("add_driver_install_msg_title"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                qVUpgradeWizardForm.Close();
+                            });
                             return;
                         }
                     }
@@ -623,17 +645,23 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVAddGUI
                 {
                     if (driverFamilyCollection.Count == noOfPrinters)
                     {
-                        MessageBox.Show(this.ParentForm, LocalizeManager.GetLocalized("error_case_check"), LocalizeManager.GetLocalized("add_driver_install_msg_title"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                         Form qVUpgradeWizardForm = (QVAddGUI.BaseQVAddlDlg)this.ParentForm;
-                        qVUpgradeWizardForm.Close();
+                        this.Invoke((MethodInvoker)delegate
+                        {
+                            MessageBox.Show(qVUpgradeWizardForm, LocalizeManager.GetLocalized("error_case_check"), LocalizeManager.GetLocalized("add_driver_install_msg_title"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            qVUpgradeWizardForm.Close();
+                        });
                     }
                 }
 
                 if (driverNameCollection.Count > 0)
                 {
                     Form frm = (QVAddGUI.BaseQVAddlDlg)this.ParentForm;
-                    MessageBox.Show(frm, StringResources.addl_exists, StringResources.add_driver_install_msg_title, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                    frm.Close();
+                    this.Invoke((MethodInvoker)delegate
+                    {
+                        MessageBox.Show(frm, StringResources.addl_exists, StringResources.add_driver_install_msg_title, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        frm.Close();
+                    });
                 }
                 else
                 {
@@ -651,6 +679,17 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVAddGUI
             }
             catch (Exception)
             {
+                try
+                {
+                    this.BeginInvoke((MethodInvoker)delegate
+                    {
+                        HideLoading();
+                        MessageBox.Show(this.ParentForm, LocalizeManager.GetLocalized("error_case_check"), LocalizeManager.GetLocalized("add_driver_install_msg_title"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    });
+                }
+                catch (Exception)
+                {
+                }
             }
         }
 
