@@ -59,7 +59,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVGUI
         /// <summary>
         /// This validates that an INF file has been chosen for every driver before the wizard may
         /// move on. It runs off the UI thread, and every exit path reports its result through
-        /// NextClickExecuted, except when an exception is thrown, which is only logged.
+        /// NextClickExecuted; when an exception is thrown it is logged and proceeding is refused.
         /// </summary>
         private void buttonNextExecute()
         {
@@ -78,13 +78,16 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVGUI
                         {
                             lbMsg.Invoke(new AddLabel(HideLabelToUI));
                             BaseQueueViewUpgradeDlg dlg = (BaseQueueViewUpgradeDlg)this.ParentForm;
-                            dlg.Enabled = false;
                             string msg = string.Format(StringResources.select_inffile_fo_all_drivers, parameters.HostPropertyList[k].Printer_DriverParam[count].DriverName, StringResources.inffile_32bit);
                             // While the message box is shown, the wizard is disabled and then
                             // re-enabled, so the user cannot click Next again underneath the
                             // message.
-                            MessageBox.Show(dlg, msg, StringResources.driver_upgrade_msg_title);
-                            dlg.Enabled = true;
+                            this.Invoke((MethodInvoker)delegate
+                            {
+                                dlg.Enabled = false;
+                                MessageBox.Show(dlg, msg, StringResources.driver_upgrade_msg_title);
+                                dlg.Enabled = true;
+                            });
 
                             if (((BaseQueueViewUpgradeDlg)this.ParentForm).NextClickExecuted != null)
                             {
@@ -106,10 +109,13 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVGUI
                         {
                             lbMsg.Invoke(new AddLabel(HideLabelToUI));
                             BaseQueueViewUpgradeDlg dlg = (BaseQueueViewUpgradeDlg)this.ParentForm;
-                            dlg.Enabled = false;
                             string msg = string.Format(StringResources.select_inffile_fo_all_drivers, parameters.HostPropertyList[k].Printer_DriverParam[count].DriverName, StringResources.inffile_64bit);
-                            MessageBox.Show(dlg, msg, StringResources.driver_upgrade_msg_title);
-                            dlg.Enabled = true;
+                            this.Invoke((MethodInvoker)delegate
+                            {
+                                dlg.Enabled = false;
+                                MessageBox.Show(dlg, msg, StringResources.driver_upgrade_msg_title);
+                                dlg.Enabled = true;
+                            });
 
                             if (((BaseQueueViewUpgradeDlg)this.ParentForm).NextClickExecuted != null)
                             {
@@ -138,6 +144,19 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVGUI
             catch (Exception ex)
             {
                 logger.Debug("HM printerupgrade from queueviewthrow excpetion from button execute method" + ex.Message);
+                if (this.IsHandleCreated)
+                {
+                    this.BeginInvoke((MethodInvoker)delegate
+                    {
+                        lbMsg.Visible = false;
+                        if (((BaseQueueViewUpgradeDlg)this.ParentForm).NextClickExecuted != null)
+                        {
+                            NextClickEventArgs nceargs = new NextClickEventArgs();
+                            nceargs.AllowProceed = false;
+                            buttonNextClickExecuted(this, nceargs);
+                        }
+                    });
+                }
             }
         }
             
@@ -578,10 +597,12 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVGUI
                         if ((parameters.hostPropertyList[k].Bit_Type) && !(parameters.HostPropertyList[k].Printer_DriverParam[count].Is32BitDriverPresent))
                         {
                             BaseQueueViewUpgradeDlg dlg5 = (BaseQueueViewUpgradeDlg)this.ParentForm;
-                            dlg5.Enabled = false;
-
-                            ShowErrorMessage();
-                            dlg5.Close();
+                            this.Invoke((MethodInvoker)delegate
+                            {
+                                dlg5.Enabled = false;
+                                ShowErrorMessage();
+                                dlg5.Close();
+                            });
                             
                             return;
                             
@@ -590,11 +611,12 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVGUI
                         if (!(parameters.hostPropertyList[k].Bit_Type) && (!parameters.HostPropertyList[k].Printer_DriverParam[count].Is64BitDriverPresent))
                         {
                             BaseQueueViewUpgradeDlg dlg5 = (BaseQueueViewUpgradeDlg)this.ParentForm;
-                            dlg5.Enabled = false;
-
-                            ShowErrorMessage();
-
-                            dlg5.Close();
+                            this.Invoke((MethodInvoker)delegate
+                            {
+                                dlg5.Enabled = false;
+                                ShowErrorMessage();
+                                dlg5.Close();
+                            });
                             return;
                         }
                     }
@@ -604,11 +626,12 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVGUI
                 if (parameters.hostPropertyList.Count == 0)
                 {
                     BaseQueueViewUpgradeDlg dlg5 = (BaseQueueViewUpgradeDlg)this.ParentForm;
-                    dlg5.Enabled = false;
-
-                    ShowErrorMessage();
-
-                   dlg5.Close();
+                    this.Invoke((MethodInvoker)delegate
+                    {
+                        dlg5.Enabled = false;
+                        ShowErrorMessage();
+                        dlg5.Close();
+                    });
                    return;
                 }
                 if (flag)
@@ -616,10 +639,12 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVGUI
 
 
                     BaseQueueViewUpgradeDlg dlg5 = (BaseQueueViewUpgradeDlg)this.ParentForm;
-                    dlg5.Enabled = false;
-
-                    ShowErrorMessage();
-                   dlg5.Close();
+                    this.Invoke((MethodInvoker)delegate
+                    {
+                        dlg5.Enabled = false;
+                        ShowErrorMessage();
+                        dlg5.Close();
+                    });
                    return;
                 }
 
@@ -629,6 +654,10 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVGUI
             }
             catch (Exception)
             {
+                if (this.IsHandleCreated)
+                {
+                    this.BeginInvoke(new AddLabel(HideLabelToUI));
+                }
             }
         }
         /// <summary>
