@@ -69,8 +69,8 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVGUI
         //QV
         private void buttonNextExecute()
         {
-            // Runs on a worker thread. An exception ends the check without any result being sent
-            // to the parent.
+            // Runs on a worker thread. An exception ends the check: the label is hidden and the
+            // error is shown, but no result is sent to the parent.
             try
             {
                 
@@ -84,6 +84,8 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVGUI
                     // are never queried.
                     if (puc.IsRPCsupported(parameters.HostPropertyList[i].HostName) == false)
                     {
+                        this.Invoke(new MethodInvoker(delegate()
+                        {
                         BaseQueueViewUpgradeDlg frm = (BaseQueueViewUpgradeDlg)ParentForm;
                         ShowErrorMessage();
 
@@ -93,9 +95,10 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVGUI
                             NextClickEventArgs args = new NextClickEventArgs();
                             args.AllowProceed = false;
                             NextClickExecutedDelegate ncded = new NextClickExecutedDelegate(buttonNextClickExecuted);
-                            this.BeginInvoke(ncded, new object[] { this, args });
+                            ncded(this, args);
                         }
                         frm.Close();
+                        }));
                         
                         return;
                     }
@@ -117,6 +120,8 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVGUI
                             FileInfo infFileName = new FileInfo(parameters.HostPropertyList[i].Printer_DriverParam[j].Inf_Filepath);
                             if (infFileName.Exists == false)
                             {
+                                this.Invoke(new MethodInvoker(delegate()
+                                {
                                 BaseQueueViewUpgradeDlg frm = (BaseQueueViewUpgradeDlg)ParentForm;
                                 ShowErrorMessage();
 
@@ -126,9 +131,10 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVGUI
                                     NextClickEventArgs args = new NextClickEventArgs();
                                     args.AllowProceed = false;
                                     NextClickExecutedDelegate ncded = new NextClickExecutedDelegate(buttonNextClickExecuted);
-                                    this.BeginInvoke(ncded, new object[] { this, args });
+                                    ncded(this, args);
                                 }
                                 frm.Close();
+                                }));
 
                                 return;
                             }
@@ -139,6 +145,8 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVGUI
                             FileInfo infFileName = new FileInfo(parameters.HostPropertyList[i].Printer_DriverParam[j].Inf_Filepath64);
                             if (infFileName.Exists == false)
                             {
+                                this.Invoke(new MethodInvoker(delegate()
+                                {
                                 BaseQueueViewUpgradeDlg frm = (BaseQueueViewUpgradeDlg)ParentForm;
                                 ShowErrorMessage();
 
@@ -148,9 +156,10 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVGUI
                                     NextClickEventArgs args = new NextClickEventArgs();
                                     args.AllowProceed = false;
                                     NextClickExecutedDelegate ncded = new NextClickExecutedDelegate(buttonNextClickExecuted);
-                                    this.BeginInvoke(ncded, new object[] { this, args });
+                                    ncded(this, args);
                                 }
                                 frm.Close();
+                                }));
 
                                 return;
                             }
@@ -161,6 +170,8 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVGUI
                         // A null driver result stops the check in the same way as a missing file.
                         if (driver == null)
                         {
+                            this.Invoke(new MethodInvoker(delegate()
+                            {
                             BaseQueueViewUpgradeDlg frm = (BaseQueueViewUpgradeDlg)ParentForm;
                             ShowErrorMessage();
 
@@ -170,9 +181,10 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVGUI
                                 NextClickEventArgs args = new NextClickEventArgs();
                                 args.AllowProceed = false;
                                 NextClickExecutedDelegate ncded = new NextClickExecutedDelegate(buttonNextClickExecuted);
-                                this.BeginInvoke(ncded, new object[] { this, args });
+                                ncded(this, args);
                             }
                             frm.Close();
+                            }));
 
                             return;
                         }
@@ -194,7 +206,21 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVGUI
             }
             catch(Exception)
             {
-                
+                try
+                {
+                    this.Invoke(new MethodInvoker(delegate()
+                    {
+                        // A page already left through Back has no wizard to report to.
+                        if (ParentForm == null)
+                            return;
+                        HideLabelToUI();
+                        ShowErrorMessage();
+                    }));
+                }
+                catch (InvalidOperationException)
+                {
+                }
+
             }
             
  
