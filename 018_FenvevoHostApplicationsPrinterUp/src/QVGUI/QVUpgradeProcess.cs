@@ -266,9 +266,14 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVGUI
                 dialogResult = saveFileDialog1.ShowDialog();
                 if (dialogResult == DialogResult.OK)
                 {
+                    file.Flush();
                     System.IO.FileInfo f = new System.IO.FileInfo(savefilepath);
                     // Overwrites any existing file at the chosen path.
-                    f.CopyTo(saveFileDialog1.FileName, true);
+                    using (System.IO.FileStream src = f.Open(System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite))
+                    using (System.IO.FileStream dst = new System.IO.FileStream(saveFileDialog1.FileName, System.IO.FileMode.Create, System.IO.FileAccess.Write))
+                    {
+                        src.CopyTo(dst);
+                    }
                 }
             }
         }
