@@ -75,10 +75,9 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
                     if (!puc.IsRPCsupported(parameters.HostPropertyList[i].HostName))
                     {
                         BaseDVUpgradeDlg form1 = (BaseDVUpgradeDlg)this.ParentForm;
-                        // The failure paths below call ShowErrorMessage, MessageBox and the form
-                        // directly from this worker thread.
-                        ShowErrorMessage();
-                        form1.Enabled = false;
+                        // The failure paths below run ShowErrorMessage, MessageBox and the form
+                        // calls on the UI thread through Invoke or BeginInvoke.
+                        this.Invoke((MethodInvoker)delegate { ShowErrorMessage(); form1.Enabled = false; });
 
                         if (((BaseDVUpgradeDlg)(this.ParentForm)).NextClickExecuted != null)
                         {
@@ -89,7 +88,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
                             this.BeginInvoke(CNDelegate, this, eventArgs); //Begin Invoke your function
 
                         }
-                        form1.Close();
+                        this.BeginInvoke((MethodInvoker)delegate { form1.Close(); });
                         return;
 
 
@@ -104,7 +103,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
                             {
                                 BaseDVUpgradeDlg form1 = (BaseDVUpgradeDlg)this.ParentForm;
 
-                                form1.Enabled = false;
+                                this.Invoke((MethodInvoker)delegate { form1.Enabled = false;
 
                                 string message4 = string.Format(StringResources.select_inffile_fo_all_drivers,
                                     parameters.HostPropertyList[i].Printer_DriverParam[j].DriverName, StringResources.inffile_32bit);
@@ -115,7 +114,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
                                                                 MessageBoxButtons.OK,
                                                                 MessageBoxIcon.Asterisk);
 
-                                form1.Enabled = true;
+                                form1.Enabled = true; });
 
                                 if (((BaseDVUpgradeDlg)(this.ParentForm)).NextClickExecuted != null)
                                 {
@@ -135,7 +134,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
                             if ((parameters.HostPropertyList[i].Printer_DriverParam[j].Inf_Filepath64 == null) || (parameters.HostPropertyList[i].Printer_DriverParam[j].Inf_Filepath64 == ""))
                             {
                                 BaseDVUpgradeDlg form1 = (BaseDVUpgradeDlg)this.ParentForm;
-                                form1.Enabled = false;
+                                this.Invoke((MethodInvoker)delegate { form1.Enabled = false;
 
                                 string message4 = string.Format(StringResources.select_inffile_fo_all_drivers,
                                     parameters.HostPropertyList[i].Printer_DriverParam[j].DriverName, StringResources.inffile_64bit);
@@ -146,7 +145,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
                                                                 MessageBoxButtons.OK,
                                                                 MessageBoxIcon.Asterisk);
 
-                                form1.Enabled = true;
+                                form1.Enabled = true; });
                                 if (((BaseDVUpgradeDlg)(this.ParentForm)).NextClickExecuted != null)
                                 {
                                     NextClickEventArgs eventArgs = new NextClickEventArgs();
@@ -179,6 +178,23 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
             catch (Exception e)
             {
                 logger.Debug("HM printerupgrade from host view inf file selection exception" + e.Message);
+                if (this.IsHandleCreated)
+                {
+                    this.BeginInvoke((MethodInvoker)delegate
+                    {
+                        // A page already left through Back has no wizard to report to.
+                        if (this.ParentForm == null)
+                            return;
+                        HideLabelToUI();
+
+                        if (((BaseDVUpgradeDlg)(this.ParentForm)).NextClickExecuted != null)
+                        {
+                            NextClickEventArgs nceargs = new NextClickEventArgs();
+                            nceargs.AllowProceed = false;
+                            buttonNextClickExecuted(this, nceargs);
+                        }
+                    });
+                }
             }
         }
         private delegate void NextClickExecutedDelegate(object sender, NextClickEventArgs args);
@@ -589,18 +605,14 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
                         if ((parameters.HostPropertyList[i].Bit_Type) && (!parameters.HostPropertyList[i].Printer_DriverParam[j].Is32BitDriverPresent))
                         {
                             BaseDVUpgradeDlg form1 = (BaseDVUpgradeDlg)this.ParentForm;
-                            form1.Enabled = false;
-                            ShowErrorMessage();
-                            form1.Close();
+                            this.Invoke((MethodInvoker)delegate { form1.Enabled = false; ShowErrorMessage(); form1.Close(); });
                             return;
 
                         }
                         if ((!parameters.hostPropertyList[i].Bit_Type) && (!parameters.HostPropertyList[i].Printer_DriverParam[j].Is64BitDriverPresent))
                         {
                             BaseDVUpgradeDlg form1 = (BaseDVUpgradeDlg)this.ParentForm;
-                            form1.Enabled = false;
-                            ShowErrorMessage();
-                            form1.Close();
+                            this.Invoke((MethodInvoker)delegate { form1.Enabled = false; ShowErrorMessage(); form1.Close(); });
                             return;
                         }
                     }
@@ -609,9 +621,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
                 if (parameters.hostPropertyList.Count == 0)
                 {
                     BaseDVUpgradeDlg form1 = (BaseDVUpgradeDlg)this.ParentForm;
-                    form1.Enabled = false;
-                    ShowErrorMessage();
-                    form1.Close();
+                    this.Invoke((MethodInvoker)delegate { form1.Enabled = false; ShowErrorMessage(); form1.Close(); });
                     return;
                 }
                 // At least one host was dropped for lacking drivers; the wizard closes even if
@@ -619,9 +629,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
                 if (flag)
                 {
                     BaseDVUpgradeDlg form1 = (BaseDVUpgradeDlg)this.ParentForm;
-                    form1.Enabled = false;
-                    ShowErrorMessage();
-                    form1.Close();
+                    this.Invoke((MethodInvoker)delegate { form1.Enabled = false; ShowErrorMessage(); form1.Close(); });
                     return;
                 }
                 // Tree nodes must be built on the UI thread that owns the TreeView.
@@ -630,7 +638,12 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
             catch (Exception ex)
             {
                 logger.Debug("HM printerupgrade from host view inf file selection exception" + ex.Message);
+                if (this.IsHandleCreated)
+                {
+                    this.BeginInvoke(new AddLabel(HideLabelToUI));
+                }
             }
+
         }
         /// <summary>
         /// Puts path under the bittype child of the given host node: it replaces the first path
