@@ -1602,6 +1602,7 @@ namespace VRSUI
         private void UncheckAutoBrightness()
         {
             m_AutoBrightness = false ;
+            chkAutoBrightness.Checked = false ;
         }
 
         private void OnSetSettings()

@@ -149,6 +149,25 @@ namespace VRSUI.Tests
         }
 
         [Fact]
+        public void GammaMovedInGrayscaleTurnsAutoBrightnessOffOnScreenAndInTheEngine()
+        {
+            CondorAll engine = new CondorAll();
+            Set(engine, eCondor_SettingID.CSI_OUT_IMAGINGMODE_TYPESPEC, 2);   // grayscale output
+            Set(engine, eCondor_SettingID.CSI_SYSTEM_AUTOBRIGHTNESS, 1);
+            RunForm(engine, form =>
+            {
+                Clarity clarity = Field<Clarity>(form, "m_Clarity");
+                CheckBox autoBrightness = Field<CheckBox>(clarity, "chkAutoBrightness");
+                Assert.True(autoBrightness.Checked);
+                Field<TrackBar>(clarity, "GammaSlider").Value = 40;
+                Pump(800);
+                Assert.False(autoBrightness.Checked);
+                Assert.Equal(0, Get(engine, eCondor_SettingID.CSI_SYSTEM_AUTOBRIGHTNESS));
+                Field<Button>(form, "m_OK").PerformClick();
+            });
+        }
+
+        [Fact]
         public void BlankPageTickEnablesSensitivityAndEachRescanShowsTheEnginesVerdict()
         {
             RunMain(form =>
