@@ -600,6 +600,7 @@ namespace VRSUI
 
                 // Setup All Other Controls
 
+                GetColorModeSettings();
 
                 if (m_InteractiveBCG || (m_Hint != 0))
                 {
@@ -635,7 +636,7 @@ namespace VRSUI
                 m_Skew.Initialize(m_CondorSettings, m_LicenseLevel != eLicenseLevel.eStandard, m_BBHScanner);
                 
                 // The color modes must be read before Plus setup and before the grayscale viewer
-                // flag below. Clarity above uses the values already stored from any earlier read.
+                // flag below. They are also read before the Clarity setup above.
                 GetColorModeSettings();
                 SetupPlusFeatures();
                 EventLogger.log("Initializing Noise tab");
