@@ -855,6 +855,8 @@ namespace VRSUI
 					}
 					// accounting for the page display size corner
 					HScrollBar.Maximum += HScrollBar.LargeChange;
+					m_HorizontalOffset = System.Math.Min(m_HorizontalOffset, dfHoriScroll);
+					Set_OffsetX(m_HorizontalOffset);
 					HScrollBar.Value = ImageToScreen(m_HorizontalOffset);
 					HScrollBar.BringToFront();
 					EventLogger.log("Scroll width = " + dfHoriScroll);
@@ -895,6 +897,8 @@ namespace VRSUI
 					}
 					// accounting for the page display size corner
 					VScrollBar.Maximum += VScrollBar.LargeChange;
+					m_VerticalOffset = System.Math.Min(m_VerticalOffset, dfVertScroll);
+					Set_OffsetY(m_VerticalOffset);
 					VScrollBar.Value = ImageToScreen(m_VerticalOffset);
 					VScrollBar.BringToFront();
 					EventLogger.log("Scroll height = " + dfVertScroll);
