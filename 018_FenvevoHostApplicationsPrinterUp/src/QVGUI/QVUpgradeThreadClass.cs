@@ -114,6 +114,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVGUI
 		/// <returns></returns>
 		public object PrinterUpgrade(object state)
 		{
+			bool reported = false;
 			try
 			{
 				string associateQueue = "";
@@ -274,18 +275,27 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVGUI
 					}
 					// Two lines are written for each driver, 32-bit then 64-bit. They are flushed
 					// right away so the log keeps what is done so far if a later driver throws.
-					file.WriteLine(associateQueue);
-					file.WriteLine(associateQueue64);
-					file.Flush();
+					lock (file)
+					{
+						file.WriteLine(associateQueue);
+						file.WriteLine(associateQueue64);
+						file.Flush();
+					}
 				}
-				// Raised once, after all drivers for this computer are processed. It is not raised
-				// if an exception ends the loop early, because the catch below swallows it.
+				// Raised once, after all drivers for this computer are processed; the catch below
+				// raises it when an exception ends the loop early.
 				if (CheckThread != null)
 				{
+					reported = true;
 					CheckThread(this, EventArgs.Empty);
 				}
 			}
-			catch (Exception e) { }
+			catch (Exception e)
+			{
+				if (!reported && CheckThread != null)
+					CheckThread(this, EventArgs.Empty);
+			}
+
 			return null;
 		}
 		/// <summary>
