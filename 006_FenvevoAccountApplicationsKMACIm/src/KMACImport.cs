@@ -94,7 +94,7 @@ namespace Fenvevo.Account.Applications.KMACImport
 					
 					// Right-to-left UI cultures need RtlReading and RightAlign so the warning
 					// reads in the correct direction.
-					if(CultureInfo.CurrentUICulture.TextInfo.IsRightToLeft) //Fix for mdb-81
+					if(CultureInfo.CurrentUICulture.TextInfo.IsRightToLeft)
 						MessageBox.Show(models.ToString() , WorkbenchForm.Instance.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1, MessageBoxOptions.RtlReading | MessageBoxOptions.RightAlign) ;
 					else
 						MessageBox.Show(models.ToString() , WorkbenchForm.Instance.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
