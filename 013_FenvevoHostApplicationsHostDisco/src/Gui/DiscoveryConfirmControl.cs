@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Text;
 using System.Windows.Forms;
 using Fenvevo.Core.Services.Scheduler;
+using Fenvevo.Host.Services.HostDiscovery;
 using ICSharpCode.Core;
 
 namespace Fenvevo.Host.Applications.HostDiscoveryApp.Gui
@@ -36,13 +37,12 @@ namespace Fenvevo.Host.Applications.HostDiscoveryApp.Gui
 
             sb.Append(ResourceService.GetString("discovery_mode"));
             sb.Append(" ");
-            // Mode 1 is domain, 2 directory folder and 3 address range. Any other value is shown
-            // as an address list.
-            if (param.DiscoveryMode == 1)
+            // A mode not named below is shown as an address list.
+            if (param.DiscoveryMode == DiscoveryModes.Domain)
             {
                 sb.Append(ResourceService.GetString("mode_domain"));
             }
-            else if (param.DiscoveryMode == 2)
+            else if (param.DiscoveryMode == DiscoveryModes.AD)
             {
                 sb.Append(ResourceService.GetString("mode_ad"));
                 sb.Append(System.Environment.NewLine);
@@ -59,7 +59,7 @@ namespace Fenvevo.Host.Applications.HostDiscoveryApp.Gui
                     sb.Append(param.SelectedAdGroup);
                 }
             }
-            else if (param.DiscoveryMode == 3)
+            else if (param.DiscoveryMode == DiscoveryModes.IpRange)
             {
                 sb.Append(ResourceService.GetString("mode_ip_range"));
                 sb.Append(System.Environment.NewLine);

@@ -186,11 +186,11 @@ namespace Fenvevo.Host.Applications.HostDiscoveryApp.Gui
             {
                 // This uses the mode stored in param, not the mode control. Domain mode returns to
                 // the mode step.
-                if (param.DiscoveryMode == 2)
+                if (param.DiscoveryMode == DiscoveryModes.AD)
                     return adGroupControl;
-                else if (param.DiscoveryMode == 4)
+                else if (param.DiscoveryMode == DiscoveryModes.IpAddress)
                     return ipAddrControl;
-                else if (param.DiscoveryMode == 3)
+                else if (param.DiscoveryMode == DiscoveryModes.IpRange)
                     return ipRangeControl;
             }
 
