@@ -99,7 +99,7 @@ namespace Fenvevo.Host.Applications.HostInfo.Gui
             {
                 PollingParam param = new PollingParam();
                 param.HostNameOrIP = hostName;
-                param.PollingType = 3;
+                param.PollingType = PollingType.HOST_DETAILS;
                 param.UserName = hostLogin.UserName;
                 param.Password = hostLogin.Password;
                 param.Domain = hostLogin.Domain;

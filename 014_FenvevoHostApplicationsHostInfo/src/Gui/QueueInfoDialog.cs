@@ -95,7 +95,7 @@ namespace Fenvevo.Host.Applications.HostInfo.Gui
 			{
 				PollingParam pollingParm = new PollingParam();
 				pollingParm.HostNameOrIP = hostName;
-				pollingParm.PollingType = 3;
+				pollingParm.PollingType = PollingType.HOST_DETAILS;
 				pollingParm.UserName = hostLoginInfo.UserName;
 				pollingParm.Password = hostLoginInfo.Password;
 				pollingParm.Domain = hostLoginInfo.Domain;
