@@ -72,7 +72,7 @@ namespace Fenvevo.Account.Applications.Notification.Gui {
             // With no settings returned the error check boxes default to checked and the delivery
             // check boxes to unchecked.
             bool curSettingWarningLevel = true;
-            bool curSettingCounterLimit2 = true;
+            bool curSettingCounterLimit = true;
 
 			
 			string firstAddresses = null;
@@ -93,8 +93,8 @@ namespace Fenvevo.Account.Applications.Notification.Gui {
 					firstAddresses = firstAddresses + "," + settings[0].Email3;
                 
 				// MonitoredErrors bits: 1 warning level, 2 counter limit.
-				curSettingWarningLevel = ((settings[0].MonitoredErrors & 1) > 0);
-				curSettingCounterLimit2 = ((settings[0].MonitoredErrors & 2) > 0);
+				curSettingWarningLevel = ((settings[0].MonitoredErrors & NotifConst.STATUS_EXCEEDS_WARNING_LEVEL) > 0);
+				curSettingCounterLimit = ((settings[0].MonitoredErrors & NotifConst.STATUS_EXCEEDS_COUNTER_LIMIT) > 0);
 			}
 			
 			// Each flag is compared against the first device only; once a difference is found that
@@ -125,11 +125,11 @@ namespace Fenvevo.Account.Applications.Notification.Gui {
 						addressDiff = true;
 				}
 				if (!settingErrorDiff) {
-					if (curSettingWarningLevel != ((settings[i].MonitoredErrors & 1) > 0))
+					if (curSettingWarningLevel != ((settings[i].MonitoredErrors & NotifConst.STATUS_EXCEEDS_WARNING_LEVEL) > 0))
 						settingErrorDiff = true;
 				}
 				if (!errorCountDiff) {
-					if (curSettingCounterLimit2 != ((settings[i].MonitoredErrors & 2) > 0))
+					if (curSettingCounterLimit != ((settings[i].MonitoredErrors & NotifConst.STATUS_EXCEEDS_COUNTER_LIMIT) > 0))
 						errorCountDiff = true;
 				}
 			}
@@ -164,7 +164,7 @@ namespace Fenvevo.Account.Applications.Notification.Gui {
 			if (errorCountDiff) {
 				ckxCounterLimit.CheckState = CheckState.Indeterminate;				
 			} else
-				ckxCounterLimit.Checked = curSettingCounterLimit2;
+				ckxCounterLimit.Checked = curSettingCounterLimit;
 				
 			ckxEmail.Enabled = EmailNotificationHandler.IsMailServerReady();
 			tbxAddress.Enabled = EmailNotificationHandler.IsMailServerReady() && ckxEmail.Checked;
@@ -292,16 +292,16 @@ namespace Fenvevo.Account.Applications.Notification.Gui {
 					
 				if (ckxWarningLevel.CheckState != CheckState.Indeterminate) {
 					if (ckxWarningLevel.Checked)
-						newSettings[i].MonitoredErrors = newSettings[i].MonitoredErrors | 1;
+						newSettings[i].MonitoredErrors = newSettings[i].MonitoredErrors | NotifConst.STATUS_EXCEEDS_WARNING_LEVEL;
 					else
-						newSettings[i].MonitoredErrors = newSettings[i].MonitoredErrors & 2;
+						newSettings[i].MonitoredErrors = newSettings[i].MonitoredErrors & NotifConst.STATUS_EXCEEDS_COUNTER_LIMIT;
 				}
 
 				if (ckxCounterLimit.CheckState != CheckState.Indeterminate) {
 				   if (ckxCounterLimit.Checked)
-						newSettings[i].MonitoredErrors = newSettings[i].MonitoredErrors | 2;
+						newSettings[i].MonitoredErrors = newSettings[i].MonitoredErrors | NotifConst.STATUS_EXCEEDS_COUNTER_LIMIT;
 					else
-						newSettings[i].MonitoredErrors= newSettings[i].MonitoredErrors & 1;
+						newSettings[i].MonitoredErrors= newSettings[i].MonitoredErrors & NotifConst.STATUS_EXCEEDS_WARNING_LEVEL;
 				}
 			}
 			
