@@ -103,7 +103,7 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard
                                             rootnode[i].TreeView.BeginInvoke(new InvokeDelegate(InvokeMethod), (object)(tnode2), (object)(i));
                                         }
                                     }
-                                    else if (status == 9999)
+                                    else if (status == PrinterUnInstallController.STATUS_BUSY)
                                     {
                                         if (rootnode[i].TreeView.InvokeRequired)
                                         {
@@ -144,7 +144,7 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard
                                             rootnode[i].TreeView.BeginInvoke(new InvokeDelegate(InvokeMethod), (object)(tnode3), (object)(i));
                                         }
                                     }
-                                    else if (status == 9999)
+                                    else if (status == PrinterUnInstallController.STATUS_BUSY)
                                     {
                                         logContent = logContent + @"\" + LocalizeManager.GetLocalized("busystatus");
                                         if (rootnode[i].TreeView.InvokeRequired)
@@ -154,7 +154,7 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard
                                         }
 
                                     } 
-                                    else if (status == 3001)
+                                    else if (status == PrinterUnInstallController.STATUS_DRIVER_IN_USE)
                                     {
                                         // The log takes the "driver_in_use" text from
                                         // LocalizeManager, while the tree node takes it from

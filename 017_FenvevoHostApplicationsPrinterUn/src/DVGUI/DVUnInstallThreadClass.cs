@@ -222,7 +222,7 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard.DVGUI
                                                 nn.BeginInvoke(new AddToTreeNode(AddSubNode), new object[] { tnode, ncount, innercount });
                                             }
                                         }
-                                        else if (retstatus == 9999)
+                                        else if (retstatus == PrinterUnInstallController.STATUS_BUSY)
                                         {
                                             log_data = log_data + "\\" + LocalizeManager.GetLocalized("busystatus");
                                             TreeNode tnode = new TreeNode(LocalizeManager.GetLocalized("busystatus") + " - " + parameters.HostPropertyList[hostindex].PrinterDriverProperties[ndcount].PrinterNames[inncount], 1, 1);
@@ -305,7 +305,7 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard.DVGUI
                                                 nn.BeginInvoke(new AddToTreeNode(AddSubNode), new object[] { tnode, ncount, innercount });
                                             }
                                         }
-                                        else if (driverretvalue.Equals("9999"))
+                                        else if (driverretvalue.Equals(PrinterUnInstallController.STATUS_BUSY.ToString()))
                                         {
                                             log_data = log_data + "\\" + LocalizeManager.GetLocalized("busystatus");
                                             TreeNode tnode = new TreeNode( LocalizeManager.GetLocalized("busystatus"), 1, 1);
@@ -315,7 +315,7 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard.DVGUI
                                                 nn.BeginInvoke(new AddToTreeNode(AddSubNode), new object[] { tnode, ncount, innercount });
                                             }
                                         }
-                                        else if(driverretvalue.Equals("3001"))
+                                        else if(driverretvalue.Equals(PrinterUnInstallController.STATUS_DRIVER_IN_USE.ToString()))
                                         {
                                               // The log text comes from LocalizeManager but the
                                               // tree text comes from StringResources, so both need
@@ -354,7 +354,7 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard.DVGUI
                                                 nn.BeginInvoke(new AddToTreeNode(AddSubNode), new object[] { tnode, ncount, innercount });
                                             }
                                         }
-                                        else if (additionaldriverretvalue.Equals("9999"))
+                                        else if (additionaldriverretvalue.Equals(PrinterUnInstallController.STATUS_BUSY.ToString()))
                                         {
                                             log_data = log_data + "\\" + LocalizeManager.GetLocalized("busystatus");
                                             TreeNode tnode = new TreeNode( LocalizeManager.GetLocalized("busystatus"));
