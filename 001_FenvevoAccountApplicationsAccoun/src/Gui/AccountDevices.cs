@@ -240,7 +240,7 @@ namespace Fenvevo.Account.Applications.AccountDevices.Gui
 			// 
 			this.tSMIRemoveDevice.Name = "tSMIRemoveDevice";
 			resources.ApplyResources(this.tSMIRemoveDevice, "tSMIRemoveDevice");
-			this.tSMIRemoveDevice.Click += new System.EventHandler(this.tSMIRemodeCoun_Click);
+			this.tSMIRemoveDevice.Click += new System.EventHandler(this.tSMIRemoveDevice_Click);
 			// 
 			// panelControl
 			// 
@@ -1323,11 +1323,11 @@ namespace Fenvevo.Account.Applications.AccountDevices.Gui
 						if (string.IsNullOrEmpty(sDeviceID)) continue;
 
 						DataRow dr = GetCompleteDataRow(sDeviceID);
-						string sDevicdeName = dr["DISPLAY_NAME"] == System.DBNull.Value ? null : (string)dr["DISPLAY_NAME"];
-						string sDevicdeBroadcast = dr["IP_ADDRESS_FOR_SORTING"] == System.DBNull.Value ? null : (string)dr["IP_ADDRESS_FOR_SORTING"];
+						string sDeviceName = dr["DISPLAY_NAME"] == System.DBNull.Value ? null : (string)dr["DISPLAY_NAME"];
+						string sIpAddress = dr["IP_ADDRESS_FOR_SORTING"] == System.DBNull.Value ? null : (string)dr["IP_ADDRESS_FOR_SORTING"];
 						string sHostName = dr["HOST_NAME"] == System.DBNull.Value ? null : (string)dr["HOST_NAME"];
 
-						device = new DeviceContent(false, sDeviceID, sDevicdeName, sDevicdeBroadcast, sHostName);
+						device = new DeviceContent(false, sDeviceID, sDeviceName, sIpAddress, sHostName);
 						devices.Add(device);
 					}
 					catch (System.Exception e)
@@ -1429,7 +1429,7 @@ namespace Fenvevo.Account.Applications.AccountDevices.Gui
 
 			bool error = false;
 			int row = 0;
-			string sDevicdeName = string.Empty;
+			string sDeviceName = string.Empty;
 			foreach (string sDeviceID in accountIds)
 			{
 
@@ -1437,19 +1437,19 @@ namespace Fenvevo.Account.Applications.AccountDevices.Gui
 				{
 					AccountPolling.RefreshDevice(sDeviceID);
 					DataRow dr = GetCompleteDataRowByIndex(this.dataGridViewDevices.SelectedRows[row].Index);
-					sDevicdeName = dr["DISPLAY_NAME"] == System.DBNull.Value ? null : (string)dr["DISPLAY_NAME"];
+					sDeviceName = dr["DISPLAY_NAME"] == System.DBNull.Value ? null : (string)dr["DISPLAY_NAME"];
 					row++;
 
-					sender.SendMessage(String.Format(LocalizeManager.GetLocalized("refresh"), sDevicdeName), ProgressSenderIconList.Done);
+					sender.SendMessage(String.Format(LocalizeManager.GetLocalized("refresh"), sDeviceName), ProgressSenderIconList.Done);
 					sender.IncrementProgress();
 				}
 				catch
 				{
 					DataRow dr = GetCompleteDataRowByIndex(this.dataGridViewDevices.SelectedRows[row].Index);
-					sDevicdeName = dr["DISPLAY_NAME"] == System.DBNull.Value ? null : (string)dr["DISPLAY_NAME"];
+					sDeviceName = dr["DISPLAY_NAME"] == System.DBNull.Value ? null : (string)dr["DISPLAY_NAME"];
 
 					row++;
-					sender.SendMessage(String.Format(LocalizeManager.GetLocalized("errorRefresh"), sDevicdeName),
+					sender.SendMessage(String.Format(LocalizeManager.GetLocalized("errorRefresh"), sDeviceName),
 						ProgressSenderIconList.Cancel);
 					error = true;
 				}
@@ -1474,7 +1474,7 @@ namespace Fenvevo.Account.Applications.AccountDevices.Gui
 				this.tSTBFilterValue.Text = string.Empty;
 		}
 
-		private void tSMIRemodeCoun_Click(object sender, EventArgs e)
+		private void tSMIRemoveDevice_Click(object sender, EventArgs e)
 		{
 			if (CultureInfo.CurrentUICulture.TextInfo.IsRightToLeft)
 			{
@@ -1515,8 +1515,8 @@ namespace Fenvevo.Account.Applications.AccountDevices.Gui
 				try
 				{
 					DataRow dr = GetCompleteDataRowByIndex(i);
-					string strAccartID = dr["DEVICE_ID"].ToString();
-					this.dataGridViewDevices.Rows[i].Selected = lstSelDevices.Contains(strAccartID);
+					string deviceId = dr["DEVICE_ID"].ToString();
+					this.dataGridViewDevices.Rows[i].Selected = lstSelDevices.Contains(deviceId);
 				}
 				catch (Exception ex)
 				{
