@@ -24,8 +24,7 @@ namespace Fenvevo.Host.HostController
             obj.ConfigFlag = nConfigFlag;
             obj.Version = sVersion;
             obj.DataFile = sDataFile;
-            int count = m_list.Add(obj);
-            return count;
+            return m_list.Add(obj);
 
         }
 

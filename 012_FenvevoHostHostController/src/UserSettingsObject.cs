@@ -101,8 +101,7 @@ namespace Fenvevo.Host.HostController
 		/// </summary>
 		public int Add(PdlOption pdloption)
 		{
-			int rst = m_list.Add(pdloption);
-			return rst;
+			return m_list.Add(pdloption);
 		}
 		public int Count
 		{

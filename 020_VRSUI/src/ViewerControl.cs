@@ -570,8 +570,7 @@ namespace VRSUI
 		private static int VarPtr(object o)
 		{
 			GCHandle hPin = GCHandle.Alloc(o, GCHandleType.Pinned);
-			int result = hPin.AddrOfPinnedObject().ToInt32();
-			return result;
+			return hPin.AddrOfPinnedObject().ToInt32();
 		}
 		/// <summary>
 		/// Handles control layout.
@@ -916,33 +915,28 @@ namespace VRSUI
 		/// </summary>
 		private int ScreenToImage(int offset)
 		{
-			int result = offset;
-			return result;
+			return offset;
 		}
 		/// <summary>
 		/// Convert an image offset to a screen offset
 		/// </summary>
 		private int ImageToScreen(int offset)
 		{
-			int result = offset;
-			return result;
+			return offset;
 		}
 		/// <summary>
 		/// Convert an screen offset(with a specific ScaleN and ScaleM) to an image offset
 		/// </summary>
 		private int ScreenToImage(int offset,double scale)
 		{
-			int result =offset;
-
-			return result;
+			return offset;
 		}
 		/// <summary>
 		/// Convert an image offset (with a specific ScaleN and ScaleM) to a screen offset
 		/// </summary>
 		private int ImageToScreen(int offset, double scale)
 		{
-			int result = offset;
-			return result;
+			return offset;
 		}
 
 		/// <summary>
