@@ -555,7 +555,7 @@ namespace Fenvevo.Host.Applications.HostInfo
                     {
                         PollingParam param = new PollingParam();
                         param.HostNameOrIP = hostName;
-                        param.PollingType = (long)PollingType.POLLING_SINGLE_HOST;
+                        param.PollingType = PollingType.POLLING_SINGLE_HOST;
                         param.UserName = loginInfo.UserName;
                         param.Password = loginInfo.Password;
                         param.Domain = loginInfo.Domain;

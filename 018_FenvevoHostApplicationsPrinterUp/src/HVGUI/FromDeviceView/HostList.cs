@@ -707,7 +707,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI.FromDeviceView
         }
         getList.Sort();
         LVCOLUMN lvcol = new LVCOLUMN();
-        IntPtr hwndHeader = (IntPtr)SendMessage(getList.Handle, LVM_GETHEADER, 0, 0);
+        IntPtr hwndHeader = SendMessage(getList.Handle, LVM_GETHEADER, 0, 0);
         SendMessage(hwndHeader, HDM_SETIMAGELIST, 0, (uint)(int)imageList1.Handle);  // Assigns Handle of Image List to the header
 
         lvcol.mask = LVCF_FMT | LVCF_IMAGE;
@@ -734,7 +734,7 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI.FromDeviceView
         lvcol.cx = 0;
         lvcol.iSubItem = 0;
         lvcol.iOrder = 0;
-        SendMessage(getList.Handle, LVM_SETCOLUMN, (uint)(int)e.Column, ref lvcol);
+        SendMessage(getList.Handle, LVM_SETCOLUMN, (uint)e.Column, ref lvcol);
 
         getList.ListViewItemSorter = new ListViewItemComparerDV(e.Column, getList.Sorting);
 
