@@ -68,11 +68,9 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard
 								Debug.WriteLine("FENVEVO ---- PrinterUpgrade second for: " + parameters.HostPropertyList[hostpropertyindex].Printer_DriverParam[x].DriverName);
 								Debug.WriteLine("FENVEVO ---- PrinterUpgrade count second for loop: " + parameters.HostPropertyList[hostpropertyindex].Printer_DriverParam.Count.ToString());
 
-								// Ordinal, case-sensitive prefix match: a node whose text begins
-								// with the driver name counts as a match, so one node can match
-								// several entries in Printer_DriverParam and be upgraded once for
-								// each.
-								if (rootnode[i].Text.StartsWith(parameters.HostPropertyList[hostpropertyindex].Printer_DriverParam[x].DriverName, StringComparison.Ordinal))
+								// The node's text is the driver's "name (version)", matched whole, so a
+								// driver whose name begins another's is not taken for it.
+								if (rootnode[i].Text == parameters.HostPropertyList[hostpropertyindex].Printer_DriverParam[x].DriverName + " (" + parameters.HostPropertyList[hostpropertyindex].Printer_DriverParam[x].Driver_Version + ")")
 								{
 									if (parameters.HostPropertyList[hostpropertyindex].Printer_DriverParam[x].Is32BitDriverPresent)
 									{

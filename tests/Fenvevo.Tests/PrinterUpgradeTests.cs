@@ -37,14 +37,33 @@ namespace Fenvevo.Tests
                 File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
             Environment.SetEnvironmentVariable("KMHOSTINST_STATE", Path.Combine(folder, "hosts.xml"));
             form = workbench.Form;
+            Poll(Hosts);
+        }
+
+        static void Poll(params string[] hosts)
+        {
             HostLoginInfo login = new HostLoginInfo { UserName = "admin", Password = "secret" };
             string session = PollingManager.Instance.StartPollingSession();
-            foreach (string host in Hosts)
+            foreach (string host in hosts)
             {
                 HostInfoManager.Instance.SetHostLogin(host, login);
                 PollingManager.Instance.StartPolling(new PollingParam { HostNameOrIP = host, PollingType = PollingType.POLLING_SINGLE_HOST, UserName = "admin", Password = "secret", Domain = "", Session = session });
             }
             Wait(() => !PollingManager.Instance.HasOngoingPolling(session));
+        }
+
+        /// <summary>Gives the host another driver, as the Office 3000 PCL6 one of another name or environment, and polls it.</summary>
+        void AddDriver(string host, string name, string environment)
+        {
+            string state = Path.Combine(folder, "hosts.xml");
+            XDocument hosts = XDocument.Load(state);
+            XElement h = hosts.Root.Elements("host").Single(e => (string)e.Attribute("name") == host);
+            XElement driver = new XElement(h.Elements("driver").First(d => (string)d.Attribute("name") == "Galtarix Office 3000 PCL6"));
+            driver.SetAttributeValue("name", name);
+            driver.SetAttributeValue("environment", environment);
+            h.AddFirst(driver);
+            hosts.Save(state);
+            Poll(host);
         }
 
         public void Dispose()
@@ -249,6 +268,21 @@ namespace Fenvevo.Tests
         }
     
         [Fact]
+        public void DriversViewUpgradesTwoDriversOfAlikeNamesEachOnce()
+        {
+            AddDriver("PRN-SRV64", "Galtarix Office 3000", "x64");
+            File.WriteAllText(Inf("office3000-both.inf"), File.ReadAllText(Inf("office3000.inf"))
+                .Replace("\"Galtarix Office 3000 PCL6\" =", "\"Galtarix Office 3000\" = GO3000, USBPRINT\\Galtarix_Office_3000\n\"Galtarix Office 3000 PCL6\" ="));
+
+            List<string> tree = Play(() => Run("hostDriverView", "UpgradePrinter", "Galtarix Office 3000,PRN-SRV64", "Galtarix Office 3000 PCL6,PRN-SRV64"),
+                HaveDisk("office3000-both.inf").Concat(new[] { Click("buttonNext", InfChosen), Click("buttonNext") }).ToArray());
+
+            Assert.Empty(messages);
+            Assert.Equal(new[] { "log: PRN-SRV64\\x64\\Galtarix Office 3000 PCL6\\Driver upgraded x64", "log: PRN-SRV64\\x64\\Galtarix Office 3000\\Driver upgraded x64" },
+                tree.Where(line => line.StartsWith("log: ")).OrderBy(line => line, StringComparer.Ordinal));
+        }
+
+        [Fact]
         public void HostsViewUpgradesTheDriverTickedOnTheHost()
         {
             List<string> tree = Upgrade("hostView", "UpgradePrinter", new[] { "PRN-SRV32" }, "color5000-x86.inf", Tick("Galtarix Color 5000 GX"));
@@ -280,6 +314,19 @@ namespace Fenvevo.Tests
             Assert.Equal("7.1.0.0", Version("PRN-BUSY", "Galtarix Office 3000 PCL6", "x64"));
             Assert.Contains(tree, line => line.StartsWith("log: PRN-SRV64") && line.Contains("Galtarix Office 3000 PCL6"));
             Assert.Contains(tree, line => line.StartsWith("log: PRN-BUSY") && line.Contains("The host is busy"));
+        }
+
+        [Fact]
+        public void QueuesViewLogsEachDriverForItsOwnEnvironments()
+        {
+            AddDriver("PRN-SRV64", "Galtarix Office 3000 PCL6", "x86");
+
+            List<string> tree = Play(() => Run("hostQueueView", "UpgradePrinter", "Office 3000,PRN-SRV64", "Color 5000,PRN-SRV64"),
+                HaveDisk("office3000.inf").Concat(HaveDisk("color5000-x64.inf")).Concat(new[] { Click("buttonNext", InfChosen), Click("buttonNext") }).ToArray());
+
+            Assert.Empty(messages);
+            Assert.Equal(new[] { "x64\\Galtarix Color 5000 GX", "x64\\Galtarix Office 3000 PCL6", "x86\\Galtarix Office 3000 PCL6" },
+                tree.Where(line => line.StartsWith("log: ")).Select(line => line.Split('\\')[1] + "\\" + line.Split('\\')[2]).OrderBy(line => line, StringComparer.Ordinal));
         }
 
         [Fact]

@@ -117,10 +117,10 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.QVGUI
 			bool reported = false;
 			try
 			{
-				string associateQueue = "";
-				string associateQueue64 = "";
 				for (int i = 0; i < parameters.HostPropertyList[hostpropertyindex].Printer_DriverParam.Count; i++)
 				{
+					string associateQueue = "";
+					string associateQueue64 = "";
 					// -1 means that bitness was not attempted for this driver. In that case no
 					// result node and no text are added for it.
 					int upgradeError = -1;
