@@ -920,7 +920,10 @@ namespace Fenvevo.Host.Applications.PrinterUpgradeWizard.HVGUI
 			}
 			catch (Exception)
 			{
-
+				if (this.IsHandleCreated)
+				{
+					this.BeginInvoke(new ShowLabel(HideLoading));
+				}
 			}
 
 		}
