@@ -45,8 +45,8 @@ namespace Fenvevo.Account.Applications.KMACImport
 		}
 
         /// <summary>
-        /// Progress is always reported at nStartProgress and nEndProgress, even when loading or
-        /// parsing fails.
+        /// Progress is reported at nStartProgress, and at nEndProgress when the import ends; a
+        /// failure to load or read the file is thrown to the caller.
         /// </summary>
         public void Import(string sImportFile, string sNewWSFolder, BackgroundWorker bgwImport, int nStartProgress, int nEndProgress)
         {
@@ -103,9 +103,9 @@ namespace Fenvevo.Account.Applications.KMACImport
 			}
 			catch (Exception ex)
 			{
-				// Failures are only logged at debug level, so the user gets no message and the
-				// import still ends normally.
+				// A failure is thrown on, so that the caller learns the import did not end.
 				logger.Debug("KMACImport->Import (2) Exception catch: ", ex);
+				throw;
 			}
 
             bgwImport.ReportProgress(nEndProgress);

@@ -53,6 +53,29 @@ namespace Fenvevo.Tests
         }
 
         [Fact]
+        public void AFileThatCannotBeReadThroughIsReportedToTheCaller()
+        {
+            string file = Path.GetTempFileName(), workspace = Configuration.WorkspaceDirectory;
+            File.WriteAllText(file, "<kmAccounting><device address=\"127.0.0.1\" model=\"Sim MFP C300\" name=\"Sales MFP\"><account id=\"1001\" name=\"Sales\" PRINT_TOTAL=\"1,500\" /></device></kmAccounting>");
+            try
+            {
+                Assert.Throws<FormatException>(() => ImportFromFileCommand.ImportFile(file));
+            }
+            finally
+            {
+                string folder = Configuration.WorkspaceDirectory;
+                WorkspaceManager.Instance.Close();
+                Configuration.WorkspaceDirectory = workspace;
+                WorkspaceManager.Instance.Open();
+                AccountInfoMemoryDB.ChangeManage("none", false);
+                FbConnection.ClearAllPools();
+                if (folder != workspace)
+                    Directory.Delete(folder, true);
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void AFileOfAnotherRootIsRefused()
         {
             string file = Path.GetTempFileName();
