@@ -32,8 +32,8 @@ namespace Fenvevo.Account.Applications.Notification
         public void ProcessImportData(Properties wsData, string importDir)
         {
             string fileName = importDir + "\\" + wsData.Get("AddInData", "acnt-notification.xml");
-            // A missing file leaves the current settings as they are; ReadXml merges rows into the
-            // existing data set.
+            // A missing file leaves the current settings as they are; ReadXml replaces them with
+            // the file's, or throws and keeps them.
             if (File.Exists(fileName))
                 NotifController.Instance().DataSet.ReadXml(fileName);
         }

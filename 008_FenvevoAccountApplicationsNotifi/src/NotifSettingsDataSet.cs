@@ -256,6 +256,7 @@ namespace Fenvevo.Account.Applications.Notification
 
 					logger.Error("NotifSettingsDataSet failed to read xml..." + e);
 					logger.Error(e.StackTrace);
+					throw;
 				}
 				finally
 				{
@@ -387,6 +388,7 @@ namespace Fenvevo.Account.Applications.Notification
 
 					logger.Error("NotifSettingsDataSet failed to delete setting..." + e);
 					logger.Error(e.StackTrace);									           
+					throw;
 				}
 				finally
 				{
@@ -516,6 +518,7 @@ namespace Fenvevo.Account.Applications.Notification
 
 					logger.Error("NotifSettingsDataSet failed to set setting..." + e);
 					logger.Error(e.StackTrace);									  
+					throw;
 				}
 				finally
 				{

@@ -210,5 +210,24 @@ namespace Fenvevo.Tests
             Assert.Equal(new object[] { 6, "ops@example.com", 2, 6, "ops@example.com", 2 },
                 new object[] { imported.NotificationType, imported.Email1, imported.MonitoredErrors, stored.NotificationType, stored.Email1, stored.MonitoredErrors });
         }
+
+        [Fact]
+        public void SettingsTheDatabaseRefusesAreReportedAndTheStoredOnesKept()
+        {
+            // a device joined from a KMAC file: its id is its address and name, here 67 characters
+            string deviceId = "127.0.0.1/Second floor colour printer beside the north meeting room";
+            NotifController.Instance().SetNotifSettings(new[] { new NotifSettingsDetail { DeviceId = "kept", NotificationType = 6, Email1 = "ops@example.com", MonitoredErrors = 2 } });
+            Directory.CreateDirectory(folder);
+            WorkspaceManager.Instance.Export(folder);
+            string file = Path.Combine(folder, "acnt-notification.xml");
+            File.WriteAllText(file, File.ReadAllText(file).Replace(">kept<", ">" + deviceId + "<"));
+            File.WriteAllText(Path.Combine(folder, WorkspaceManager.ExportListFileName), "<Workspace><AddIn id=\"Notification\" AddInData=\"acnt-notification.xml\"/></Workspace>");
+
+            Assert.ThrowsAny<Exception>(() => NotifController.Instance().SetNotifSettings(new[] { new NotifSettingsDetail { DeviceId = deviceId, NotificationType = 1, MonitoredErrors = 1 } }));
+            Assert.ThrowsAny<Exception>(() => WorkspaceManager.Instance.Import(folder));
+
+            NotifSettingsDataSet stored = new NotifSettingsDataSet();
+            Assert.Equal(new[] { 0, 6 }, new[] { stored.FindSetting(deviceId).NotificationType, stored.FindSetting("kept").NotificationType });
+        }
     }
 }
