@@ -47,6 +47,7 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard
         public object PrinterUnInstall(object state)
         {
             string logContent = "";
+            bool reported = false;
             try
             {
                 // One log line is built and written per top-level tree node. With an empty tree,
@@ -240,11 +241,27 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard
                 if (CheckThread != null)
                 {
                     System.Diagnostics.Debug.WriteLine(" if (CheckThread != null)");
+                    reported = true;
                     CheckThread(this, EventArgs.Empty);
                 }
             }
             catch (Exception)
-            { }
+            {
+                // The line of the node that failed is still written, and the caller still learns
+                // that this host is done.
+                if (!reported)
+                {
+                    try
+                    {
+                        LogWriter.WriteLog(file, logContent);
+                    }
+                    catch (Exception)
+                    {
+                    }
+                    if (CheckThread != null)
+                        CheckThread(this, EventArgs.Empty);
+                }
+            }
             return null;
         }
 

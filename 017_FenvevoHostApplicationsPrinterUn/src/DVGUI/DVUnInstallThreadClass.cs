@@ -381,12 +381,20 @@ namespace Fenvevo.Host.Applications.PrinterUnInstallationWizard.DVGUI
                     }
                 }
 
-                // Written once after all loops, and only when no exception was thrown; if nothing
-                // matched, the empty string is written as a blank line.
+                // Written once after all loops; if nothing matched, the empty string is written
+                // as a blank line.
                 LogWriter.WriteLog(file, log_data);
             }
             catch (Exception)
             {
+                // The lines of what was done before the failure are still written.
+                try
+                {
+                    LogWriter.WriteLog(file, log_data);
+                }
+                catch (Exception)
+                {
+                }
             }
 
             // Always raised, even after an exception, so listeners learn the thread finished. The
