@@ -244,7 +244,7 @@ namespace Fenvevo.Account.Applications.Notification
 					trans.Commit();
 
 					// The in-memory table is marked unchanged only after the commit succeeds. On
-					// failure, RejectChanges undoes the XML load instead.
+					// failure, it is read anew from the database.
 					settingsDataSet.AcceptChanges();
 				}
 				catch (Exception e)
@@ -252,6 +252,10 @@ namespace Fenvevo.Account.Applications.Notification
 					// trans is still null if the connection fails to open or the transaction fails
 					// to begin, and in that case there is nothing to roll back.
 					if (trans != null) trans.Rollback();
+					// The adapter accepts each row it inserts at once, which RejectChanges can't
+					// undo, so the table is read anew at the next call.
+					settingsTable.Clear();
+					dataInitialized = false;
 					settingsDataSet.RejectChanges();
 
 					logger.Error("NotifSettingsDataSet failed to read xml..." + e);
@@ -514,6 +518,9 @@ namespace Fenvevo.Account.Applications.Notification
 				catch (Exception e)
 				{
 					if (trans != null) trans.Rollback();
+					// As in ReadXml, the rows inserted before the failure are read anew.
+					settingsTable.Clear();
+					dataInitialized = false;
 					settingsDataSet.RejectChanges();
 
 					logger.Error("NotifSettingsDataSet failed to set setting..." + e);

@@ -216,18 +216,23 @@ namespace Fenvevo.Tests
         {
             // a device joined from a KMAC file: its id is its address and name, here 67 characters
             string deviceId = "127.0.0.1/Second floor colour printer beside the north meeting room";
-            NotifController.Instance().SetNotifSettings(new[] { new NotifSettingsDetail { DeviceId = "kept", NotificationType = 6, Email1 = "ops@example.com", MonitoredErrors = 2 } });
+            NotifController.Instance().SetNotifSettings(new[] { new NotifSettingsDetail { DeviceId = "kept", NotificationType = 6, Email1 = "ops@example.com", MonitoredErrors = 2 },
+                new NotifSettingsDetail { DeviceId = "renamed", NotificationType = 6, MonitoredErrors = 2 } });
             Directory.CreateDirectory(folder);
             WorkspaceManager.Instance.Export(folder);
-            string file = Path.Combine(folder, "acnt-notification.xml");
-            File.WriteAllText(file, File.ReadAllText(file).Replace(">kept<", ">" + deviceId + "<"));
+            string file = Path.Combine(folder, "acnt-notification.xml"), exported = File.ReadAllText(file);
+            File.WriteAllText(file, exported.Replace(">renamed<", ">" + deviceId + "<"));
             File.WriteAllText(Path.Combine(folder, WorkspaceManager.ExportListFileName), "<Workspace><AddIn id=\"Notification\" AddInData=\"acnt-notification.xml\"/></Workspace>");
 
             Assert.ThrowsAny<Exception>(() => NotifController.Instance().SetNotifSettings(new[] { new NotifSettingsDetail { DeviceId = deviceId, NotificationType = 1, MonitoredErrors = 1 } }));
             Assert.ThrowsAny<Exception>(() => WorkspaceManager.Instance.Import(folder));
-
             NotifSettingsDataSet stored = new NotifSettingsDataSet();
             Assert.Equal(new[] { 0, 6 }, new[] { stored.FindSetting(deviceId).NotificationType, stored.FindSetting("kept").NotificationType });
+
+            // the settings kept in memory are still those stored: the export imports again
+            File.WriteAllText(file, exported);
+            WorkspaceManager.Instance.Import(folder);
+            Assert.Equal(6, new NotifSettingsDataSet().FindSetting("kept").NotificationType);
         }
     }
 }
