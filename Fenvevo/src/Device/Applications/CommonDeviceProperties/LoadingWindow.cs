@@ -155,8 +155,10 @@ namespace Fenvevo.Device.Applications.CommonDeviceProperties
             Ui(delegate { ShowDetails(true); });
         }
 
+        /// <summary>The worker closes the window itself when its work is done; that is no cancel.</summary>
         public void CloseProgress()
         {
+            finished = true;
             Ui(delegate { if (Visible) Close(); });
         }
 
