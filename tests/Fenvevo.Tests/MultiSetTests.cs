@@ -173,15 +173,7 @@ namespace Fenvevo.Tests
             foreach (string file in new[] { xml, csv })
             {
                 AccountListCopier toFile = new AccountListCopier();
-                try
-                {
-                    toFile.SetSourceDevice("ms-src");
-                }
-                catch (SourceCommunicationException)
-                {
-                    // the workspace's account data is read while the workbench's own polling may be writing it
-                    toFile.SetSourceDevice("ms-src");
-                }
+                toFile.SetSourceDevice("ms-src");
                 toFile.SetDestinationFile(file);
                 CloseWhenFinished(new List<string>());
                 toFile.Copy();
@@ -220,15 +212,7 @@ namespace Fenvevo.Tests
         {
             string csv = Path.Combine(folder, "edited.csv"), again = Path.Combine(folder, "edited.xml");
             AccountListCopier toCsv = new AccountListCopier();
-            try
-            {
-                toCsv.SetSourceDevice("ms-src");
-            }
-            catch (SourceCommunicationException)
-            {
-                // the workspace's account data is read while the workbench's own polling may be writing it
-                toCsv.SetSourceDevice("ms-src");
-            }
+            toCsv.SetSourceDevice("ms-src");
             On<DeviceAccounts>(d => true, d =>
             {
                 Dialogs.Find<DataGridView>(d, "grid").Rows.Insert(0, "8000", "Finance", "HQ");
