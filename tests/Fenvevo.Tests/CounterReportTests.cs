@@ -94,8 +94,12 @@ namespace Fenvevo.Tests
         /// <summary>The report read again from the database, as after a restart.</summary>
         static ReportSettingsValue Stored(string reportId)
         {
-            typeof(ReportMemoryDB).GetField("reportDataSet", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            return ReportMemoryDB.GetReportSettings(reportId);
+            // under the data set's lock, so that a delete running on a worker thread is not cut in two
+            lock (typeof(ReportMemoryDB).GetField("datasetLock", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))
+            {
+                typeof(ReportMemoryDB).GetField("reportDataSet", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+                return ReportMemoryDB.GetReportSettings(reportId);
+            }
         }
 
         [Theory]
